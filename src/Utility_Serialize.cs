@@ -334,3 +334,93 @@ public partial class Utility_Serialize
         return finalSize;
     }
 }
+
+/// <summary>
+/// Primitive values: int and float take 4 bytes, long and double 8 (BitConverter order), a string
+/// its UTF-8 byte count as an int then the bytes. Each returns the bytes written or read, or -1 when
+/// the buffer is too short.
+/// </summary>
+public partial class Utility_Serialize
+{
+    public static int Serialize(ref int data, ref byte[] buffer, int startIndex) { return Write(System.BitConverter.GetBytes(data), buffer, startIndex); }
+    public static int Serialize(ref long data, ref byte[] buffer, int startIndex) { return Write(System.BitConverter.GetBytes(data), buffer, startIndex); }
+    public static int Serialize(ref float data, ref byte[] buffer, int startIndex) { return Write(System.BitConverter.GetBytes(data), buffer, startIndex); }
+    public static int Serialize(ref double data, ref byte[] buffer, int startIndex) { return Write(System.BitConverter.GetBytes(data), buffer, startIndex); }
+
+    public static int Serialize(ref string data, ref byte[] buffer, int startIndex)
+    {
+        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(data);
+        int length = bytes.Length;
+        if (Serialize(ref length, ref buffer, startIndex) == -1 || Write(bytes, buffer, startIndex + 4) == -1)
+        {
+            return -1;
+        }
+        return 4 + length;
+    }
+
+    public static int Deserialize(ref int data, ref byte[] buffer, int startIndex)
+    {
+        if (!Fits(buffer, startIndex, 4))
+        {
+            return -1;
+        }
+        data = System.BitConverter.ToInt32(buffer, startIndex);
+        return 4;
+    }
+
+    public static int Deserialize(ref long data, ref byte[] buffer, int startIndex)
+    {
+        if (!Fits(buffer, startIndex, 8))
+        {
+            return -1;
+        }
+        data = System.BitConverter.ToInt64(buffer, startIndex);
+        return 8;
+    }
+
+    public static int Deserialize(ref float data, ref byte[] buffer, int startIndex)
+    {
+        if (!Fits(buffer, startIndex, 4))
+        {
+            return -1;
+        }
+        data = System.BitConverter.ToSingle(buffer, startIndex);
+        return 4;
+    }
+
+    public static int Deserialize(ref double data, ref byte[] buffer, int startIndex)
+    {
+        if (!Fits(buffer, startIndex, 8))
+        {
+            return -1;
+        }
+        data = System.BitConverter.ToDouble(buffer, startIndex);
+        return 8;
+    }
+
+    public static int Deserialize(ref string data, ref byte[] buffer, int startIndex)
+    {
+        int length = 0;
+        if (Deserialize(ref length, ref buffer, startIndex) == -1 || length < 0 || !Fits(buffer, startIndex + 4, length))
+        {
+            return -1;
+        }
+        data = System.Text.Encoding.UTF8.GetString(buffer, startIndex + 4, length);
+        return 4 + length;
+    }
+
+    private static bool Fits(byte[] buffer, int startIndex, int count)
+    {
+        return startIndex >= 0 && startIndex + count <= buffer.Length;
+    }
+
+    private static int Write(byte[] bytes, byte[] buffer, int startIndex)
+    {
+        if (!Fits(buffer, startIndex, bytes.Length))
+        {
+            return -1;
+        }
+        System.Buffer.BlockCopy(bytes, 0, buffer, startIndex, bytes.Length);
+        return bytes.Length;
+    }
+}
