@@ -5,7 +5,7 @@ public class LabelMove : MonoBehaviour
 	private float moveLapsedTime = 0.0f;
 	public float duration = 0.5f;
 
-	private Vector3 direct = new Vector3(0.0f, 0.2f, 0.0f); 
+	protected Vector3 direct = new Vector3(0.0f, 0.2f, 0.0f); 
 
 	public LabelMove()
 	{
