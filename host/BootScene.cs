@@ -104,6 +104,8 @@ public static class BootScene
 		root.AddComponent<HoldByScene>();
 		GlobalUI ui = Wire(root.AddComponent<GlobalUI>());
 		ui.exchangeUI.SetActive(false);
+		UnityEngine.Object.Destroy(ui.guideSets);	// set only while a guide runs
+		ui.guideSets = null;
 		SnowCamera snow = ui.snowCamera.AddComponent<SnowCamera>();
 		snow.obj = new GameObject[] { new GameObject("Snow") };
 		snow.obj[0].SetActive(false);

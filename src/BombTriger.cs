@@ -56,7 +56,7 @@ public class BombTriger : MonoBehaviour {
 		if(clearLapsedTime < clearTime)
 		{
 			clearLapsedTime += Time.deltaTime;
-			if(clearLapsedTime > clearTime)
+			if(clearLapsedTime >= clearTime)
 				HurtAllEnemy();
 		}
 	}

@@ -1514,6 +1514,7 @@ public class DepotUI : MonoBehaviour
             tempRand.enchantlvl = enHancelevel;
             tempRand.isNew = true;
             Global.AddSingleItemToBag(tempRand);
+            Global.TidyPropList();
             RefrushBagPage();
             topTips = itemAccessData.GetAccessPropValue<string>(equipID, "Name");
             topTips += "X" + 1.ToString();

@@ -648,6 +648,7 @@ public class EnhanceUI : MonoBehaviour {
 					enhanceDataList[i] = Global.GetItemIndexByBag(100006 + i);
 				}
 			}
+			SetEnhanceSuccessRate();
 		}
 		
 		RefrushEnhanceItemList();

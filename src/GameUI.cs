@@ -482,7 +482,6 @@ public class GameUI : MonoBehaviour {
 								skin_saveItem.count = Global.levelClearRewardList[levelClearRewardIndex].rewardCount;
 								isSaveRewardItem = true;
 								Global.AddSingleItemToBag(skin_saveItem, false);
-								settlementRewardIndex++;
 							}
 							break;
 						case 5:

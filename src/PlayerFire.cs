@@ -103,7 +103,7 @@ public class PlayerFire : MonoBehaviour {
 			mainFireInPc = false;
 		}
 		
-		if (noramlLapsedTime < normalCoolTime)
+		if (noramlLapsedTime <= normalCoolTime)
 		{
 			noramlLapsedTime += Time.deltaTime;			
 		}
@@ -155,7 +155,7 @@ public class PlayerFire : MonoBehaviour {
 			}
 		}
 		
-		if( specialLapsedTime < specialCoolTime)
+		if( specialLapsedTime <= specialCoolTime)
 		{
 			specialLapsedTime += Time.deltaTime;			
 		}

@@ -61,7 +61,7 @@ public class TrigerNPC : MonoBehaviour
 	{
 		// Only the last collider reported this physics step decides the flag, so an enemy or
 		// player inside can be overridden by another tag.
-		if(other.tag == "ENEMY" || other.tag == "CURPALYER")
+		if(other.tag == "ENEMY" || other.tag == "CURPLAYER")
 		{
 			aroundEmpty = false;
 		}

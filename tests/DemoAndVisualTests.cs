@@ -1,0 +1,355 @@
+using System;
+using System.IO;
+using System.Reflection;
+using JaltaVan;
+using UnityEngine;
+using Xunit;
+
+// J50 (AES), J52, J56, J58 demo harnesses and the visual groups V1-V7, run through their own Start/Update.
+public class DemoAndVisualTests
+{
+	static GameObject Child(GameObject parent, string name, Vector3 pos)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.position = pos;
+		return go;
+	}
+
+	static GameObject Hidden(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name, Vector3.zero);
+		go.SetActive(false);
+		return go;
+	}
+
+	[Fact]
+	public void J52_RoleDataDemoSavesLoadsAndSurvivesABadFile()
+	{
+		EngineLoop.Reset();
+		string dir = Path.Combine(Path.GetTempPath(), "roles_" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "data"));
+		Application.persistentDataPath = Path.Combine(dir, "data");
+		string file = Application.persistentDataPath + "\\saveData.xml";	// the demo's own path, "\\" kept
+		DataManager dm = new GameObject("DataManager").AddComponent<DataManager>();
+		EngineLoop.Step();		// Start -> LoadData: no file, the new PlayerData stays
+		Assert.Null(dm.gamePlayerData.GetPlayerRoleList());
+		Assert.Null(dm.gamePlayerData.BuyRole("Avery"));	// the GUI's random names are not in the catalogue
+		Assert.Equal("Peter", dm.gamePlayerData.BuyRole("Peter").Name);
+		Assert.Null(dm.gamePlayerData.BuyRole("Peter"));	// owned roles are refused
+		Assert.Equal(-10, dm.gamePlayerData.Diamond);		// no balance check
+
+		dm.SaveData();
+		Assert.True(File.Exists(file));
+		dm.gamePlayerData = new PlayerData();
+		dm.LoadData();
+		Assert.Equal(-10, dm.gamePlayerData.Diamond);
+		Assert.Equal("Peter", Assert.Single(dm.gamePlayerData.PlayerRoleList).Name);
+
+		File.WriteAllText(file, "<PlayerData><Diamond>");
+		dm.LoadData();
+		Assert.Equal(0, dm.gamePlayerData.Diamond);
+		Assert.Null(dm.gamePlayerData.GetPlayerRoleList());
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J50_AesRoundTripsWithTheKeyPlaceholders()
+	{
+		Type aes = typeof(Global).Assembly.GetType("AES");
+		string key = (string)aes.GetField("key").GetValue(null), kv = (string)aes.GetField("kv").GetValue(null);
+		string text = "<SaveData><gold>1000</gold></SaveData>";
+		string secret = (string)aes.GetMethod("Encrypt").Invoke(null, new object[] { text, key, kv });
+		Assert.DoesNotContain("gold", secret);
+		Assert.Equal(text, aes.GetMethod("Decrypt").Invoke(null, new object[] { secret, key, kv }));
+	}
+
+	[Fact]
+	public void J56_KillerWalksTheWaypointsBackToTragetWhichJumpsAway()
+	{
+		EngineLoop.Reset();
+		Global.isRun = true;
+		GameObject root = new GameObject("AIPathPointRoot");
+		Vector3[] points = { new Vector3(0, 0, 0), new Vector3(4, 0, 0), new Vector3(4, 0, 4) };
+		for (int i = 0; i < 3; i++)
+			Child(root, "Point0" + (i + 1), points[i]);
+		GameObject kill = new GameObject("Kill");
+		kill.transform.position = new Vector3(4, 0, 5);		// nearest Point03
+		kill.AddComponent<Killer>().moveSpeed = 2f;
+		GameObject traget = new GameObject("Traget");
+		traget.transform.position = new Vector3(0, 0, -1);	// nearest Point01
+		traget.AddComponent<Trageter>();
+
+		var seen = new System.Collections.Generic.List<Vector3>();
+		for (int i = 0; i < 13 && traget.transform.position == new Vector3(0, 0, -1); i++)
+		{
+			EngineLoop.Step(0.5f);		// 1 unit a frame
+			seen.Add(kill.transform.position);
+		}
+		int p3 = seen.IndexOf(points[2]), p2 = seen.IndexOf(points[1]), p1 = seen.IndexOf(points[0]);
+		Assert.True(p3 >= 0 && p3 < p2 && p2 < p1, string.Join(" ", seen));
+		Assert.Equal(new Vector3(0, 0, -1), seen[seen.Count - 1]);	// then straight at Traget
+		Vector3 jump = traget.transform.position;
+		Assert.True(jump != new Vector3(0, 0, -1) && jump.y == 0 && Mathf.Abs(jump.x) <= 25 && Mathf.Abs(jump.z) <= 17);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J58_SequencePlaysAfterItsDelaySlowsForFiveSecondsAndSetsAmbientLight()
+	{
+		EngineLoop.Reset();
+		RenderSettings.ambientLight = Color.white;
+		GameObject go = new GameObject("Sequence");
+		USSequencer seq = go.AddComponent<USSequencer>();
+		AutoPlaySequence auto = go.AddComponent<AutoPlaySequence>();
+		auto.sequence = seq;
+		auto.delay = 1f;
+		go.AddComponent<AlterPlaybackForASequence>().sequence = seq;
+		go.AddComponent<AmbientLightAdjuster>();
+		EngineLoop.Step(0.5f);
+		Assert.False(seq.IsPlaying);
+		Assert.Equal(Color.red, RenderSettings.ambientLight);
+		EngineLoop.Step(0.5f);
+		Assert.True(seq.IsPlaying);
+		Assert.Equal(0f, seq.PlaybackRate, 4);
+		EngineLoop.Run(5f, 0.5f);
+		Assert.Equal(-4f, seq.PlaybackRate, 4);		// only the first 5 s lower it
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void V1_TextureOffsetDriftsAndSheetFramesStepThroughTheMesh()
+	{
+		EngineLoop.Reset();
+		GameObject water = new GameObject("Water");
+		water.AddComponent<MeshRenderer>();
+		water.AddComponent<TextrueMove>().scale = 2f;
+		EngineLoop.Step(0.5f);
+		EngineLoop.Step(0.5f);		// each frame u*scale*dt*60 = -0.12, v -0.3
+		Assert.Equal(new Vector3(-0.24f, -0.6f, 0), (Vector3)water.renderer.material.GetTextureOffset("_MainTex"));
+
+		GameObject sheet = new GameObject("Sheet");
+		Mesh mesh = new Mesh();
+		mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 1) };
+		sheet.AddComponent<MeshFilter>().sharedMesh = mesh;
+		MeshUVTextrue frames = sheet.AddComponent<MeshUVTextrue>();
+		frames.h = 3;
+		frames.l = 2;
+		Vector2[] uv = null;
+		for (int i = 0; i < 6; i++)
+		{
+			EngineLoop.Step(0.2f);
+			uv = sheet.GetComponent<MeshFilter>().mesh.uv;
+			if (i == 3)		// frame 4: column 1, row 1
+				Assert.Equal(new Vector3(2f / 3, 1f, 0), (Vector3)uv[1]);
+		}
+		Assert.Equal(new Vector3(1f / 3, 0.5f, 0), (Vector3)uv[1]);	// frame 6 wraps to 0
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void V2_GoodsSpinBoardFacesCameraLabelFloatsAndGoes()
+	{
+		EngineLoop.Reset();
+		Global.isRun = true;
+		GoodsRotate spin = new GameObject("Goods").AddComponent<GoodsRotate>();
+		spin.rotateAxis = GoodsRotate.AXIS.AXIS_X;
+		spin.angleValue = 0.25f;		// 45 degrees a second
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.transform.position = new Vector3(3, 0, 4);
+		BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
+		LabelMove label = new GameObject("Label").AddComponent<LabelMove>();
+		EngineLoop.Step(0.25f);
+		Assert.Equal(new Vector3(0.6f, 0, 0.8f), board.transform.forward);
+		Assert.Equal(new Vector3(0, 0.05f, 0), label.transform.position);
+
+		Global.isRun = false;		// paused: board and label hold, the goods keep turning
+		cam.transform.position = new Vector3(0, 0, -5);
+		EngineLoop.Step(0.25f);
+		Assert.Equal(new Vector3(0.6f, 0, 0.8f), board.transform.forward);
+		Assert.Equal(new Vector3(0, 0.05f, 0), label.transform.position);
+		Assert.Equal(Quaternion.Euler(22.5f, 0, 0) * Vector3.forward, spin.transform.forward);
+
+		Global.isRun = true;
+		EngineLoop.Step(0.25f);		// duration 0.5 s reached
+		Assert.False(label);
+		Assert.Equal(new Vector3(0, 0, -1), board.transform.forward);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	static EnhanceEffect NewEnhanceEffect()
+	{
+		EnhanceEffect fx = new GameObject("EnhanceEffect").AddComponent<EnhanceEffect>();
+		fx.enhanceSuss = Hidden(fx.gameObject, "Success");
+		fx.enhanceFail = Hidden(fx.gameObject, "Fail");
+		for (int i = 0; i < 3; i++)
+		{
+			fx.typeList.Add(Hidden(fx.gameObject, "Type" + i));
+			fx.valueList.Add(Hidden(fx.gameObject, "Num" + i));
+			fx.valueList[i].AddComponent<UISprite>();
+		}
+		return fx;
+	}
+
+	[Fact]
+	public void V3_IndentTucksAndReturnsAndEnhanceCardShowsDigits()
+	{
+		EngineLoop.Reset();
+		GameObject panel = new GameObject("Panel");
+		panel.transform.localPosition = new Vector3(10, 0, 0);
+		panel.AddComponent<TweenPosition>().enabled = false;
+		IndentAction indent = panel.AddComponent<IndentAction>();
+		indent.tragetPos = new Vector3(100, 0, 0);
+		indent.indentButton = Child(panel, "Button", Vector3.zero);
+		EngineLoop.Step();
+		panel.SendMessage("IndentMessage");
+		EngineLoop.Run(1f, 0.25f);		// the tween's 1 s, then IndentFinished
+		Assert.Equal(new Vector3(100, 0, 0), panel.transform.localPosition);
+		Assert.Equal(new Vector3(0, 0, -1), indent.indentButton.transform.forward);
+		panel.SendMessage("IndentMessage");
+		EngineLoop.Run(1f, 0.25f);
+		Assert.Equal(new Vector3(10, 0, 0), panel.transform.localPosition);
+		Assert.Equal(new Vector3(0, 0, 1), indent.indentButton.transform.forward);
+
+		EnhanceEffect fx = NewEnhanceEffect();
+		fx.SetEnhanceInfo(true, 2, 25, null);
+		Assert.True(fx.enhanceSuss.activeSelf && fx.typeList[1].activeSelf && !fx.typeList[0].activeSelf);
+		Assert.Equal("EnhanceNum2", fx.valueList[0].GetComponent<UISprite>().spriteName);
+		Assert.Equal("EnhanceNum5", fx.valueList[1].GetComponent<UISprite>().spriteName);
+		Assert.True(fx.valueList[1].activeSelf && !fx.valueList[2].activeSelf);
+		fx = NewEnhanceEffect();
+		fx.SetEnhanceInfo(false, 2, 25, null);		// failure: the fail card only
+		Assert.True(fx.enhanceFail.activeSelf && !fx.enhanceSuss.activeSelf && !fx.typeList[1].activeSelf && !fx.valueList[0].activeSelf);
+		fx.FinishCallback();
+		EngineLoop.Step();
+		Assert.False(fx);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void V4_CombineMeshMergesChildMeshesInWorldPlace()
+	{
+		EngineLoop.Reset();
+		GameObject fence = new GameObject("Fence");
+		fence.AddComponent<MeshFilter>().sharedMesh = new Mesh();
+		GameObject[] parts = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			parts[i] = Child(fence, "Part" + i, new Vector3(2 * i, 0, 0));
+			Mesh tri = new Mesh();
+			tri.vertices = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0) };
+			tri.triangles = new[] { 0, 1, 2 };
+			parts[i].AddComponent<MeshFilter>().sharedMesh = tri;
+		}
+		fence.AddComponent<CombineMesh>();
+		EngineLoop.Step();
+		Mesh merged = fence.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(new Vector3(3, 0, 0), merged.vertices[4]);
+		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, merged.triangles);
+		Assert.True(fence.activeSelf && !parts[0].activeSelf && !parts[1].activeSelf);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void V5_CameraFollowsItsMountInsideTheBordersAndSnowCameraShowsTheWeather()
+	{
+		EngineLoop.Reset();
+		Global.isRun = true;
+		new GameObject("StartPoint").transform.position = new Vector3(1, 0, 8);
+		GameObject cam = new GameObject("Main Camera");
+		cam.transform.localPosition = new Vector3(0.5f, 10, -3.5f);	// the follow offset
+		CameraMove move = cam.AddComponent<CameraMove>();
+		EngineLoop.Step();
+		Assert.Equal(new Vector3(1.5f, 10, 1.5f), cam.transform.position);	// z 8 clamped to 5
+		GameObject tank = new GameObject("Tank");
+		tank.transform.position = new Vector3(-5, 0, -1);
+		move.SetMount(tank);
+		EngineLoop.Step();
+		Assert.Equal(new Vector3(-1.5f, 10, -4.5f), cam.transform.position);	// x -5 clamped to -2
+		tank.transform.position = new Vector3(1, 0, 2);
+		EngineLoop.Step();
+		Assert.Equal(new Vector3(1.5f, 10, -1.5f), cam.transform.position);
+
+		GameObject snowCam = new GameObject("SnowCamera");
+		snowCam.SetActive(false);
+		SnowCamera snow = snowCam.AddComponent<SnowCamera>();
+		snow.obj = new[] { Hidden(snowCam, "Rain"), Hidden(snowCam, "Snow") };
+		SnowCamera.curWeather = 1;
+		snowCam.SetActive(true);		// Awake
+		SnowCamera.curWeather = 0;
+		Assert.True(snow.obj[1].activeSelf && !snow.obj[0].activeSelf);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void V6_HitSwapsShadersForTheFlashTimeAndPropsTurnGray()
+	{
+		EngineLoop.Reset();
+		Global.isRun = true;
+		Global.sFlashTime = 0.1f;
+		GameObject tank = new GameObject("Tank");
+		tank.tag = "ENEMY";
+		HealthAI ai = tank.AddComponent<HealthAI>();
+		MeshRenderer body = Child(tank, "Body", Vector3.zero).AddComponent<MeshRenderer>();
+		body.material = new Material(Shader.Find("Custom/Tank"));
+		EngineLoop.Step();
+		ai.SetShader();
+		ai.ChangeHealth(10);
+		Assert.Equal("MySelf/Hit", body.material.shader.name);
+		EngineLoop.Step(0.05f);
+		Assert.Equal("MySelf/Hit", body.material.shader.name);
+		EngineLoop.Step(0.1f);
+		Assert.Equal("Custom/Tank", body.material.shader.name);
+		// A skipped ShadowQuad leaves the saved names short: all fall back to Transparent/Diffuse.
+		Child(tank, "ShadowQuad", Vector3.zero).AddComponent<MeshRenderer>();
+		ai.SetShader();
+		ai.ChangeHealth(10);
+		EngineLoop.Step(0.15f);
+		Assert.Equal("Transparent/Diffuse", body.material.shader.name);
+
+		GameObject prop = new GameObject("Barrel");
+		MeshRenderer skin = Child(prop, "Skin", Vector3.zero).AddComponent<MeshRenderer>();
+		Health health = prop.AddComponent<Health>();
+		EngineLoop.Step();
+		health.ChangeHealth(1);
+		Assert.Equal(Color.gray, skin.material.color);
+		health.ChangeHealth(1);
+		EngineLoop.Step();
+		Assert.False(prop);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void V7_AvatarAppearsAfterItsEffectAndTimeTriggerSpawnsLate()
+	{
+		EngineLoop.Reset();
+		GameObject effect = BootScene.Prefab<Transform>("CreateEffect").gameObject;
+		GameObject enemy = new GameObject("Enemy");
+		RoleData data = enemy.AddComponent<RoleData>();
+		RoleAvatar avatar = enemy.AddComponent<RoleAvatar>();
+		avatar.modelRoot = Child(enemy, "Model", Vector3.zero);
+		avatar.prefabCreateEffect = effect;
+		EngineLoop.Step(0.5f);
+		Assert.True(GameObject.Find("CreateEffect(Clone)"));
+		Assert.False(avatar.modelRoot.activeSelf || data.isCreate);
+		EngineLoop.Step(0.5f);		// 0.75 s passed
+		Assert.True(avatar.modelRoot.activeSelf && data.isCreate);
+		EngineLoop.Run(3f, 0.5f);		// the effect lives 3 s
+		Assert.False(GameObject.Find("CreateEffect(Clone)"));
+
+		TimeTrigger trigger = new GameObject("Trigger").AddComponent<TimeTrigger>();
+		trigger.prefabObject = BootScene.Prefab<Transform>("Mine").gameObject;
+		trigger.delayTime = 0.8f;
+		trigger.lifeTime = 2f;
+		EngineLoop.Step(0.5f);
+		Assert.False(GameObject.Find("Mine(Clone)"));
+		EngineLoop.Step(0.5f);
+		Assert.True(GameObject.Find("Mine(Clone)"));
+		Assert.False(trigger);
+		EngineLoop.Run(2.5f, 0.5f);
+		Assert.False(GameObject.Find("Mine(Clone)"));
+		Assert.Empty(EngineLoop.errors);
+	}
+}

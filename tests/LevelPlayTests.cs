@@ -1,0 +1,539 @@
+using UnityEngine;
+using Xunit;
+
+// J08-J17, J24, J25: level 150001 started from the level-info button, loaded by LoadUI and played
+// through the player's own components and the GameUI; then the rules those jobs rest on.
+public class LevelPlayTests
+{
+	static GlobalUI ui;
+	static GameUI game;
+
+	// The player prefab: movement with its ray points, health, both guns and the air strike. PlayerAvatar
+	// (which marks RoleData created after its reveal) is left out, so RoleData starts created.
+	static GameObject PlayerPrefab()
+	{
+		PlayerMove move = BootScene.Prefab<PlayerMove>("Player");
+		GameObject go = move.gameObject;
+		go.tag = "CURPLAYER";
+		move.texturUVObject.AddComponent<MeshRenderer>();
+		go.AddComponent<RoleData>().isCreate = true;
+		go.AddComponent<Collider>();
+		go.AddComponent<HealthAI>().prefabArmorEffect = BootScene.Prefab<Transform>("ArmorEffect").gameObject;
+		PlayerFire fire = BootScene.Wire(go.AddComponent<PlayerFire>());
+		fire.prefabSubList.Add(Tagged(BootScene.Prefab<Bullet>("SubBullet"), "SUB"));
+		fire.prefabMainList.Add(Tagged(BootScene.Prefab<Bullet>("MainBullet"), "MAIN"));
+		BombTriger strike = BootScene.Prefab<BombTriger>("BombManager");
+		strike.prefabBomb = BootScene.Prefab<Bomb>("BombPlane").gameObject;
+		TweenPosition flight = strike.prefabBomb.AddComponent<TweenPosition>();
+		flight.eventReceiver = strike.prefabBomb;
+		flight.callWhenFinished = "RemoveAction";
+		go.AddComponent<PlayerBomb>().prefabBombManager = strike.gameObject;
+		Resources.Register("Prefabs/Player", go);
+		return go;
+	}
+
+	static GameObject Tagged(Component c, string tag)
+	{
+		c.gameObject.tag = tag;
+		return c.gameObject;
+	}
+
+	// The GameUI prefab's parts the boot scene leaves bare: labels on the objective titles, the closed
+	// panels, and the revive panel with its cost label.
+	static void FixGameUI()
+	{
+		GameUI g = ui.prefabGameUI.GetComponent<GameUI>();
+		foreach (GameObject title in new[] { g.missionTitle01, g.missionTitle02, g.missionTitle03 })
+			title.AddComponent<UILabel>();
+		foreach (GameObject panel in new[] { g.missionRoot, g.settlementRoot, g.clearRoot, g.failRoot, g.pauseRoot, g.relifeRoot })
+			panel.SetActive(false);
+		BootScene.Wire(g.relifeRoot.AddComponent<RelifeUI>()).reLifeCastLabel.AddComponent<UILabel>();
+		g.speedBuff.AddComponent<UISlider>();
+		g.armorBuff.AddComponent<UISlider>();
+		Resources.Register("Prefabs/GameUI", g.gameObject);
+	}
+
+	// J08 as the player does it: the start button, the load screen, then Space; the level scene holds a
+	// StartPoint and the main camera. Returns the spawned player.
+	static GameObject StartLevel()
+	{
+		ui = TestScene.Boot();
+		Global.gameGuide = Global.missionGuide = Global.buffGuide = Global.equipGuide = Global.isIron = false;
+		Global.currentSelectLevelID = 150001;
+		Global.dropChance = 30;
+		Global.sEnemyMax = 12;
+		Global.isDoubleExp = false;
+		ui.prefabPlayer = PlayerPrefab();
+		FixGameUI();
+		Application.sceneLoaded += name =>
+		{
+			new GameObject("StartPoint").transform.position = new Vector3(1, 0, 2);
+			GameObject cam = new GameObject("Main Camera");
+			cam.tag = "MainCamera";
+			cam.AddComponent<Camera>();
+			cam.AddComponent<CameraMove>();
+		};
+		new GameObject("LevelInfo").AddComponent<LevelInfo>().SendMessage("StartGameCallback");
+		EngineLoop.Run(5);
+		Input.SetKey(KeyCode.Space, true);
+		EngineLoop.Step();
+		Input.SetKey(KeyCode.Space, false);
+		game = GameObject.FindGameObjectWithTag("GAMEUI").GetComponent<GameUI>();
+		return GameObject.FindGameObjectWithTag("CURPLAYER");
+	}
+
+	// The level started and its mission popup closed: the game runs.
+	static GameObject Play()
+	{
+		GameObject player = StartLevel();
+		game.MissionEnter();
+		return player;
+	}
+
+	static HealthAI Enemy(Vector3 pos, int health)
+	{
+		GameObject go = new GameObject("Enemy");
+		go.tag = "ENEMY";
+		go.transform.position = pos;
+		go.AddComponent<Collider>();
+		HealthAI hp = go.AddComponent<HealthAI>();
+		hp.SetHealth(health, 10);
+		return hp;
+	}
+
+	// A pickup drawn from the Goods rows of one type (2: shells and gold), as a kill or a box drops it:
+	// instantiated, then told its item, if any, before it starts.
+	static Goods Drop(Vector3 pos, int itemID = 0, int count = 0, int type = 2)
+	{
+		Goods prefab = BootScene.Prefab<Goods>("Goods");
+		prefab.typeProbabilityList.Add(new PROBABILITY_DATA { probabilityValue = 100, dataValue = type });
+		Goods goods = ((GameObject)UnityEngine.Object.Instantiate(prefab.gameObject, pos, Quaternion.identity)).GetComponent<Goods>();
+		goods.SetEquipID(itemID, count);
+		return goods;
+	}
+
+	[Fact]
+	public void J08_StartButtonLoadsTheLevelAndSpawnsThePlayer()
+	{
+		GameObject player = StartLevel();
+		Assert.Equal("Level01", Application.loadedLevelName);
+		Assert.Equal(new Vector3(1, 0, 2), player.transform.position);
+		Assert.True(Global.useEquipData.useLife > 0);
+		Assert.Equal(Global.useEquipData.useLife, player.GetComponent<HealthAI>().currentHealth);
+		Assert.False(Global.isLoadLevel);
+		Assert.False(Global.isRun);
+		Assert.True(game.missionRoot.activeSelf);
+		Assert.Null(TestScene.Child<LoadUI>(ui));
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J09_MissionPanelShowsTheMissionAndEnterStartsPlay()
+	{
+		StartLevel();
+		Assert.Equal("第1关", game.missionName.text);
+		Assert.Equal("任务目标1:[7669f7]消灭所有敌人", game.missionInfo01.text);
+		Assert.False(game.missionTitle02.activeSelf);
+		Assert.Equal(2, Global.levelClearRewardList.Count);
+		Assert.Equal(200, Global.levelClearRewardList[0].rewardCount);
+		Assert.Equal(10, Global.levelRewardDiamondValue);
+
+		game.MissionEnter();
+		Assert.True(Global.isRun);
+		Assert.False(game.missionRoot.activeSelf);
+		Assert.False(game.maskForGround.activeSelf);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J10_KeyDMovesThePlayerRightAtItsSpeed()
+	{
+		GameObject player = Play();
+		Input.SetKey(KeyCode.D, true);
+		EngineLoop.Run(1, 0.1f);
+		float speed = 4 + Global.useEquipData.useSpeed * 0.25f;
+		Assert.Equal(1 + speed, player.transform.position.x, 3);
+		Assert.Equal(Vector3.right, player.transform.forward);
+		Assert.Equal(speed.ToString(), Global.outString);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J11_KeyJFiresASubBulletEveryHalfSecondWithTheSubDamage()
+	{
+		Play();
+		Input.SetKey(KeyCode.J, true);
+		EngineLoop.Run(1.2f, 0.1f);			// shots at 0.6 s and 1.1 s
+		GameObject[] shots = GameObject.FindGameObjectsWithTag("SUB");
+		Assert.Equal(2, shots.Length);
+		Assert.Equal(8.25f, shots[0].transform.position.z - shots[1].transform.position.z, 3);
+
+		HealthAI enemy = Enemy(new Vector3(20, 0, 20), 1000);
+		shots[0].SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+		Assert.InRange(1000 - enemy.currentHealth, Global.useEquipData.useSub, Global.useEquipData.useSub + 9);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J12_KeyKSpendsMainAmmoAndOffersBulletsWhenOut()
+	{
+		Play();
+		Global.currentBullet = 2;
+		Global.currentDiamond = 100;
+		Input.SetKey(KeyCode.K, true);
+		EngineLoop.Run(1.2f, 0.1f);
+		Assert.Equal(0, Global.currentBullet);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("MAIN").Length);
+		Assert.True(Global.isRun);
+
+		EngineLoop.Run(0.5f, 0.1f);
+		Assert.False(Global.isRun);
+		Assert.True(Global.isPopToast);
+		ToastItem toast = TestScene.Child<ToastItem>(ui);
+		Assert.NotNull(toast);
+
+		// The toast's first button buys Shop 140005: 50 shells for 10 diamonds, and play goes on.
+		toast.SendMessage("Button01Callback");
+		Assert.Equal(50, Global.currentBullet);
+		Assert.Equal(90, Global.currentDiamond);
+		Assert.True(Global.isRun);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J13_KeyLSendsAnAirStrikeThatHitsEveryEnemy()
+	{
+		Play();
+		Global.currentBomb = 3;
+		HealthAI first = Enemy(new Vector3(10, 0, 10), 1000), second = Enemy(new Vector3(-10, 0, 10), 1000);
+		GameObject enemyShot = new GameObject("Shot");
+		enemyShot.tag = "ENEMYBULLET";
+		Input.SetKey(KeyCode.L, true);
+		EngineLoop.Step();
+		Assert.True(Global.bombing);
+		EngineLoop.Run(0.6f);				// the first drops and the hit on all at 0.4 s; L held
+		Input.SetKey(KeyCode.L, false);
+		Assert.Equal(2, Global.currentBomb);
+		Assert.False(enemyShot);
+		Assert.True(first.currentHealth < second.currentHealth);
+		Assert.InRange(1000 - second.currentHealth, Global.useEquipData.useSkill, Global.useEquipData.useSkill + 9);
+
+		EngineLoop.Run(1);					// the planes' flight ends with RemoveAction: a last hit on all
+		Assert.False(Global.bombing);
+		Assert.Null(GameObject.Find("BombManager(Clone)"));
+		Assert.InRange(1000 - second.currentHealth, 2 * Global.useEquipData.useSkill, 2 * Global.useEquipData.useSkill + 18);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J14_GoodsWithinTwoUnitsArePickedUp()
+	{
+		GameObject player = Play();			// at (1, 0, 2)
+		Global.currentBullet = 0;
+		int gold = Global.currentGold, bag = Global.currentItemList.Count;
+		Goods shells = Drop(new Vector3(1, 0, 5), 130005, 7);
+		Goods coins = Drop(new Vector3(2, 0, 2), 130011, 4);
+		Goods equip = Drop(new Vector3(1, 0, 3.5f), 110006);
+		EngineLoop.Step();
+		Assert.False(coins);
+		Assert.False(equip);
+		Assert.Equal(gold + 4, Global.currentGold);
+		Assert.Equal(4, Global.getGoldCount);
+		Assert.Equal(bag + 1, Global.currentItemList.Count);
+		Assert.Equal(110006, Global.currentItemList[bag].itemID);
+		Assert.True(game.depotTips.activeSelf);
+		Assert.True(shells);
+		Assert.Equal(0, Global.currentBullet);
+
+		player.transform.position = new Vector3(1, 0, 4);
+		EngineLoop.Step();
+		Assert.False(shells);
+		Assert.Equal(7, Global.currentBullet);
+
+		// A full bag refuses equipment; it stays until there is room.
+		Global.bagItemCountMax = Global.currentItemList.Count;
+		equip = Drop(new Vector3(1, 0, 4), 110007);
+		EngineLoop.Step();
+		Assert.True(equip);
+		Global.bagItemCountMax = 50;
+		EngineLoop.Step();
+		Assert.False(equip);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J15_TriggersSpawnTheLevelsTanksUpToTheCapAndKillsCount()
+	{
+		GameObject player = Play();
+		Global.sEnemyMax = 2;
+		Global.dropChance = 100;
+		FireAI gun = BootScene.Prefab<FireAI>("Tank");
+		gun.enabled = false;				// it aims with MoveAI, left out here
+		gun.gameObject.tag = "ENEMY";
+		gun.gameObject.AddComponent<HealthAI>().dropGoodsPrefab = BootScene.Prefab<Goods>("Goods").gameObject;
+		Resources.Register("Prefabs/Tank", gun.gameObject);
+		LevelEnemy level = new GameObject("PrefabLevelEnemy").AddComponent<LevelEnemy>();
+		level.listPrefabNPC.Add(gun.gameObject);
+		TrigerNPC triger = new GameObject("Triger").AddComponent<TrigerNPC>();
+		triger.tag = "TRIGER";
+		triger.transform.position = new Vector3(20, 0, 20);
+		triger.cycleTime = 0.5f;
+
+		// The player standing on the spawn point holds it back.
+		triger.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+		EngineLoop.Run(1);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("ENEMY"));
+		triger.SendMessage("OnTriggerStay", new GameObject("Ground").AddComponent<Collider>());
+		EngineLoop.Run(2);
+		GameObject[] tanks = GameObject.FindGameObjectsWithTag("ENEMY");
+		Assert.Equal(2, tanks.Length);
+		Assert.Equal(2, Global.sCurrentEnemyMax);
+		Assert.Equal(6, Global.tempCurrentClearMax);	// Level 150001: six Tank01 of one star
+		HealthAI tank = tanks[0].GetComponent<HealthAI>();
+		Assert.Equal(33, tank.currentHealthMax);		// 20*(1*0.1+1)*1.0*1.5
+		Assert.InRange(tank.rewardExp, 12, 32);		// 20*(1.0+0.1) -10..10
+
+		int exp = Global.getExpCount, kills = Global.killEnemyTotalCount;
+		tank.ChangeHealth(9999);
+		Assert.Equal(1, Global.destoryEnemeyCount);
+		Assert.Equal(1, Global.sCurrentEnemyMax);
+		Assert.Equal(exp + tank.rewardExp, Global.getExpCount);
+		Assert.Equal(kills + 1, Global.killEnemyTotalCount);
+		Assert.NotNull(GameObject.Find("Goods(Clone)"));
+		EngineLoop.Run(0.6f);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("ENEMY").Length);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J16_DeathCostsALifeAndRespawnsUntilTheLastOpensTheRevivePanel()
+	{
+		GameObject player = Play();
+		Global.currentLife = 2;
+		int deaths = Global.deadTotalCount;
+		player.GetComponent<HealthAI>().ChangeHealth(100000);
+		EngineLoop.Step();
+		Assert.Equal(1, Global.currentLife);
+		Assert.Equal(1, Global.deadByLevel);
+		Assert.Equal(deaths + 1, Global.deadTotalCount);
+		GameObject[] players = GameObject.FindGameObjectsWithTag("CURPLAYER");
+		Assert.Single(players);
+		Assert.NotSame(player, players[0]);
+		Assert.Equal(Global.useEquipData.useLife, players[0].GetComponent<HealthAI>().currentHealth);
+
+		players[0].GetComponent<HealthAI>().ChangeHealth(100000);
+		EngineLoop.Step();
+		Assert.Equal(0, Global.currentLife);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("CURPLAYER"));
+		Assert.False(Global.isRun);
+		Assert.True(game.relifeRoot.activeSelf);
+		Assert.Equal("50", game.relifeRoot.GetComponent<RelifeUI>().reLifeCastLabel.GetComponent<UILabel>().text);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	static RelifeUI LoseLastLife()
+	{
+		Global.currentLife = 1;
+		GameObject.FindGameObjectWithTag("CURPLAYER").GetComponent<HealthAI>().ChangeHealth(100000);
+		EngineLoop.Step();
+		return game.relifeRoot.GetComponent<RelifeUI>();
+	}
+
+	[Fact]
+	public void J17_RevivePaysDiamondsOrTheCountdownFailsTheLevel()
+	{
+		Play();
+		RelifeUI relife = LoseLastLife();
+		relife.DropOver();
+		Global.currentDiamond = 30;
+		relife.SendMessage("RelifeAction");		// too few: the pay screen, the countdown held
+		Assert.True(ui.isExistPayUI());
+		EngineLoop.Run(13);
+		Assert.False(game.settlementRoot.activeSelf);
+
+		Global.currentDiamond = 80;
+		relife.SendMessage("RelifeAction");
+		Assert.Equal(5, Global.currentLife);
+		Assert.Equal(30, Global.currentDiamond);
+		Assert.Equal(1, Global.reLifeCastDiamondIndex);
+		Assert.True(Global.isRun);
+		Assert.False(game.relifeRoot.activeSelf);
+		EngineLoop.Step();
+		HealthAI revived = GameObject.FindGameObjectWithTag("CURPLAYER").GetComponent<HealthAI>();
+		revived.ChangeHealth(100000);		// armoured for addArmorTime
+		Assert.Equal(revived.currentHealthMax, revived.currentHealth);
+
+		EngineLoop.Run(Global.addArmorTime + 0.5f);
+		relife = LoseLastLife();
+		Assert.Equal("100", relife.reLifeCastLabel.GetComponent<UILabel>().text);
+		relife.DropOver();
+		EngineLoop.Run(11.5f);
+		Assert.False(game.settlementRoot.activeSelf);
+		EngineLoop.Run(1);
+		Assert.False(game.relifeRoot.activeSelf);
+		Assert.True(game.failRoot.activeSelf);
+		Assert.False(Global.missionComplete);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void J24_EscapePausesAndResumesUnlessIron()
+	{
+		Play();
+		Escape();
+		Assert.False(Global.isRun);
+		Assert.True(game.pauseRoot.activeSelf);
+		Assert.Equal(-2, Screen.sleepTimeout);
+		Escape();
+		Assert.True(Global.isRun);
+		Assert.False(game.pauseRoot.activeSelf);
+
+		Global.isIron = true;				// the level is ending
+		Escape();
+		Assert.True(Global.isRun);
+		Assert.False(game.pauseRoot.activeSelf);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	static void Escape()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		EngineLoop.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		EngineLoop.Step();
+	}
+
+	[Fact]
+	public void J25_HudShowsLivesHealthGoldAndAmmo()
+	{
+		GameObject player = Play();
+		Global.currentLife = -1;
+		Global.currentGold = 123;
+		Global.currentBullet = 7;
+		Global.currentBomb = 4;
+		Global.currentLevel = 3;
+		HealthAI hp = player.GetComponent<HealthAI>();
+		hp.currentHealth = hp.currentHealthMax / 4;
+		EngineLoop.Step();
+		Assert.Equal("0", game.lifeLabelUI.text);
+		Assert.Equal("123", game.goldLabelUI.text);
+		Assert.Equal("7", game.mainBulletLabel.text);
+		Assert.Equal("4", game.bombsLabel.text);
+		Assert.Equal("3", game.levelLabelUI.text);
+		Assert.Equal(hp.currentHealth + "/" + hp.currentHealthMax, game.healthLabelUI.text);
+		Assert.True(game.dangerFlash.activeSelf);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void Rules_PlayerDamageLessArmourWithAFloorAndImmunities()
+	{
+		HealthAI hp = Play().GetComponent<HealthAI>();
+		Global.useEquipData.useReduce = 20;
+		int health = hp.currentHealth;
+		hp.ChangeHealth(50);
+		Assert.InRange(health - hp.currentHealth, 30, 39);
+		health = hp.currentHealth;
+		hp.ChangeHealth(15);				// less than the reduction: still 1 to 5
+		Assert.InRange(health - hp.currentHealth, 1, 5);
+
+		health = hp.currentHealth;
+		Global.isIron = true;
+		hp.ChangeHealth(50);
+		Global.isIron = false;
+		hp.AddArmor();
+		hp.ChangeHealth(50);
+		Assert.Equal(health, hp.currentHealth);
+
+		// Others take no reduction.
+		HealthAI enemy = Enemy(new Vector3(20, 0, 20), 1000);
+		enemy.ChangeHealth(50);
+		Assert.InRange(1000 - enemy.currentHealth, 50, 59);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void Rules_SpeedArmourAndMagnetBuffsEndWithTheirTimers()
+	{
+		GameObject player = Play();
+		HealthAI hp = player.GetComponent<HealthAI>();
+		player.GetComponent<PlayerMove>().AddSpeed(Global.addSpeedValue);
+		hp.AddArmor();
+		hp.AddMagnet();
+		int gold = Global.currentGold;
+		Goods coins = Drop(new Vector3(1, 0, 8), 130011, 1);	// 6 units off, pulled in at 12 u/s
+		EngineLoop.Run(0.5f);
+		Assert.False(coins);
+		Assert.Equal(gold + 1, Global.currentGold);
+
+		float speed = 4 + Global.useEquipData.useSpeed * 0.25f, x = player.transform.position.x;
+		Input.SetKey(KeyCode.D, true);
+		EngineLoop.Run(1, 0.1f);
+		Assert.Equal(x + speed + Global.addSpeedValue, player.transform.position.x, 3);
+		Assert.Equal(1.5f / Global.addSpeedTime, game.speedBuff.GetComponent<UISlider>().value, 2);
+		hp.ChangeHealth(100);
+		Assert.Equal(hp.currentHealthMax, hp.currentHealth);
+
+		EngineLoop.Run(9, 0.1f);
+		Assert.False(game.speedBuff.activeSelf);
+		Assert.False(game.armorBuff.activeSelf);
+		Assert.False(hp.IsMagnet());
+		x = player.transform.position.x;
+		EngineLoop.Run(1, 0.1f);
+		Assert.Equal(x + speed, player.transform.position.x, 3);
+		hp.ChangeHealth(100);
+		Assert.True(hp.currentHealth < hp.currentHealthMax);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void Rules_BuffDropsTurnToGoldWhileTheirCooldownRuns()
+	{
+		GameObject player = Play();
+		int life = Global.currentLife, gold = Global.currentGold;
+		for (int i = 0; i < 60; i++)
+			Drop(new Vector3(1, 0, 8), 0, 0, 1);	// repair, life, speed, armour, freeze, magnet
+		EngineLoop.Step();
+		// Each buff dropped once and started its cooldown; its later rolls, and every life, became gold.
+		foreach (float cooldown in new[] { Global.addSpeedDropLapsedTime, Global.addArmorDropLapsedTime, Global.addStillDropLapsedTime, Global.addMagnetDropLapsedTime })
+			Assert.InRange(cooldown, 19.9f, 20f);
+		player.transform.position = new Vector3(1, 0, 8);
+		EngineLoop.Step();
+		Assert.Null(GameObject.Find("Goods(Clone)"));
+		Assert.Equal(life, Global.currentLife);
+		Assert.True(Global.currentGold > gold);
+		Assert.True(Global.isStillTime);
+		Assert.True(player.GetComponent<HealthAI>().IsMagnet());
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
+	public void Rules_KillsDropGoodsByDropChanceAndPayDoubleExp()
+	{
+		Play();
+		GameObject goods = BootScene.Prefab<Goods>("Goods").gameObject;
+		Global.dropChance = -1;
+		HealthAI tank = Enemy(new Vector3(20, 3, 20), 10);
+		tank.dropGoodsPrefab = goods;
+		tank.ChangeHealth(100);
+		Global.dropChance = 100;
+		Global.gameGuide = true;
+		tank = Enemy(new Vector3(20, 3, 20), 10);
+		tank.dropGoodsPrefab = goods;
+		tank.ChangeHealth(100);
+		Assert.Null(GameObject.Find("Goods(Clone)"));
+
+		Global.gameGuide = false;
+		Global.isDoubleExp = true;
+		int exp = Global.getExpCount;
+		tank = Enemy(new Vector3(20, 3, 20), 10);
+		tank.dropGoodsPrefab = goods;
+		tank.ChangeHealth(100);
+		Assert.Equal(0, GameObject.Find("Goods(Clone)").transform.position.y);
+		Assert.Equal(exp + 20, Global.getExpCount);
+		Assert.Equal(3, Global.destoryEnemeyCount);
+		Global.dropChance = 30;
+		Global.isDoubleExp = false;
+		Assert.Empty(EngineLoop.errors);
+	}
+}

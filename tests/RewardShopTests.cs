@@ -1,0 +1,586 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// J37-J42, J44, J45, J48: reward centre, online/level-up/sign-in rewards, welcome gift, achievements,
+// shop, diamond packs and the tutorial, from the boot scene through GlobalUI and the screens' handlers.
+public class RewardShopTests
+{
+	static GlobalUI ui;
+
+	static void Boot()
+	{
+		ui = TestScene.Boot();
+		Global.isIron = false;
+		AndroidDevice.toasts.Clear();
+		AndroidDevice.calls.Clear();
+	}
+
+	static T Shown<T>() where T : Component { return ui.rootUI.GetComponentInChildren<T>(); }
+
+	static ToastItem LastToast()
+	{
+		Transform t = ToastTips.self.toastTipsRoot.transform;
+		return t.childCount == 0 ? null : t.GetChild(t.childCount - 1).GetComponent<ToastItem>();
+	}
+
+	static void Press(Component c, string handler)
+	{
+		c.SendMessage(handler);
+		EngineLoop.Step();
+	}
+
+	// Reads the save back into Global's statics, as the next start would.
+	static void Reload() { new GameObject("Restart").AddComponent<Global>(); }
+
+	// Keeps a changed prefab an asset (parts added after BootScene.Build are live objects otherwise).
+	static void Asset(Component prefab) { Resources.Register("Prefabs/" + prefab.name, prefab.gameObject); }
+
+	static void PaidAnswer(string product)
+	{
+		MM.productType = product;
+		GameObject.Find("GlobalData").SendMessage("paycode", "0|ok");
+	}
+
+	// The reward centre as its prefab holds it: 5 tab pages, the online page and the level-up page.
+	static void RewardPrefab()
+	{
+		RewardUI r = ui.prefabRewardUI.GetComponent<RewardUI>();
+		for (int i = 3; i < 5; i++)
+		{
+			r.pageRootList.Add(new GameObject("Page" + i));
+			r.pageRootList[i].transform.parent = r.transform;
+		}
+		OnlineUI online = BootScene.Wire(r.pageRootList[1].AddComponent<OnlineUI>());
+		online.rewardUIRoot = r.gameObject;
+		foreach (GameObject countdown in online.coundownList)
+			countdown.AddComponent<UILabel>();
+		BootScene.Wire(r.pageRootList[2].AddComponent<LevelUpUI>()).rewardUIRoot = r.gameObject;
+		Asset(r);
+	}
+
+	// The game screen's mission labels, as its prefab holds them.
+	static GameUI GamePrefab()
+	{
+		GameUI g = ui.prefabGameUI.GetComponent<GameUI>();
+		foreach (GameObject go in new[] { g.missionTitle01, g.missionTitle02, g.missionTitle03 })
+			go.AddComponent<UILabel>();
+		return g;
+	}
+
+	static bool[] Pages(RewardUI r) { return r.pageRootList.Select(p => p.activeSelf).ToArray(); }
+
+	[Fact]
+	public void J37_RewardCentreTabsSwitchPages()
+	{
+		Boot();
+		RewardPrefab();
+		Global.lastOnlineRewardTime = DateTime.Now;
+		Global.onlineReceiveList = new List<bool> { false, false, false };
+		Global.onlineLapsedTime = 301;
+		GamePrefab();
+		ui.ShowGameUI();
+		EngineLoop.Step();
+		Press(Shown<GameUI>(), "RewardCallback");
+		RewardUI reward = Shown<RewardUI>();
+		Assert.False(Global.isRun);
+		Assert.True(ui.snowCamera.activeSelf);
+		Assert.Equal(Global.currentGold.ToString(), reward.goldLabel.text);
+		Assert.Equal(new[] { true, false, false, false, false }, Pages(reward));
+		Assert.True(reward.onlineTips.activeSelf);
+
+		reward.SendMessage("OnlineAction");
+		Assert.Equal(new[] { false, true, false, false, false }, Pages(reward));
+		reward.SendMessage("EventAction");
+		Assert.Equal(new[] { false, false, false, true, false }, Pages(reward));
+		reward.SendMessage("RechargeAction");
+		Assert.Equal(new[] { true, false, false, false, false }, Pages(reward));
+		Application.platform = RuntimePlatform.Android;
+		reward.SendMessage("RedeemAction");
+		Assert.Contains("暂未开放!敬请期待!", AndroidDevice.toasts);
+
+		Press(reward, "BackAction");
+		Assert.False(reward);
+		Assert.True(Shown<GameUI>());
+		Assert.True(Global.isRun);
+		Assert.False(ui.snowCamera.activeSelf);
+		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+	}
+
+	[Fact]
+	public void J38_OnlineRewardAfterFiveMinutesOnce()
+	{
+		Boot();
+		RewardPrefab();
+		Global.lastOnlineRewardTime = DateTime.Now;
+		Global.onlineReceiveList = new List<bool> { false, false, false };
+		Global.onlineLapsedTime = 100;
+		ui.ShowRewardUI();
+		EngineLoop.Step();
+		RewardUI reward = Shown<RewardUI>();
+		Press(reward, "OnlineAction");
+		OnlineUI online = Shown<OnlineUI>();
+		int gold = Global.currentGold;
+		online.SendMessage("Receive01");
+		Assert.Equal(gold, Global.currentGold);
+		Assert.False(online.receiveButton[0].activeSelf);
+		Assert.Equal("00:01:40/00:05:00", online.coundownList[0].GetComponent<UILabel>().text);
+
+		Global.onlineLapsedTime = 301;
+		EngineLoop.Step();
+		Assert.True(online.receiveButton[0].activeSelf);
+		online.SendMessage("Receive01");
+		Assert.Equal(gold + 1000, Global.currentGold);
+		Assert.True(online.receiveSignList[0].activeSelf);
+		Assert.False(online.receiveButton[0].activeSelf);
+		Assert.Equal((gold + 1000).ToString(), reward.goldLabel.text);
+		Reload();
+		Assert.Equal(gold + 1000, Global.currentGold);
+		Assert.Equal(new[] { true, false, false }, Global.onlineReceiveList);
+		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+	}
+
+	[Fact]
+	public void J39_LevelUpRewardThroughTheRewardCentre()
+	{
+		Boot();
+		RewardPrefab();
+		ui.ShowRewardUI();
+		EngineLoop.Step();
+		ui.ShowRewardLevelUpTab();
+		EngineLoop.Step();
+		LevelUpUI page = Shown<LevelUpUI>();
+		Assert.False(page.receiveButtonList[0].activeSelf);
+		int gold = Global.currentGold, diamonds = Global.currentDiamond;
+
+		// Tutorial 203005 claims level 2 before the player has reached it.
+		ui.ReceiveGuideLevelUpReward();
+		Assert.Equal(gold + 1000, Global.currentGold);
+		Assert.Equal(diamonds + 10, Global.currentDiamond);
+		Assert.True(page.receiveSignList[0].activeSelf);
+		Assert.Equal((gold + 1000).ToString(), Shown<RewardUI>().goldLabel.text);
+		Reload();
+		Assert.Equal(new[] { true }, Global.levelUpReceiveList);
+		Assert.Equal(gold + 1000, Global.currentGold);
+	}
+
+	[Fact]
+	public void LevelUpRowsOpenWithTheLevelAndPayOnce()
+	{
+		Boot();
+		RewardPrefab();
+		Global.currentLevel = 3;
+		ui.ShowRewardUI();
+		EngineLoop.Step();
+		ui.ShowRewardLevelUpTab();
+		EngineLoop.Step();
+		LevelUpUI page = Shown<LevelUpUI>();
+		RewardUI reward = Shown<RewardUI>();
+		Assert.Equal(new[] { true, true, false }, page.receiveButtonList.Select(b => b.activeSelf).ToArray());
+		Assert.True(reward.levelUpTips.activeSelf);
+
+		int gold = Global.currentGold, diamonds = Global.currentDiamond;
+		page.SendMessage("ReceiveAction", page.receiveButtonList[1]);
+		Assert.Equal(gold + 1500, Global.currentGold);
+		Assert.Equal(diamonds + 15, Global.currentDiamond);
+		Assert.Equal(new[] { false, true }, Global.levelUpReceiveList.ToArray());
+		Assert.True(page.receiveSignList[1].activeSelf);
+		Assert.False(page.receiveButtonList[1].activeSelf);
+		Assert.True(reward.levelUpTips.activeSelf);
+
+		page.ReceiveLevelUpReward(3, false);
+		page.ReceiveLevelUpReward(4, false);
+		Assert.Equal(gold + 1500, Global.currentGold);
+		Assert.Equal(2, Global.levelUpReceiveList.Count);
+		page.SendMessage("ReceiveAction", page.receiveButtonList[0]);
+		Assert.False(reward.levelUpTips.activeSelf);
+	}
+
+	// Day i of the week (Monday 0) gives signCount[i] of signGot[i].
+	static readonly int[] signCount = { 1000, 10, 5, 2000, 50, 10, 50 };
+	static readonly Func<int>[] signGot = { () => Global.currentGold, () => Global.currentDiamond, () => Global.currentBomb,
+		() => Global.currentGold, () => Global.currentBullet, () => Global.currentIdentify, () => Global.currentDiamond };
+
+	static LoginReward OpenSignIn()
+	{
+		LoginReward login = BootScene.Make<LoginReward>("LoginReward");
+		login.prefabLoginItem = BootScene.Prefab<WeekLoginReward>("LoginItem").gameObject;
+		EngineLoop.Step();
+		return login;
+	}
+
+	static WeekLoginReward Day(LoginReward login, int index)
+	{
+		return login.loginItemRoot.transform.GetChild(index).GetComponent<WeekLoginReward>();
+	}
+
+	[Fact]
+	public void J40_DailySignInClaimedOnce()
+	{
+		Boot();
+		LoginReward login = OpenSignIn();
+		int today = ((int)DateTime.Now.DayOfWeek + 6) % 7;
+		Assert.Equal(7, login.loginItemRoot.transform.childCount);
+		WeekLoginReward cell = Day(login, today);
+		Assert.True(cell.itemHighLight.activeSelf);
+		int before = signGot[today]();
+		cell.SendMessage("GetReward");
+		cell.SendMessage("GetReward");
+		Assert.Equal(before + signCount[today], signGot[today]());
+		Assert.True(cell.itemReceiveSign.activeSelf);
+
+		Reload();
+		Assert.Equal(before + signCount[today], signGot[today]());
+		cell = Day(OpenSignIn(), today);
+		Assert.True(cell.itemReceiveSign.activeSelf);
+		cell.SendMessage("GetReward");
+		Assert.Equal(before + signCount[today], signGot[today]());
+	}
+
+	[Fact]
+	public void SignInMakeUpCostsDiamondsAndLaterDaysWait()
+	{
+		Boot();
+		Global.loginSignReceiveList = Enumerable.Repeat(true, 7).ToList();
+		Global.lastLoginTime = DateTime.Now.AddDays(-8);
+		LoginReward login = OpenSignIn();
+		Assert.Equal(Enumerable.Repeat(false, 7), Global.loginSignReceiveList);
+		// The clock cannot be set: today becomes Thursday.
+		typeof(LoginReward).GetField("todayIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(login, 3);
+		Day(login, 6).SendMessage("GetReward");
+		Assert.False(Global.loginSignReceiveList[6]);
+		Assert.Null(LastToast());
+
+		Global.currentDiamond = 5;
+		int gold = Global.currentGold;
+		Day(login, 0).SendMessage("GetReward");
+		Assert.Equal("您确定花费10钻石来补签么?", LastToast().infoLabel.text);
+		Press(LastToast(), "Button01Callback");
+		Assert.StartsWith("你的钻石不足，还缺少[ff0000]5个钻石", LastToast().infoLabel.text);
+		Assert.False(Global.loginSignReceiveList[0]);
+		Assert.Equal(5, Global.currentDiamond);
+
+		Global.currentDiamond = 10;
+		Day(login, 0).SendMessage("GetReward");
+		Press(LastToast(), "Button01Callback");
+		Assert.Equal(0, Global.currentDiamond);
+		Assert.Equal(gold + 1000, Global.currentGold);
+		Assert.True(Global.loginSignReceiveList[0]);
+	}
+
+	[Fact]
+	public void OnlineRewardsComeBackTheNextDay()
+	{
+		Boot();
+		RewardPrefab();
+		Global.lastOnlineRewardTime = DateTime.Now.AddDays(-1.5);
+		Global.onlineReceiveList = new List<bool> { true, true, true };
+		Global.onlineLapsedTime = 2000;
+		ui.ShowRewardUI();
+		EngineLoop.Step();
+		Press(Shown<RewardUI>(), "OnlineAction");
+		OnlineUI online = Shown<OnlineUI>();
+		Assert.Equal(new[] { false, false, false }, Global.onlineReceiveList);
+		Assert.True(Global.onlineLapsedTime < 1);
+		Assert.False(online.receiveButton[0].activeSelf);
+		Reload();
+		Assert.Equal(DateTime.Now.Date, Global.lastOnlineRewardTime);
+	}
+
+	[Fact]
+	public void J41_DeluxeWelcomeGiftIsPaidOnce()
+	{
+		Boot();
+		GameUI prefab = GamePrefab();
+		BootScene.Wire(prefab.superGiftsRoot.AddComponent<StartLoginReward>());
+		prefab.superGiftsRoot.SetActive(false);
+		Asset(prefab);
+		Application.platform = RuntimePlatform.Android;
+		ui.ShowGameUI();
+		EngineLoop.Step();
+		GameUI game = Shown<GameUI>();
+		Assert.True(game.gameSuperGiftsButton.activeSelf);
+		Press(game, "SuperGiftsCallback");
+		StartLoginReward gift = game.superGiftsRoot.GetComponent<StartLoginReward>();
+		Assert.False(Global.isRun);
+		Assert.False(Global.showStartLoginReward);
+
+		int diamonds = Global.currentDiamond, bombs = Global.currentBomb, gold = Global.currentGold;
+		gift.SendMessage("ReceiveReward");
+		Assert.Empty(AndroidDevice.calls);
+		gift.DropCallback();
+		gift.SendMessage("ReceiveReward");
+		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, MM_PAYCODE_STARTLOGIN)", AndroidDevice.calls);
+		Assert.Same(gift.gameObject, Global.curPayPage);
+		Assert.False(ui.exchangeUI.activeSelf);
+		Assert.Equal(diamonds, Global.currentDiamond);
+		Assert.True(Global.startLoginReward);
+
+		gift.ReceiveRewardCallback("30000889837812");
+		Assert.Equal(diamonds + 488, Global.currentDiamond);
+		Assert.Equal(bombs + 30, Global.currentBomb);
+		Assert.Equal(gold + 19999, Global.currentGold);
+		EngineLoop.Run(1.6f);
+		Assert.True(gift.popRoot.activeSelf);
+		gift.EffectCallback();
+		EngineLoop.Step();
+		Assert.False(gift);
+		Assert.False(game.gameSuperGiftsButton);
+		Assert.True(Global.isRun);
+		Reload();
+		Assert.False(Global.startLoginReward);
+		Assert.Equal(diamonds + 488, Global.currentDiamond);
+		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+	}
+
+	[Fact]
+	public void J42_AchievementClaimedOnceWhenReached()
+	{
+		Boot();
+		AchievementUI prefab = ui.prefabAchievementUI.GetComponent<AchievementUI>();
+		prefab.prefabAchievementReward = BootScene.Prefab<AchievementItem>("AchievementItem").gameObject;
+		prefab.scrollRoot.AddComponent<UIPanel>();
+		Asset(prefab);
+		ui.ShowAchievementUI();
+		EngineLoop.Step();
+		AchievementUI screen = Shown<AchievementUI>();
+		Assert.Equal(99, Global.achievementReceiveList.Count);
+		int gold = Global.currentGold;
+		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
+		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需升1级", LastToast().infoLabel.text);
+		Assert.False(Global.achievementReceiveList[0]);
+
+		Global.currentLevel = 2;
+		AchievementTips.self.AchievementComplete(AchievementTips.COMPLETE_TYPE.COMPLETET_LEVELCLEAR);
+		ui.RefrushAchievementUI();
+		EngineLoop.Step();
+		Assert.True(screen.receiveTipsList[0].activeSelf);
+		AchievementItem item = screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>();
+		Assert.Equal("AchievementItemFG", item.itemBG.spriteName);
+		item.ReceiveAction();
+		item.ReceiveAction();
+		Assert.Equal(gold + 500, Global.currentGold);
+		Assert.Equal((gold + 500).ToString(), screen.goldLabel.text);
+		Assert.False(screen.receiveTipsList[0].activeSelf);
+		Assert.False(Global.isAchievementReward);
+		Reload();
+		Assert.True(Global.achievementReceiveList[0]);
+
+		// Below 100 the toast follows the open tab: kills still needed on the fight tab.
+		Press(screen, "FightTabAction");
+		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
+		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需杀敌50", LastToast().infoLabel.text);
+		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+	}
+
+	static ShopUI OpenShop()
+	{
+		ui.prefabShopUI.GetComponent<ShopUI>().prefabShopItem = BootScene.Prefab<ShopItem>("ShopItem").gameObject;
+		ui.ShowShopUI();
+		EngineLoop.Step();
+		return Shown<ShopUI>();
+	}
+
+	static ShopItem[] Cells(ShopUI shop) { return shop.shopListRoot.GetComponentsInChildren<ShopItem>(); }
+
+	[Fact]
+	public void J44_ShopSellsATableRowForDiamonds()
+	{
+		Boot();
+		ShopUI shop = OpenShop();
+		Assert.Equal(5, Cells(shop).Length);
+		ui.ShowShopPropTab();
+		EngineLoop.Step();
+		ShopItem[] cells = Cells(shop);
+		Assert.Equal(10, cells.Length);
+		ShopItem bombCell = cells[2];
+		Assert.Equal("紧急支援", bombCell.itemNameLabel.text);
+		Assert.Equal("X5", bombCell.itemCountLabel.text);
+		Assert.Equal("10", bombCell.itemCastLabel.text);
+
+		Application.platform = RuntimePlatform.Android;
+		Global.currentDiamond = 15;
+		int bombs = Global.currentBomb, spent = Global.spendDiamondTotalCount;
+		bombCell.SendMessage("SelectSelf");
+		Assert.Equal("你是否要购买紧急支援X5?", LastToast().infoLabel.text);
+		Press(LastToast(), "Button01Callback");
+		Assert.Equal(5, Global.currentDiamond);
+		Assert.Equal(bombs + 5, Global.currentBomb);
+		Assert.Equal(spent + 10, Global.spendDiamondTotalCount);
+		Assert.Equal("5", shop.diamondLabel.text);
+		Assert.Contains("购买成功,本次消耗10钻石,获得紧急支援X5.", AndroidDevice.toasts);
+		Assert.Null(LastToast());
+		Reload();
+		Assert.Equal(bombs + 5, Global.currentBomb);
+		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+	}
+
+	[Fact]
+	public void ShopShortageOffersTheSmallestDiamondPack()
+	{
+		Boot();
+		ShopUI shop = OpenShop();
+		ui.ShowShopPropTab();
+		EngineLoop.Step();
+		Application.platform = RuntimePlatform.Android;
+		Global.currentDiamond = 5;
+		int bombs = Global.currentBomb;
+		Cells(shop)[2].SendMessage("SelectSelf");
+		Press(LastToast(), "Button01Callback");
+		ToastItem offer = LastToast();
+		Assert.StartsWith("你的钻石不足，还缺少[ff0000]5个钻石", offer.infoLabel.text);
+		Assert.Equal(5, Global.currentDiamond);
+		Assert.Equal(bombs, Global.currentBomb);
+
+		// Button01 buys the 100-diamond pack: answered unpaid, nothing; a paid answer credits it.
+		offer.SendMessage("Button01Callback");
+		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, <PAYCODE_01>)", AndroidDevice.calls);
+		Assert.False(ui.exchangeUI.activeSelf);
+		Assert.Equal(5, Global.currentDiamond);
+		PaidAnswer("30000889837801");
+		EngineLoop.Step();
+		Assert.Equal(105, Global.currentDiamond);
+		Assert.Equal("105", shop.diamondLabel.text);
+		Assert.False(offer);
+
+		// Once identifying is free, its row is hidden and the permanent identify pack is refused.
+		Global.currentFreeIdentify = 1;
+		ui.ShowShopUI();
+		EngineLoop.Step();
+		shop = Shown<ShopUI>();
+		Cells(shop)[1].SendMessage("SelectSelf");
+		Assert.Equal("您已经购买过了,无需再次购买!", LastToast().infoLabel.text);
+		Assert.DoesNotContain(AndroidDevice.calls, c => c.Contains("PAYCODE_PLACEHOLDER_08"));
+		ui.ShowShopPropTab();
+		EngineLoop.Step();
+		Assert.Equal(9, Cells(shop).Length);
+	}
+
+	[Fact]
+	public void ShopGiftPackNeedsAPaidAnswerAndComesOnce()
+	{
+		Boot();
+		ShopUI shop = OpenShop();
+		Application.platform = RuntimePlatform.Android;
+		int bag = Global.currentItemList.Count;
+		Cells(shop)[3].SendMessage("SelectSelf");
+		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, PAYCODE_PLACEHOLDER_10)", AndroidDevice.calls);
+		Assert.Same(shop.gameObject, Global.curPayPage);
+		Assert.False(ui.exchangeUI.activeSelf);
+		Assert.Equal(bag, Global.currentItemList.Count);
+
+		// A paid answer for a placeholder code matches no product either.
+		AndroidDevice.answerPaid = true;
+		Cells(shop)[3].SendMessage("SelectSelf");
+		Assert.Equal(0, Global.GetItemTotalCountByBag(100025));
+
+		PaidAnswer("30000889837810");
+		PaidAnswer("30000889837810");
+		Assert.Equal(1, Global.GetItemTotalCountByBag(100025));
+		Assert.StartsWith("购买物品成功", LastToast().infoLabel.text);
+		Reload();
+		Assert.Equal(1, Global.GetItemTotalCountByBag(100025));
+	}
+
+	[Fact]
+	public void J45_DiamondPackGoesThroughThePaySdk()
+	{
+		Boot();
+		ShopUI shop = OpenShop();
+		Press(shop, "BuyDiamond");
+		PayUI pay = Shown<PayUI>();
+		Assert.Equal("X1725", pay.payLabel03.text);
+		int diamonds = Global.currentDiamond, recharged = Global.diamondTotalCount;
+		pay.SendMessage("PayAction03");
+		Assert.Empty(AndroidDevice.calls);
+
+		Application.platform = RuntimePlatform.Android;
+		pay.SendMessage("PayAction03");
+		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, PAYCODE_PLACEHOLDER_04)", AndroidDevice.calls);
+		Assert.Same(pay.gameObject, Global.curPayPage);
+		Assert.False(ui.exchangeUI.activeSelf);
+		Assert.Equal(diamonds, Global.currentDiamond);
+
+		PaidAnswer("30000889837804");
+		Assert.Equal(diamonds + 1725, Global.currentDiamond);
+		Assert.Equal(recharged + 1725, Global.diamondTotalCount);
+		Assert.False(Global.firstBuy);
+		Assert.Equal((diamonds + 1725).ToString(), pay.diamondLabel.text);
+		Press(pay, "ClosePayUI");
+		Assert.False(pay);
+		Assert.Equal((diamonds + 1725).ToString(), shop.diamondLabel.text);
+		Reload();
+		Assert.Equal(diamonds + 1725, Global.currentDiamond);
+		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+	}
+
+	static void Click()
+	{
+		Input.SetMouseButton(0, true);
+		EngineLoop.Step();
+		Input.SetMouseButton(0, false);
+		EngineLoop.Step();
+	}
+
+	[Fact]
+	public void J48_GameTutorialStepsOnClicksAndTimeThenEnds()
+	{
+		Boot();
+		ui.prefabGuideSets.GetComponent<GuideSets>().prefabGuideTarget = BootScene.Prefab<Transform>("GuideTarget").gameObject;
+		Joystick stick = BootScene.Make<Joystick>("Joystick", "JOYSTICK");
+		GameObject fireButton = new GameObject("ButtonNormalFire");
+		fireButton.AddComponent<GUITexture>();
+		Button fire = fireButton.AddComponent<Button>();
+		Global.gameGuide = true;
+		Global.currentSelectLevelID = 150001;
+		Global.isRun = true;
+		FAccess_Data guideData = null;
+		FAccess_Loader.Handle().GetAccessData("Guide", ref guideData);
+		EFProperty row = null;
+		guideData.GetProperty(201003, ref row);
+		row.SetValue("TriggerType", 3);
+		row.SetValue("WaitTime", 1f);
+		try
+		{
+			ui.ShowGuideUI();
+			EngineLoop.Step();
+			GuideSets guide = ui.guideSets.GetComponent<GuideSets>();
+			Assert.False(Global.isRun);
+			Assert.True(stick.lockJoystick);
+			Assert.True(fire.lockButton);
+			Assert.True(ui.lockPause);
+			Assert.Equal("引导201第1步,点击继续", guide.guideInfoLabel.text);
+			EngineLoop.Step();
+			Assert.Equal(201001, guide.currentStep);
+			Click();
+			Click();
+			Assert.Equal(201003, guide.currentStep);
+			EngineLoop.Run(0.9f);
+			Assert.Equal(201003, guide.currentStep);
+			EngineLoop.Run(0.2f);
+			Assert.Equal(201004, guide.currentStep);
+			Assert.False(stick.lockJoystick);
+
+			for (int i = 0; i < 31 && guide; i++)
+				Click();
+			Assert.False(guide);
+			Assert.False(Global.gameGuide);
+			Assert.False(ui.isGuideExist);
+			Assert.False(ui.lockPause);
+			Assert.False(stick.lockJoystick);
+			Assert.False(fire.lockButton);
+			Assert.True(Global.isRun);
+			Reload();
+			Assert.False(Global.gameGuide);
+			Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+		}
+		finally
+		{
+			row.SetValue("TriggerType", 0);
+			row.SetValue("WaitTime", 0f);
+		}
+	}
+}
