@@ -455,7 +455,7 @@ public class HealthAI : MonoBehaviour
 		if (showBloodBarLapsedTime < 0.5f && isShowBlood == true)
 		{
 			showBloodBarLapsedTime += Time.deltaTime;
-			if (showBloodBarLapsedTime > 0.5f && _bloodBar != null)
+			if (showBloodBarLapsedTime >= 0.5f && _bloodBar != null)
 			{
 				NGUITools.SetActive(_bloodBar.gameObject, true);
 			}
