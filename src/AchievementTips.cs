@@ -63,7 +63,7 @@ public class AchievementTips : MonoBehaviour
 				break;
 			}
 			int achieveValue = achievementAccessData.GetAccessPropValue<int>(achievementID, "AchieveValue");
-			if (value < 0 || achieveValue <= 0 || Global.achievementProgressList[i] >= 100)
+			if (value < 0 || Global.achievementProgressList[i] >= 100)
 				continue;
 
 			Global.achievementProgressList[i] = Mathf.Min(100, value * 100 / achieveValue);

@@ -9,7 +9,6 @@ public class LevelUpUI : MonoBehaviour {
 	public GameObject rewardUIRoot;
 	public List<GameObject> receiveButtonList = new List<GameObject>();
 	public List<GameObject> receiveSignList = new List<GameObject>();
-	public List<UILabel> rewardLabelList = new List<UILabel>();
 	
 	void Start() {
 		SetLevelUpReward();
@@ -19,12 +18,7 @@ public class LevelUpUI : MonoBehaviour {
 		for (int i = 0; i < receiveButtonList.Count; i++) {
 			bool isReceive = i < Global.levelUpReceiveList.Count && Global.levelUpReceiveList[i];
 			receiveButtonList[i].SetActive(!isReceive && Global.currentLevel >= i + 2);
-			if (i < receiveSignList.Count) {
-				receiveSignList[i].SetActive(isReceive);
-			}
-			if (i < rewardLabelList.Count) {
-				rewardLabelList[i].text = "金币X" + ((i + 2) * 500).ToString() + " 钻石X" + ((i + 2) * 5).ToString();
-			}
+			receiveSignList[i].SetActive(isReceive);
 		}
 		// Same rule as GameUI: a level reached but never listed, or a listed one not yet claimed.
 		Global.isLevelUpReward = Global.currentLevel - 1 > Global.levelUpReceiveList.Count || Global.levelUpReceiveList.Contains(false);

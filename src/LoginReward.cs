@@ -47,7 +47,7 @@ public class LoginReward : MonoBehaviour {
 	/// rewardID is the day 1..7, saveIndex its entry in the sign list.
 	/// </summary>
 	public void ReceiveSignReward(int rewardID, int saveIndex) {
-		if (saveIndex < 0 || saveIndex > todayIndex || Global.loginSignReceiveList[saveIndex]) {
+		if (saveIndex > todayIndex || Global.loginSignReceiveList[saveIndex]) {
 			return;
 		}
 		if (saveIndex == todayIndex) {
@@ -94,9 +94,7 @@ public class LoginReward : MonoBehaviour {
 			break;
 		}
 		Global.loginSignReceiveList[index] = true;
-		if (index < signItemList.Count) {
-			signItemList[index].GetComponent<WeekLoginReward>().SetReceiveSign(true);
-		}
+		signItemList[index].GetComponent<WeekLoginReward>().SetReceiveSign(true);
 		SaveData();
 		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_RECIEVE, signNameArry[index] + "X" + count.ToString());
 	}

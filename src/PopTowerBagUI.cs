@@ -50,7 +50,7 @@ public class PopTowerBagUI : MonoBehaviour
 	//called by the chosen TowerItem
 	public void PlaceTower(int towerIndex)
 	{
-		if(towerIndex < 0 || towerIndex >= Global.currentTowerList.Count || towerAccessData == null)
+		if(towerAccessData == null)
 			return;
 		int itemID = Global.currentTowerList[towerIndex].itemID;
 		int level = Global.currentTowerList[towerIndex].enchantlvl;

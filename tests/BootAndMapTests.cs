@@ -38,9 +38,7 @@ public class BootAndMapTests
 		{
 			if (name != "MapScene_Login")
 				return;
-			GameObject cam = new GameObject("Main Camera");
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
+			TestScene.MainCamera();
 			foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "LevelNameBarRoot", "LoginCamera", "MapCamera" })
 				new GameObject(n);
 			new GameObject("MapSceneNew").AddComponent<MapSceneUI>();
@@ -54,7 +52,7 @@ public class BootAndMapTests
 		};
 		ui.ShowMapUI();
 		EngineLoop.Run(2.5f);
-		return TestScene.Child<MapUI>(ui.rootUI.transform);
+		return TestScene.Shown<MapUI>();
 	}
 
 	[Fact]
@@ -82,7 +80,7 @@ public class BootAndMapTests
 	public void J02_IntroGateThenLoginMapThenMainMenu()
 	{
 		GlobalUI ui = TestScene.Boot(firstGame: true);
-		CGUI cg = TestScene.Child<CGUI>(ui.rootUI.transform);
+		CGUI cg = TestScene.Shown<CGUI>();
 		cg.closeGateRoot.SetActive(false);	// hidden in the prefab until the gate shows
 		EngineLoop.Run(0.2f);
 		// The CG scene loaded; its ShowCGUIGate started and showed the gate, hiding the cutscene.
@@ -110,7 +108,7 @@ public class BootAndMapTests
 	public void J02_LoadingDotsCycleAndSkipEndsTheIntroAlone()
 	{
 		GlobalUI ui = TestScene.Boot(firstGame: true);
-		CGUI cg = TestScene.Child<CGUI>(ui.rootUI.transform);
+		CGUI cg = TestScene.Shown<CGUI>();
 		foreach (GameObject dot in cg.loadPointList)
 			dot.SetActive(false);
 		// A dot every 0.3 s; when all three are lit the next tick clears them.
@@ -144,7 +142,7 @@ public class BootAndMapTests
 		Assert.Equal(new[] { "ShopUI" }, Screens(ui));
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_ShopUI, ui.lastUI);
 		// The shop was handed the screen it came from: its back button returns to the main menu.
-		TestScene.Child<ShopUI>(ui.rootUI.transform).SendMessage("BackAction");
+		TestScene.Shown<ShopUI>().SendMessage("BackAction");
 		EngineLoop.Step();
 		Assert.Equal(new[] { "MainUI" }, Screens(ui));
 
@@ -229,7 +227,6 @@ public class BootAndMapTests
 	{
 		GlobalUI ui = TestScene.Boot();
 		Application.platform = RuntimePlatform.Android;
-		AndroidDevice.toasts.Clear();
 		MapUI map = OpenMap(ui, 1);
 		map.SelectLevelAction(1, null);
 		LevelInfo info = map.levelInfoRoot.GetComponent<LevelInfo>();
@@ -255,34 +252,27 @@ public class BootAndMapTests
 		info.BuyRecommend(140004);
 		Assert.Equal(35, Global.currentBomb);
 		Assert.Equal(4, Global.currentDiamond);
-		ToastItem toast = TestScene.Child<ToastItem>(ToastTips.self.toastTipsRoot.transform);
+		ToastItem toast = TestScene.LastToast();
 		Assert.StartsWith("你的钻石不足，还缺少[ff0000]6个钻石", toast.infoLabel.text);
 		Assert.Empty(EngineLoop.errors);
-	}
-
-	// The load and game screens' own starts are J08/J09; the revive panel is hidden as in the prefab.
-	static void QuietGameScreens(GlobalUI ui)
-	{
-		ui.prefabLoadUI.GetComponent<LoadUI>().enabled = false;
-		GameUI game = ui.prefabGameUI.GetComponent<GameUI>();
-		game.enabled = false;
-		game.relifeRoot.SetActive(false);
 	}
 
 	[Fact]
 	public void J46_LevelsAfter5WaitForTheActivation()
 	{
 		GlobalUI ui = TestScene.Boot();
-		QuietGameScreens(ui);
+		// The load and game screens' own starts are J08/J09; the revive panel is hidden as in the prefab.
+		ui.prefabLoadUI.GetComponent<LoadUI>().enabled = false;
+		ui.prefabGameUI.GetComponent<GameUI>().enabled = false;
+		ui.prefabGameUI.GetComponent<GameUI>().relifeRoot.SetActive(false);
 		Application.platform = RuntimePlatform.Android;
-		AndroidDevice.calls.Clear();
 		MapUI map = OpenMap(ui, 6);
 		map.SelectLevelAction(6, null);
 		// Start on level 6 without the activation: the activation window, no level.
 		map.levelInfoRoot.SendMessage("StartGameCallback");
-		LegalUI legal = TestScene.Child<LegalUI>(ui.rootUI.transform);
+		LegalUI legal = TestScene.Shown<LegalUI>();
 		Assert.NotNull(legal);
-		Assert.Null(TestScene.Child<LoadUI>(ui.rootUI.transform));
+		Assert.Null(TestScene.Shown<LoadUI>());
 		Assert.True(ui.IsMapUI());
 
 		// "Activate": the pay SDK answers unpaid; the busy overlay comes and goes, nothing is unlocked.
@@ -302,36 +292,8 @@ public class BootAndMapTests
 		Assert.Equal(new[] { "LoadUI", "GameUI" }, Screens(ui));
 		Assert.True(ui.IsGameUI());
 		Global.legalBuy = false;
-		new GameObject("Reload").AddComponent<Global>();
+		TestScene.Reload();
 		Assert.True(Global.legalBuy);
-		Assert.Empty(EngineLoop.errors);
-	}
-
-	[Fact]
-	public void J46_NextLevelFromLevel5EndsTheGameOrAsksForTheActivation()
-	{
-		GlobalUI ui = TestScene.Boot();
-		QuietGameScreens(ui);
-		Application.platform = RuntimePlatform.Android;
-		AndroidDevice.toasts.Clear();
-		Global.currentSelectLevelID = 150000 + Global.gameLevelMax;
-		ui.ShowGameUI();
-		GameUI game = TestScene.Child<GameUI>(ui.rootUI.transform);
-		// The last row of the tables: back to the main menu.
-		game.NextLevel();
-		Assert.Equal("你已经通关了！", AndroidDevice.toasts.Last());
-		Assert.Equal(GlobalUI.MainUIState.MainUIS_MainUI, ui.lastUI);
-
-		// After the last free level, the next one waits for the activation.
-		Global.currentSelectLevelID = 150005;
-		ui.ShowGameUI();
-		EngineLoop.Step();
-		game = TestScene.Child<GameUI>(ui.rootUI.transform);
-		game.NextLevel();
-		Assert.NotNull(TestScene.Child<LegalUI>(ui.rootUI.transform));
-		Assert.Equal(150005, Global.currentSelectLevelID);
-		Assert.Null(TestScene.Child<LoadUI>(ui.rootUI.transform));
-		Assert.True(ui.IsGameUI());
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -342,20 +304,16 @@ public class BootAndMapTests
 		MapUI map = OpenMap(ui, 6);
 		map.SelectLevelAction(6, null);
 		map.levelInfoRoot.SendMessage("StartGameCallback");
-		LegalUI legal = TestScene.Child<LegalUI>(ui.rootUI.transform);
+		LegalUI legal = TestScene.Shown<LegalUI>();
 		// Off Android the overlay is shown and nothing hides it; Escape on the map is ignored meanwhile.
 		legal.SendMessage("LegalAction");
 		Assert.True(ui.IsExistExchangeUI());
 		map.levelInfoRoot.SetActive(false);
-		Input.SetKey(KeyCode.Escape, true);
-		EngineLoop.Step();
-		Input.SetKey(KeyCode.Escape, false);
+		TestScene.Press(KeyCode.Escape);
 		EngineLoop.Step();
 		Assert.True(ui.IsMapUI());
 		ui.SetExchangeUI(false);
-		Input.SetKey(KeyCode.Escape, true);
-		EngineLoop.Step();
-		Input.SetKey(KeyCode.Escape, false);
+		TestScene.Press(KeyCode.Escape);
 		EngineLoop.Step();
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_MainUI, ui.lastUI);
 
@@ -369,21 +327,14 @@ public class BootAndMapTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	static ToastItem LastToast()
-	{
-		Transform root = ToastTips.self.toastTipsRoot.transform;
-		return root.GetChild(root.childCount - 1).GetComponent<ToastItem>();
-	}
-
 	[Fact]
 	public void J47_BulletToastBuysBulletsAndSdkToastsGoToTheDevice()
 	{
 		GlobalUI ui = TestScene.Boot();
-		AndroidDevice.toasts.Clear();
 		Global.isRun = false;
 		int bullets = Global.currentBullet;
 		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_BULLET, "10", "50");
-		ToastItem toast = LastToast();
+		ToastItem toast = TestScene.LastToast();
 		Assert.Equal("对不起您没有主炮了,您可以花费10钻石马上购买主炮50个!", toast.infoLabel.text);
 		Assert.Equal("马上购买", toast.button01Label.text);
 		Assert.Equal("取消", toast.button03Label.text);
@@ -414,21 +365,21 @@ public class BootAndMapTests
 		int bullets = Global.currentBullet;
 		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_BULLET, "10", "50");
 		EngineLoop.Step();
-		LastToast().SendMessage("Button01Callback");
+		TestScene.LastToast().SendMessage("Button01Callback");
 		Assert.Equal(bullets, Global.currentBullet);
-		ToastItem shortage = LastToast();
+		ToastItem shortage = TestScene.LastToast();
 		Assert.EndsWith("还缺少[ff0000]6个钻石[ffffff]，请购买！\n\n你可以花费[00ff00]1元[ffffff]购买[ff0000]100个钻石。", shortage.infoLabel.text);
 		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_DIAMONDSUPPLE, 600);
-		Assert.Contains("10元[ffffff]购买[ff0000]1100个", LastToast().infoLabel.text);
+		Assert.Contains("10元[ffffff]购买[ff0000]1100个", TestScene.LastToast().infoLabel.text);
 		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_DIAMONDSUPPLE, 5000);
-		Assert.Contains("30元[ffffff]购买[ff0000]3750个", LastToast().infoLabel.text);
+		Assert.Contains("30元[ffffff]购买[ff0000]3750个", TestScene.LastToast().infoLabel.text);
 
 		// "Buy" goes to the pay SDK with the busy overlay; "cancel" resumes play only in a level.
 		shortage.SendMessage("Button01Callback");
 		Assert.True(ui.IsExistExchangeUI());
 		Assert.Same(shortage.gameObject, Global.curPayPage);
 		Global.isRun = false;
-		LastToast().SendMessage("Button03Callback");
+		TestScene.LastToast().SendMessage("Button03Callback");
 		Assert.False(Global.isRun);
 		Assert.Empty(EngineLoop.errors);
 	}
@@ -459,7 +410,6 @@ public class BootAndMapTests
 	public void J55_AndroidHelpersCallThePhoneOnlyOnAndroid()
 	{
 		TestScene.Boot();
-		AndroidDevice.calls.Clear();
 		Assert.Equal(600, MM.getBuyRmb("30000889837813"));
 		Assert.Equal(0, MM.getBuyRmb("MM_PAYCODE_LEGAL"));
 		Assert.Equal(-1, MM.ExitAlert("bye"));

@@ -13,7 +13,7 @@ public class DataTableTests
     }
 
     [Fact]
-    public void TablesLoadAndAnswerTypedReads()
+    public void J51_TablesLoadAndAnswerTypedReads()
     {
         foreach (string name in new[] { "Achievement", "Drop", "Exchange", "GiftsDrop", "Goods", "Guide", "Item", "Level", "Mission", "Prop", "Sets", "Shop", "Tower" })
         {
@@ -36,18 +36,15 @@ public class DataTableTests
         Assert.Equal(2, mission.GetAccessPropValue<int>(150003, "LevelDifficult"));
         Assert.Equal("null", mission.GetAccessPropValue<string>(150001, "Mission02"));
         Assert.Equal(new List<int> { 260001, 260002 }, Table("Exchange").GetProperty<int>("RecommendType", 1));
+
+        // A missing table: false and null.
+        FAccess_Data none = new FAccess_Data();
+        Assert.False(FAccess_Loader.Handle().GetAccessData("NoSuchTable", ref none));
+        Assert.Null(none);
     }
 
     [Fact]
-    public void MissingTableGivesFalse()
-    {
-        FAccess_Data data = new FAccess_Data();
-        Assert.False(FAccess_Loader.Handle().GetAccessData("NoSuchTable", ref data));
-        Assert.Null(data);
-    }
-
-    [Fact]
-    public void PropertyRoundTripsThroughSerialize()
+    public void J51_PropertyRoundTripsThroughSerialize()
     {
         EFProperty prop = new EFProperty();
         prop.SetValue("I", -7);

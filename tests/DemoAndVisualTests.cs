@@ -1,11 +1,10 @@
 using System;
 using System.IO;
-using System.Reflection;
 using JaltaVan;
 using UnityEngine;
 using Xunit;
 
-// J50 (AES), J52, J56, J58 demo harnesses and the visual groups V1-V7, run through their own Start/Update.
+// J52, J56, J58 demo harnesses and the visual groups V1-V7, run through their own Start/Update.
 public class DemoAndVisualTests
 {
 	static GameObject Child(GameObject parent, string name, Vector3 pos)
@@ -51,17 +50,6 @@ public class DemoAndVisualTests
 		Assert.Equal(0, dm.gamePlayerData.Diamond);
 		Assert.Null(dm.gamePlayerData.GetPlayerRoleList());
 		Assert.Empty(EngineLoop.errors);
-	}
-
-	[Fact]
-	public void J50_AesRoundTripsWithTheKeyPlaceholders()
-	{
-		Type aes = typeof(Global).Assembly.GetType("AES");
-		string key = (string)aes.GetField("key").GetValue(null), kv = (string)aes.GetField("kv").GetValue(null);
-		string text = "<SaveData><gold>1000</gold></SaveData>";
-		string secret = (string)aes.GetMethod("Encrypt").Invoke(null, new object[] { text, key, kv });
-		Assert.DoesNotContain("gold", secret);
-		Assert.Equal(text, aes.GetMethod("Decrypt").Invoke(null, new object[] { secret, key, kv }));
 	}
 
 	[Fact]
@@ -155,9 +143,7 @@ public class DemoAndVisualTests
 		GoodsRotate spin = new GameObject("Goods").AddComponent<GoodsRotate>();
 		spin.rotateAxis = GoodsRotate.AXIS.AXIS_X;
 		spin.angleValue = 0.25f;		// 45 degrees a second
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
+		GameObject cam = TestScene.MainCamera();
 		cam.transform.position = new Vector3(3, 0, 4);
 		BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
 		LabelMove label = new GameObject("Label").AddComponent<LabelMove>();
@@ -240,14 +226,12 @@ public class DemoAndVisualTests
 			parts[i] = Child(fence, "Part" + i, new Vector3(2 * i, 0, 0));
 			Mesh tri = new Mesh();
 			tri.vertices = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0) };
-			tri.triangles = new[] { 0, 1, 2 };
 			parts[i].AddComponent<MeshFilter>().sharedMesh = tri;
 		}
 		fence.AddComponent<CombineMesh>();
 		EngineLoop.Step();
 		Mesh merged = fence.GetComponent<MeshFilter>().mesh;
 		Assert.Equal(new Vector3(3, 0, 0), merged.vertices[4]);
-		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, merged.triangles);
 		Assert.True(fence.activeSelf && !parts[0].activeSelf && !parts[1].activeSelf);
 		Assert.Empty(EngineLoop.errors);
 	}

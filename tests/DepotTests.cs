@@ -40,7 +40,7 @@ public class DepotTests
 		Resources.Register("Prefabs/" + c.name, c.gameObject);
 		show();
 		EngineLoop.Step();
-		return ui.rootUI.GetComponentInChildren<T>();
+		return TestScene.Shown<T>();
 	}
 
 	static GameObject Cell<T>(string name) where T : Component
@@ -88,13 +88,7 @@ public class DepotTests
 
 	static string LastToast()
 	{
-		Transform t = ToastTips.self.toastTipsRoot.transform;
-		return t.childCount == 0 ? null : t.GetChild(t.childCount - 1).GetComponent<ToastItem>().infoLabel.text;
-	}
-
-	static string SavePath()
-	{
-		return Path.Combine(Application.persistentDataPath, "GameSave.dat");
+		return TestScene.LastToast().infoLabel.text;
 	}
 
 	static List<int> Ids()
@@ -163,13 +157,13 @@ public class DepotTests
 	{
 		DepotUI d = Depot(Boot(Item(110010)));
 		Child(d.testItemRoot, 0).SendMessage("SelectSelf");
-		File.Delete(SavePath());
+		File.Delete(TestScene.SavePath());
 		d.ReplaceEquip();
 		Assert.Equal(110010, Global.useEquipList[4].itemID);
 		Assert.Equal(new List<int> { 110005 }, Ids());
 		Assert.Equal("Icon05_02", d.useEquipList[4].GetComponent<UseEquip>().itemSprite.spriteName);
 		Assert.Equal("18/40", Text(d.weightLabel));
-		Assert.True(File.Exists(SavePath()));
+		Assert.True(File.Exists(TestScene.SavePath()));
 	}
 
 	[Fact]
@@ -195,14 +189,14 @@ public class DepotTests
 		DepotUI d = Depot(Boot(Item(110006, 2, 4), Item(100001, 3)));
 		Child(d.testItemRoot, 0).SendMessage("SelectSelf");
 		Assert.Equal("380", Text(d.itemSellLabel));
-		File.Delete(SavePath());
+		File.Delete(TestScene.SavePath());
 		d.SellAction();
 		Assert.Equal(1380, Global.currentGold);
 		Assert.Equal("1380", Text(d.goldLabel));
 		Assert.Equal(new List<int> { 100001 }, Ids());
 		Assert.Equal(1, d.testItemRoot.transform.childCount);
 		Assert.False(d.sellButton.activeSelf);
-		Assert.True(File.Exists(SavePath()));
+		Assert.True(File.Exists(TestScene.SavePath()));
 		Child(d.testItemRoot, 0).SendMessage("SelectSelf");
 		d.SellAction();
 		Assert.Equal(1413, Global.currentGold);
@@ -216,7 +210,7 @@ public class DepotTests
 		int diamonds = Global.currentDiamond;
 		Child(d.testItemRoot, 0).SendMessage("SelectSelf");
 		Assert.True(d.useButton.GetComponent<UIImageButton>().isEnabled);
-		File.Delete(SavePath());
+		File.Delete(TestScene.SavePath());
 		d.UseAction();
 		Assert.Equal(2000, Global.currentGold);
 		Assert.Equal(diamonds + 50, Global.currentDiamond);
@@ -224,7 +218,7 @@ public class DepotTests
 		UseProp popup = d.usePropItemRoot.GetComponentInChildren<UseProp>();
 		Assert.Equal("IconGold01", popup.item03.spriteName);
 		Assert.Equal("X1000", popup.item03Label.text);
-		Assert.True(File.Exists(SavePath()));
+		Assert.True(File.Exists(TestScene.SavePath()));
 		// Any click closes the popup.
 		Input.SetMouseButton(0, true);
 		EngineLoop.Step();
@@ -273,7 +267,7 @@ public class DepotTests
 		Global.identifyEquipCount = 0;
 		Child(d.testItemRoot, 0).SendMessage("SelectSelf");
 		Assert.True(d.identifyButton.GetComponent<UIImageButton>().isEnabled);
-		File.Delete(SavePath());
+		File.Delete(TestScene.SavePath());
 		d.IdentifyAction();
 		Global.SAVE_ITEM got = Assert.Single(Global.currentItemList);
 		Assert.True(got.itemID >= 110001 && got.itemID <= 110005 || got.itemID >= 110011 && got.itemID <= 110015, got.itemID.ToString());
@@ -282,7 +276,7 @@ public class DepotTests
 		Assert.Equal(2, Global.currentIdentify);
 		Assert.Equal(1, Global.identifyEquipCount);
 		Assert.Equal(1, d.testItemRoot.transform.childCount);
-		Assert.True(File.Exists(SavePath()));
+		Assert.True(File.Exists(TestScene.SavePath()));
 	}
 
 	[Fact]
@@ -342,7 +336,7 @@ public class DepotTests
 		// Material 4 (+20) in slot 3 makes 80% a sure 100%.
 		e.EnhanceItemAction(e.enhanceItemList[3]);
 		Assert.Equal("100%", Text(e.successRateLabel));
-		File.Delete(SavePath());
+		File.Delete(TestScene.SavePath());
 		e.EnhanceAction();
 		Assert.Equal(1, Global.currentItemList[0].enchantlvl);
 		Assert.Equal(900, Global.currentGold);
@@ -352,7 +346,7 @@ public class DepotTests
 		Assert.Equal("[5cff64]1[ffffff]/10", Text(e.levelLabel));
 		Assert.Equal("150", Text(e.enhanceCastLabel));
 		Assert.Equal("64%", Text(e.successRateLabel));
-		Assert.True(File.Exists(SavePath()));
+		Assert.True(File.Exists(TestScene.SavePath()));
 
 		// Blocked until the effect reports its end.
 		e.EnhanceAction();
@@ -392,12 +386,11 @@ public class DepotTests
 
 		// At the maximum level: the SDK toast, nothing spent.
 		Application.platform = RuntimePlatform.Android;
-		AndroidDevice.toasts.Clear();
 		Global.currentGold = 5000;
 		Global.currentSelectIndex = 0;
 		ui.ShowEnhanceUI();
 		EngineLoop.Step();
-		e = ui.rootUI.GetComponentInChildren<EnhanceUI>();
+		e = TestScene.Shown<EnhanceUI>();
 		Assert.Equal("---", Text(e.successRateLabel));
 		e.EnhanceAction();
 		Assert.Equal(new List<string> { "该装备已强化到最高级别!" }, AndroidDevice.toasts);
@@ -440,14 +433,14 @@ public class DepotTests
 		ExchangeUI x = Exchange(ui);
 		int gold = Global.currentGold, diamonds = Global.currentDiamond;
 		int bullets = Global.currentBullet, bombs = Global.currentBomb, lives = Global.currentLife;
-		File.Delete(SavePath());
+		File.Delete(TestScene.SavePath());
 		x.gameObject.SendMessage("RaffleAction");
 		Assert.Equal(50, Global.currentPoints);
 		Assert.Equal("50", x.pointLabel.text);
 		int grants = Global.currentItemList.Count + (Global.currentBullet - bullets) / 50 + (Global.currentBomb - bombs) / 5 + (Global.currentLife - lives);
 		Assert.Equal(1, grants);
 		Assert.True(Global.currentGold >= gold && Global.currentDiamond >= diamonds);
-		Assert.True(File.Exists(SavePath()));
+		Assert.True(File.Exists(TestScene.SavePath()));
 
 		x.gameObject.SendMessage("RaffleAction");
 		Assert.StartsWith("积分不足", LastToast());

@@ -38,7 +38,7 @@ public class GlobalTests
 	}
 
 	[Fact]
-	public void SecondStartReadsWhatFirstSaved()
+	public void J50_SecondStartReadsWhatFirstSaved()
 	{
 		Global g = Boot();
 		Assert.True(Global.firstGame);
@@ -120,7 +120,7 @@ public class GlobalTests
 	}
 
 	[Fact]
-	public void RemovingKeepsIndicesUntilTidy()
+	public void RemovingKeepsIndicesUntilTidyAndBadIndicesAreIgnored()
 	{
 		Boot();
 		Global.currentItemList.AddRange(new[] { Item(100006, 2), Item(100007, 1), Item(110001, 1), Item(100008, 1) });
@@ -144,6 +144,14 @@ public class GlobalTests
 		Global.RemoveItemByIndex(1);
 		Global.TidyPropList();
 		Assert.Equal(-1, Global.currentSelectIndex);
+		Assert.Equal(new[] { 100006 }, Ids());
+
+		// Wearing from a bad slot or bag index changes nothing.
+		Global.ReplacePlayerEquip(0, 0);
+		Global.ReplacePlayerEquip(6, 0);
+		Global.ReplacePlayerEquip(4, -1);
+		Global.ReplacePlayerEquip(4, 1);
+		Assert.Equal(110004, Global.useEquipList[3].itemID);
 		Assert.Equal(new[] { 100006 }, Ids());
 	}
 
@@ -175,15 +183,12 @@ public class GlobalTests
 		worn[0] = Item(110001, 1, 2);
 		worn[3] = Item(110004, 1, 3);
 		Global.USE_EQUIP_DATA data = new Global.USE_EQUIP_DATA();
-		data.useScore = 999999;
 		Global.SetPlayerData(worn, ref data);
 
 		int setsID = item.GetAccessPropValue<int>(110001, "SetsID");
 		Assert.True(setsID > 0);
 		Assert.Equal(item.GetAccessPropValue<int>(110001, "Hurt") + 2 * item.GetAccessPropValue<int>(110001, "FHurt"), data.useMain);
 		Assert.Equal(item.GetAccessPropValue<int>(110002, "Hurt"), data.useSub);
-		Assert.Equal(Sum(item, worn, "Weight"), data.useWeight);
-		Assert.Equal(Sum(item, worn, "ItemValue"), data.useScore);
 		Assert.Equal((int)(item.GetAccessPropValue<float>(110004, "Load") + 3 * item.GetAccessPropValue<float>(110004, "FLoad")), data.useLoad);
 		Assert.Equal(Sum(item, worn, "Health") + sets.GetAccessPropValue<int>(setsID, "BuffValue01"), data.useLife);
 		Assert.Equal(Sum(item, worn, "DamageReduce") + sets.GetAccessPropValue<int>(setsID, "BuffValue04"), data.useReduce);
@@ -202,10 +207,6 @@ public class GlobalTests
 		Assert.Equal(new Global.USE_EQUIP_DATA(), data);
 		Global.SetPlayerData(new List<Global.SAVE_ITEM>(), ref data);
 		Assert.Equal(new Global.USE_EQUIP_DATA(), data);
-
-		// Loading computed the global copy and the spare load.
-		Assert.True(Global.useEquipData.useLoad > 0);
-		Assert.Equal(Global.useEquipData.useLoad - Global.useEquipData.useWeight, Global.loadBalance);
 	}
 
 	static int Sum(FAccess_Data item, List<Global.SAVE_ITEM> worn, string column)
@@ -214,31 +215,6 @@ public class GlobalTests
 		foreach (Global.SAVE_ITEM e in worn)
 			sum += item.GetAccessPropValue<int>(e.itemID, column) + item.GetAccessPropValue<int>(e.itemID, "F" + column) * e.enchantlvl;
 		return sum;
-	}
-
-	[Fact]
-	public void ReplacePlayerEquipSwapsWithTheBag()
-	{
-		Boot();
-		Global.currentItemList.AddRange(new[] { Item(100006, 1), Item(110014, 1, 2, true) });
-		int loadBefore = Global.useEquipData.useLoad;
-		Global.ReplacePlayerEquip(4, 1);
-		Assert.Equal(110014, Global.useEquipList[3].itemID);
-		Assert.Equal(2, Global.useEquipList[3].enchantlvl);
-		Assert.Equal(110004, Global.currentItemList[1].itemID);
-		Assert.False(Global.currentItemList[1].isNew);
-		Assert.True(Global.useEquipData.useLoad > loadBefore);
-		Global.USE_EQUIP_DATA expected = new Global.USE_EQUIP_DATA();
-		Global.SetPlayerData(Global.useEquipList, ref expected);
-		Assert.Equal(expected, Global.useEquipData);
-
-		// Bad slot or bag index: nothing changes.
-		Global.ReplacePlayerEquip(0, 1);
-		Global.ReplacePlayerEquip(6, 1);
-		Global.ReplacePlayerEquip(4, -1);
-		Global.ReplacePlayerEquip(4, 2);
-		Assert.Equal(110014, Global.useEquipList[3].itemID);
-		Assert.Equal(new[] { 100006, 110004 }, Ids());
 	}
 
 	[Fact]

@@ -7,21 +7,12 @@ using Xunit;
 // J18-J23, J26, J27, J43, J54, J57: mission endings, settlement and what follows, bosses, props, towers.
 public class LevelMissionTests
 {
-	// The boot scene with the game screen prefab as the real one holds it: dialogs hidden, labels and
-	// sprites on the settlement parts; no tutorial pending.
+	// The boot scene with the game screen prefab as the real one holds it; no tutorial pending.
 	static GlobalUI Boot()
 	{
 		GlobalUI ui = TestScene.Boot();
 		Global.gameGuide = Global.missionGuide = Global.limitTimeGuide = Global.equipGuide = Global.buffGuide = false;
-		GameUI g = ui.prefabGameUI.GetComponent<GameUI>();
-		foreach (GameObject go in new[] { g.settlementRoot, g.clearRoot, g.failRoot, g.missionRoot, g.pauseRoot, g.relifeRoot, g.maskForGround, g.bossAttackWarning, g.achievementTips })
-			go.SetActive(false);
-		foreach (GameObject go in g.settlementCountList.Concat(new[] { g.expValue, g.goldValue, g.timeValue, g.killValue, g.missionTitle01, g.missionTitle02, g.missionTitle03 }))
-			go.AddComponent<UILabel>();
-		foreach (GameObject go in g.settlementRewardList)
-			go.AddComponent<UISprite>();
-		g.bossAttackWarning.AddComponent<BossWarning>();
-		g.prefabGameStateTips = BootScene.Prefab<GameStateTips>("GameStateTips").gameObject;
+		TestScene.GameScreen(ui);
 		return ui;
 	}
 
@@ -46,7 +37,7 @@ public class LevelMissionTests
 		Global.currentSelectLevelID = levelID;
 		Application.sceneLoaded += name =>
 		{
-			Thing("Main Camera", "MainCamera", new Vector3(0, 20, -10)).AddComponent<Camera>();
+			TestScene.MainCamera().transform.position = new Vector3(0, 20, -10);
 			LevelEnemy level = new GameObject("PrefabLevelEnemy").AddComponent<LevelEnemy>();
 			level.prefabLevelPortal = BootScene.Prefab<Transform>("LevelPortal").gameObject;
 			level.baseWinEffect = BootScene.Prefab<Transform>("BaseWin").gameObject;
@@ -58,9 +49,7 @@ public class LevelMissionTests
 		GlobalUI.self.ShowGameUI();
 		Global.ResetGameData();
 		EngineLoop.Run(5);
-		Input.SetKey(KeyCode.Space, true);
-		EngineLoop.Step();
-		Input.SetKey(KeyCode.Space, false);
+		TestScene.Press(KeyCode.Space);
 		Game().SendMessage("MissionEnter");
 		for (int i = 0; i < 900 && !Global.isRun; i++)
 			EngineLoop.Step();
@@ -255,7 +244,7 @@ public class LevelMissionTests
 
 	static string SaveFile()
 	{
-		return File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameSave.dat"));
+		return File.ReadAllText(TestScene.SavePath());
 	}
 
 	[Fact]
@@ -339,9 +328,7 @@ public class LevelMissionTests
 	{
 		GlobalUI ui = Boot();
 		GameUI game = Settle(150004, true, 0);
-		Input.SetKey(KeyCode.Space, true);
-		EngineLoop.Step();
-		Input.SetKey(KeyCode.Space, false);
+		TestScene.Press(KeyCode.Space);
 		Assert.Equal(150005, Global.currentSelectLevelID);
 		Assert.Equal(150005, Global.lastSelectLevelID);
 		Assert.Single(ui.rootUI.GetComponentsInChildren<LoadUI>());
@@ -368,9 +355,11 @@ public class LevelMissionTests
 		EngineLoop.Step();
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_MainUI, ui.lastUI);
 
-		// Next from the last level goes to the main menu; from the last free level, to the paywall.
+		// Next from the last level ends the game; from the last free level, it waits for the activation (J46).
+		Application.platform = RuntimePlatform.Android;
 		Settle(150000 + Global.gameLevelMax, true, 0).NextLevel();
 		EngineLoop.Step();
+		Assert.Equal("你已经通关了！", AndroidDevice.toasts.Last());
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_MainUI, ui.lastUI);
 		Settle(150005, true, 0).NextLevel();
 		EngineLoop.Step();
@@ -385,9 +374,11 @@ public class LevelMissionTests
 		GlobalUI ui = Boot();
 		AchievementTips tips = AchievementTips.self;
 		tips.prefabAchievementShow.GetComponent<AchievementShow>().iconSprite.AddComponent<UISprite>();
-		Global.currentLevel = 2;
-		Global.killEnemyTotalCount = 50;
+		Global.currentLevel = 2;				// 240001: level 2
+		Global.killEnemyTotalCount = 50;		// 240002: 50 kills
+		Global.diamondTotalCount = 50;			// 240004: 100 diamonds recharged, half way
 		GameUI game = Settle(150001, true, 0);
+		Assert.Equal(new[] { 100, 100, 0, 50 }, Global.achievementProgressList.Take(4));
 		Transform root = tips.achievementShowRoot.transform;
 		Assert.Equal(1, root.childCount);
 		Assert.Equal("AchievementIcon01", root.GetChild(0).GetComponent<AchievementShow>().iconSprite.GetComponent<UISprite>().spriteName);
@@ -399,6 +390,17 @@ public class LevelMissionTests
 		EngineLoop.Step();
 		Assert.Equal(1, root.childCount);
 		Assert.Equal("AchievementIcon02", root.GetChild(0).GetComponent<AchievementShow>().iconSprite.GetComponent<UISprite>().spriteName);
+		root.GetChild(0).GetComponent<AchievementShow>().ShowCallback();
+		EngineLoop.Step();
+		Assert.Equal(0, root.childCount);
+
+		// Completed ones do not pop again; the recharge one completes later.
+		tips.AchievementComplete(AchievementTips.COMPLETE_TYPE.COMPLETET_GOLD);
+		Assert.Equal(0, root.childCount);
+		Global.diamondTotalCount = 100;
+		tips.AchievementComplete(AchievementTips.COMPLETE_TYPE.COMPLETET_GOLD);
+		Assert.Equal(100, Global.achievementProgressList[3]);
+		Assert.Equal(1, root.childCount);
 
 		// The next game screen takes the flag over as its red dot.
 		ui.ShowGameUI();
@@ -423,15 +425,15 @@ public class LevelMissionTests
 		Global.currentTowerList.Clear();
 		Global.AddTowerToBag(180001);
 		ui.ShowGameUI();
-		Thing("Main Camera", "MainCamera", Vector3.zero).AddComponent<Camera>();
+		TestScene.MainCamera();
 		TowerBase towerBase = Thing("TowerBase", "Untagged", new Vector3(10, 0, 0)).AddComponent<TowerBase>();
 		Thing("Enemy", "ENEMY", new Vector3(10, 0, 6));
 		EngineLoop.Step();
 
 		ui.PopTowerBagUI(towerBase.gameObject);
-		TestScene.Child<TowerItem>(Game().towerUIRoot.transform).SendMessage("SelectSelf");
+		Game().towerUIRoot.GetComponentInChildren<TowerItem>().SendMessage("SelectSelf");
 		EngineLoop.Step();
-		Assert.Null(TestScene.Child<PopTowerBagUI>(Game().towerUIRoot.transform));
+		Assert.Null(Game().towerUIRoot.GetComponentInChildren<PopTowerBagUI>());
 		GameObject tower = GameObject.FindGameObjectWithTag("TOWER");
 		Assert.Equal(new Vector3(10, 0, 0), tower.transform.position);
 		Assert.Equal(600, tower.GetComponent<HealthAI>().currentHealth);

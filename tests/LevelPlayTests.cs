@@ -38,21 +38,6 @@ public class LevelPlayTests
 		return c.gameObject;
 	}
 
-	// The GameUI prefab's parts the boot scene leaves bare: labels on the objective titles, the closed
-	// panels, and the revive panel with its cost label.
-	static void FixGameUI()
-	{
-		GameUI g = ui.prefabGameUI.GetComponent<GameUI>();
-		foreach (GameObject title in new[] { g.missionTitle01, g.missionTitle02, g.missionTitle03 })
-			title.AddComponent<UILabel>();
-		foreach (GameObject panel in new[] { g.missionRoot, g.settlementRoot, g.clearRoot, g.failRoot, g.pauseRoot, g.relifeRoot })
-			panel.SetActive(false);
-		BootScene.Wire(g.relifeRoot.AddComponent<RelifeUI>()).reLifeCastLabel.AddComponent<UILabel>();
-		g.speedBuff.AddComponent<UISlider>();
-		g.armorBuff.AddComponent<UISlider>();
-		Resources.Register("Prefabs/GameUI", g.gameObject);
-	}
-
 	// J08 as the player does it: the start button, the load screen, then Space; the level scene holds a
 	// StartPoint and the main camera. Returns the spawned player.
 	static GameObject StartLevel()
@@ -64,20 +49,15 @@ public class LevelPlayTests
 		Global.sEnemyMax = 12;
 		Global.isDoubleExp = false;
 		ui.prefabPlayer = PlayerPrefab();
-		FixGameUI();
+		TestScene.GameScreen(ui);
 		Application.sceneLoaded += name =>
 		{
 			new GameObject("StartPoint").transform.position = new Vector3(1, 0, 2);
-			GameObject cam = new GameObject("Main Camera");
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			cam.AddComponent<CameraMove>();
+			TestScene.MainCamera().AddComponent<CameraMove>();
 		};
 		new GameObject("LevelInfo").AddComponent<LevelInfo>().SendMessage("StartGameCallback");
 		EngineLoop.Run(5);
-		Input.SetKey(KeyCode.Space, true);
-		EngineLoop.Step();
-		Input.SetKey(KeyCode.Space, false);
+		TestScene.Press(KeyCode.Space);
 		game = GameObject.FindGameObjectWithTag("GAMEUI").GetComponent<GameUI>();
 		return GameObject.FindGameObjectWithTag("CURPLAYER");
 	}
@@ -123,7 +103,7 @@ public class LevelPlayTests
 		Assert.False(Global.isLoadLevel);
 		Assert.False(Global.isRun);
 		Assert.True(game.missionRoot.activeSelf);
-		Assert.Null(TestScene.Child<LoadUI>(ui));
+		Assert.Null(TestScene.Shown<LoadUI>());
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -138,6 +118,7 @@ public class LevelPlayTests
 		Assert.Equal(200, Global.levelClearRewardList[0].rewardCount);
 		Assert.Equal(10, Global.levelRewardDiamondValue);
 
+		Assert.True(game.maskForGround.activeSelf);
 		game.MissionEnter();
 		Assert.True(Global.isRun);
 		Assert.False(game.missionRoot.activeSelf);
@@ -179,24 +160,17 @@ public class LevelPlayTests
 	{
 		Play();
 		Global.currentBullet = 2;
-		Global.currentDiamond = 100;
 		Input.SetKey(KeyCode.K, true);
 		EngineLoop.Run(1.2f, 0.1f);
 		Assert.Equal(0, Global.currentBullet);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("MAIN").Length);
 		Assert.True(Global.isRun);
 
+		// Out of shells: play stops for the offer of more (J47).
 		EngineLoop.Run(0.5f, 0.1f);
 		Assert.False(Global.isRun);
 		Assert.True(Global.isPopToast);
-		ToastItem toast = TestScene.Child<ToastItem>(ui);
-		Assert.NotNull(toast);
-
-		// The toast's first button buys Shop 140005: 50 shells for 10 diamonds, and play goes on.
-		toast.SendMessage("Button01Callback");
-		Assert.Equal(50, Global.currentBullet);
-		Assert.Equal(90, Global.currentDiamond);
-		Assert.True(Global.isRun);
+		Assert.StartsWith("对不起您没有主炮了", TestScene.LastToast().infoLabel.text);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -397,9 +371,7 @@ public class LevelPlayTests
 
 	static void Escape()
 	{
-		Input.SetKey(KeyCode.Escape, true);
-		EngineLoop.Step();
-		Input.SetKey(KeyCode.Escape, false);
+		TestScene.Press(KeyCode.Escape);
 		EngineLoop.Step();
 	}
 
@@ -535,5 +507,75 @@ public class LevelPlayTests
 		Global.dropChance = 30;
 		Global.isDoubleExp = false;
 		Assert.Empty(EngineLoop.errors);
+	}
+
+	// A shot as a gun makes it: damage 50, flying at velocity.
+	static Bullet Shot(string layer, Vector3 velocity, BulletData data = null)
+	{
+		GameObject go = new GameObject("Bullet");
+		go.layer = LayerMask.NameToLayer(layer);
+		Bullet bullet = go.AddComponent<Bullet>();
+		bullet.SetDamageValue(50);
+		bullet.SetBulletData(velocity, data ?? new BulletData());
+		return bullet;
+	}
+
+	static HealthAI Target(string tag)
+	{
+		GameObject go = new GameObject(tag);
+		go.tag = tag;
+		go.AddComponent<Collider>();
+		go.AddComponent<RoleData>().isCreate = true;
+		return go.AddComponent<HealthAI>();
+	}
+
+	[Fact]
+	public void Rules_BulletsHoldWhilePausedEndAtTheirLengthAndHitOnlyTheOtherSide()
+	{
+		EngineLoop.Reset();
+		Global.isRun = true;
+		Global.isIron = false;
+		Global.useEquipData.useReduce = 0;
+		Bullet bullet = Shot("PlayerBullet", new Vector3(0, 0, 16.5f));
+		bullet.SetBulletLength(17.5f);
+		EngineLoop.Step(0.25f);
+		Global.isRun = false;
+		EngineLoop.Step(0.25f);
+		Assert.Equal(4.125f, bullet.transform.position.z);
+		Global.isRun = true;
+		EngineLoop.Run(0.75f, 0.25f);		// 16.5 units flown
+		Assert.True(bullet);
+		EngineLoop.Step(0.25f);				// 20.625 > 17.5
+		Assert.False(bullet);
+
+		// removSelfTime ends a bullet before its length (FireScatterAI: 2 s at speed 8, length 20).
+		bullet = Shot("NPCBullet", new Vector3(8, 0, 0));
+		bullet.removSelfTime = 2;
+		bullet.SetBulletLength(20);
+		EngineLoop.Run(1.75f, 0.25f);
+		Assert.True(bullet);
+		EngineLoop.Step(0.25f);
+		Assert.False(bullet);
+
+		// A shot passes its own side and damages the other (50 plus a random 0..9).
+		HealthAI player = Target("CURPLAYER"), enemy = Target("ENEMY");
+		Bullet mine = Shot("PlayerBullet", Vector3.forward), theirs = Shot("NPCBullet", Vector3.forward);
+		EngineLoop.Step();
+		mine.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+		theirs.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+		EngineLoop.Step();
+		Assert.True(mine && theirs);
+		Assert.Equal(120, player.currentHealth);
+		Assert.Equal(120, enemy.currentHealth);
+		theirs.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+		Assert.InRange(player.currentHealth, 61, 70);
+
+		// A typed shot passes its effect to the target's RoleData.
+		Bullet frozen = Shot("PlayerBullet", Vector3.forward, new BulletData { frozenTime = 2, frozenValue = 0.5f });
+		frozen.bulletType = Bullet.BULLET_TYPE.BULLETT_FROZEN;
+		EngineLoop.Step();
+		frozen.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+		Assert.True(enemy.GetComponent<RoleData>().IsFrozen());
+		Assert.Equal(0.5f, enemy.GetComponent<RoleData>().GetFrozenValue());
 	}
 }

@@ -15,16 +15,6 @@ public class RewardShopTests
 	{
 		ui = TestScene.Boot();
 		Global.isIron = false;
-		AndroidDevice.toasts.Clear();
-		AndroidDevice.calls.Clear();
-	}
-
-	static T Shown<T>() where T : Component { return ui.rootUI.GetComponentInChildren<T>(); }
-
-	static ToastItem LastToast()
-	{
-		Transform t = ToastTips.self.toastTipsRoot.transform;
-		return t.childCount == 0 ? null : t.GetChild(t.childCount - 1).GetComponent<ToastItem>();
 	}
 
 	static void Press(Component c, string handler)
@@ -32,9 +22,6 @@ public class RewardShopTests
 		c.SendMessage(handler);
 		EngineLoop.Step();
 	}
-
-	// Reads the save back into Global's statics, as the next start would.
-	static void Reload() { new GameObject("Restart").AddComponent<Global>(); }
 
 	// Keeps a changed prefab an asset (parts added after BootScene.Build are live objects otherwise).
 	static void Asset(Component prefab) { Resources.Register("Prefabs/" + prefab.name, prefab.gameObject); }
@@ -62,15 +49,6 @@ public class RewardShopTests
 		Asset(r);
 	}
 
-	// The game screen's mission labels, as its prefab holds them.
-	static GameUI GamePrefab()
-	{
-		GameUI g = ui.prefabGameUI.GetComponent<GameUI>();
-		foreach (GameObject go in new[] { g.missionTitle01, g.missionTitle02, g.missionTitle03 })
-			go.AddComponent<UILabel>();
-		return g;
-	}
-
 	static bool[] Pages(RewardUI r) { return r.pageRootList.Select(p => p.activeSelf).ToArray(); }
 
 	[Fact]
@@ -81,11 +59,11 @@ public class RewardShopTests
 		Global.lastOnlineRewardTime = DateTime.Now;
 		Global.onlineReceiveList = new List<bool> { false, false, false };
 		Global.onlineLapsedTime = 301;
-		GamePrefab();
+		TestScene.GameScreen(ui);
 		ui.ShowGameUI();
 		EngineLoop.Step();
-		Press(Shown<GameUI>(), "RewardCallback");
-		RewardUI reward = Shown<RewardUI>();
+		Press(TestScene.Shown<GameUI>(), "RewardCallback");
+		RewardUI reward = TestScene.Shown<RewardUI>();
 		Assert.False(Global.isRun);
 		Assert.True(ui.snowCamera.activeSelf);
 		Assert.Equal(Global.currentGold.ToString(), reward.goldLabel.text);
@@ -104,7 +82,7 @@ public class RewardShopTests
 
 		Press(reward, "BackAction");
 		Assert.False(reward);
-		Assert.True(Shown<GameUI>());
+		Assert.True(TestScene.Shown<GameUI>());
 		Assert.True(Global.isRun);
 		Assert.False(ui.snowCamera.activeSelf);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
@@ -120,9 +98,9 @@ public class RewardShopTests
 		Global.onlineLapsedTime = 100;
 		ui.ShowRewardUI();
 		EngineLoop.Step();
-		RewardUI reward = Shown<RewardUI>();
+		RewardUI reward = TestScene.Shown<RewardUI>();
 		Press(reward, "OnlineAction");
-		OnlineUI online = Shown<OnlineUI>();
+		OnlineUI online = TestScene.Shown<OnlineUI>();
 		int gold = Global.currentGold;
 		online.SendMessage("Receive01");
 		Assert.Equal(gold, Global.currentGold);
@@ -137,7 +115,7 @@ public class RewardShopTests
 		Assert.True(online.receiveSignList[0].activeSelf);
 		Assert.False(online.receiveButton[0].activeSelf);
 		Assert.Equal((gold + 1000).ToString(), reward.goldLabel.text);
-		Reload();
+		TestScene.Reload();
 		Assert.Equal(gold + 1000, Global.currentGold);
 		Assert.Equal(new[] { true, false, false }, Global.onlineReceiveList);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
@@ -152,7 +130,7 @@ public class RewardShopTests
 		EngineLoop.Step();
 		ui.ShowRewardLevelUpTab();
 		EngineLoop.Step();
-		LevelUpUI page = Shown<LevelUpUI>();
+		LevelUpUI page = TestScene.Shown<LevelUpUI>();
 		Assert.False(page.receiveButtonList[0].activeSelf);
 		int gold = Global.currentGold, diamonds = Global.currentDiamond;
 
@@ -161,8 +139,8 @@ public class RewardShopTests
 		Assert.Equal(gold + 1000, Global.currentGold);
 		Assert.Equal(diamonds + 10, Global.currentDiamond);
 		Assert.True(page.receiveSignList[0].activeSelf);
-		Assert.Equal((gold + 1000).ToString(), Shown<RewardUI>().goldLabel.text);
-		Reload();
+		Assert.Equal((gold + 1000).ToString(), TestScene.Shown<RewardUI>().goldLabel.text);
+		TestScene.Reload();
 		Assert.Equal(new[] { true }, Global.levelUpReceiveList);
 		Assert.Equal(gold + 1000, Global.currentGold);
 	}
@@ -177,8 +155,8 @@ public class RewardShopTests
 		EngineLoop.Step();
 		ui.ShowRewardLevelUpTab();
 		EngineLoop.Step();
-		LevelUpUI page = Shown<LevelUpUI>();
-		RewardUI reward = Shown<RewardUI>();
+		LevelUpUI page = TestScene.Shown<LevelUpUI>();
+		RewardUI reward = TestScene.Shown<RewardUI>();
 		Assert.Equal(new[] { true, true, false }, page.receiveButtonList.Select(b => b.activeSelf).ToArray());
 		Assert.True(reward.levelUpTips.activeSelf);
 
@@ -232,7 +210,7 @@ public class RewardShopTests
 		Assert.Equal(before + signCount[today], signGot[today]());
 		Assert.True(cell.itemReceiveSign.activeSelf);
 
-		Reload();
+		TestScene.Reload();
 		Assert.Equal(before + signCount[today], signGot[today]());
 		cell = Day(OpenSignIn(), today);
 		Assert.True(cell.itemReceiveSign.activeSelf);
@@ -252,20 +230,20 @@ public class RewardShopTests
 		typeof(LoginReward).GetField("todayIndex", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(login, 3);
 		Day(login, 6).SendMessage("GetReward");
 		Assert.False(Global.loginSignReceiveList[6]);
-		Assert.Null(LastToast());
+		Assert.Null(TestScene.LastToast());
 
 		Global.currentDiamond = 5;
 		int gold = Global.currentGold;
 		Day(login, 0).SendMessage("GetReward");
-		Assert.Equal("您确定花费10钻石来补签么?", LastToast().infoLabel.text);
-		Press(LastToast(), "Button01Callback");
-		Assert.StartsWith("你的钻石不足，还缺少[ff0000]5个钻石", LastToast().infoLabel.text);
+		Assert.Equal("您确定花费10钻石来补签么?", TestScene.LastToast().infoLabel.text);
+		Press(TestScene.LastToast(), "Button01Callback");
+		Assert.StartsWith("你的钻石不足，还缺少[ff0000]5个钻石", TestScene.LastToast().infoLabel.text);
 		Assert.False(Global.loginSignReceiveList[0]);
 		Assert.Equal(5, Global.currentDiamond);
 
 		Global.currentDiamond = 10;
 		Day(login, 0).SendMessage("GetReward");
-		Press(LastToast(), "Button01Callback");
+		Press(TestScene.LastToast(), "Button01Callback");
 		Assert.Equal(0, Global.currentDiamond);
 		Assert.Equal(gold + 1000, Global.currentGold);
 		Assert.True(Global.loginSignReceiveList[0]);
@@ -281,12 +259,12 @@ public class RewardShopTests
 		Global.onlineLapsedTime = 2000;
 		ui.ShowRewardUI();
 		EngineLoop.Step();
-		Press(Shown<RewardUI>(), "OnlineAction");
-		OnlineUI online = Shown<OnlineUI>();
+		Press(TestScene.Shown<RewardUI>(), "OnlineAction");
+		OnlineUI online = TestScene.Shown<OnlineUI>();
 		Assert.Equal(new[] { false, false, false }, Global.onlineReceiveList);
 		Assert.True(Global.onlineLapsedTime < 1);
 		Assert.False(online.receiveButton[0].activeSelf);
-		Reload();
+		TestScene.Reload();
 		Assert.Equal(DateTime.Now.Date, Global.lastOnlineRewardTime);
 	}
 
@@ -294,14 +272,14 @@ public class RewardShopTests
 	public void J41_DeluxeWelcomeGiftIsPaidOnce()
 	{
 		Boot();
-		GameUI prefab = GamePrefab();
+		GameUI prefab = TestScene.GameScreen(ui);
 		BootScene.Wire(prefab.superGiftsRoot.AddComponent<StartLoginReward>());
 		prefab.superGiftsRoot.SetActive(false);
 		Asset(prefab);
 		Application.platform = RuntimePlatform.Android;
 		ui.ShowGameUI();
 		EngineLoop.Step();
-		GameUI game = Shown<GameUI>();
+		GameUI game = TestScene.Shown<GameUI>();
 		Assert.True(game.gameSuperGiftsButton.activeSelf);
 		Press(game, "SuperGiftsCallback");
 		StartLoginReward gift = game.superGiftsRoot.GetComponent<StartLoginReward>();
@@ -330,7 +308,7 @@ public class RewardShopTests
 		Assert.False(gift);
 		Assert.False(game.gameSuperGiftsButton);
 		Assert.True(Global.isRun);
-		Reload();
+		TestScene.Reload();
 		Assert.False(Global.startLoginReward);
 		Assert.Equal(diamonds + 488, Global.currentDiamond);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
@@ -346,11 +324,11 @@ public class RewardShopTests
 		Asset(prefab);
 		ui.ShowAchievementUI();
 		EngineLoop.Step();
-		AchievementUI screen = Shown<AchievementUI>();
+		AchievementUI screen = TestScene.Shown<AchievementUI>();
 		Assert.Equal(99, Global.achievementReceiveList.Count);
 		int gold = Global.currentGold;
 		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
-		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需升1级", LastToast().infoLabel.text);
+		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需升1级", TestScene.LastToast().infoLabel.text);
 		Assert.False(Global.achievementReceiveList[0]);
 
 		Global.currentLevel = 2;
@@ -366,13 +344,13 @@ public class RewardShopTests
 		Assert.Equal((gold + 500).ToString(), screen.goldLabel.text);
 		Assert.False(screen.receiveTipsList[0].activeSelf);
 		Assert.False(Global.isAchievementReward);
-		Reload();
+		TestScene.Reload();
 		Assert.True(Global.achievementReceiveList[0]);
 
 		// Below 100 the toast follows the open tab: kills still needed on the fight tab.
 		Press(screen, "FightTabAction");
 		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
-		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需杀敌50", LastToast().infoLabel.text);
+		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需杀敌50", TestScene.LastToast().infoLabel.text);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
 	}
 
@@ -381,7 +359,7 @@ public class RewardShopTests
 		ui.prefabShopUI.GetComponent<ShopUI>().prefabShopItem = BootScene.Prefab<ShopItem>("ShopItem").gameObject;
 		ui.ShowShopUI();
 		EngineLoop.Step();
-		return Shown<ShopUI>();
+		return TestScene.Shown<ShopUI>();
 	}
 
 	static ShopItem[] Cells(ShopUI shop) { return shop.shopListRoot.GetComponentsInChildren<ShopItem>(); }
@@ -405,15 +383,15 @@ public class RewardShopTests
 		Global.currentDiamond = 15;
 		int bombs = Global.currentBomb, spent = Global.spendDiamondTotalCount;
 		bombCell.SendMessage("SelectSelf");
-		Assert.Equal("你是否要购买紧急支援X5?", LastToast().infoLabel.text);
-		Press(LastToast(), "Button01Callback");
+		Assert.Equal("你是否要购买紧急支援X5?", TestScene.LastToast().infoLabel.text);
+		Press(TestScene.LastToast(), "Button01Callback");
 		Assert.Equal(5, Global.currentDiamond);
 		Assert.Equal(bombs + 5, Global.currentBomb);
 		Assert.Equal(spent + 10, Global.spendDiamondTotalCount);
 		Assert.Equal("5", shop.diamondLabel.text);
 		Assert.Contains("购买成功,本次消耗10钻石,获得紧急支援X5.", AndroidDevice.toasts);
-		Assert.Null(LastToast());
-		Reload();
+		Assert.Null(TestScene.LastToast());
+		TestScene.Reload();
 		Assert.Equal(bombs + 5, Global.currentBomb);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
 	}
@@ -429,8 +407,8 @@ public class RewardShopTests
 		Global.currentDiamond = 5;
 		int bombs = Global.currentBomb;
 		Cells(shop)[2].SendMessage("SelectSelf");
-		Press(LastToast(), "Button01Callback");
-		ToastItem offer = LastToast();
+		Press(TestScene.LastToast(), "Button01Callback");
+		ToastItem offer = TestScene.LastToast();
 		Assert.StartsWith("你的钻石不足，还缺少[ff0000]5个钻石", offer.infoLabel.text);
 		Assert.Equal(5, Global.currentDiamond);
 		Assert.Equal(bombs, Global.currentBomb);
@@ -450,9 +428,9 @@ public class RewardShopTests
 		Global.currentFreeIdentify = 1;
 		ui.ShowShopUI();
 		EngineLoop.Step();
-		shop = Shown<ShopUI>();
+		shop = TestScene.Shown<ShopUI>();
 		Cells(shop)[1].SendMessage("SelectSelf");
-		Assert.Equal("您已经购买过了,无需再次购买!", LastToast().infoLabel.text);
+		Assert.Equal("您已经购买过了,无需再次购买!", TestScene.LastToast().infoLabel.text);
 		Assert.DoesNotContain(AndroidDevice.calls, c => c.Contains("PAYCODE_PLACEHOLDER_08"));
 		ui.ShowShopPropTab();
 		EngineLoop.Step();
@@ -480,8 +458,8 @@ public class RewardShopTests
 		PaidAnswer("30000889837810");
 		PaidAnswer("30000889837810");
 		Assert.Equal(1, Global.GetItemTotalCountByBag(100025));
-		Assert.StartsWith("购买物品成功", LastToast().infoLabel.text);
-		Reload();
+		Assert.StartsWith("购买物品成功", TestScene.LastToast().infoLabel.text);
+		TestScene.Reload();
 		Assert.Equal(1, Global.GetItemTotalCountByBag(100025));
 	}
 
@@ -491,7 +469,7 @@ public class RewardShopTests
 		Boot();
 		ShopUI shop = OpenShop();
 		Press(shop, "BuyDiamond");
-		PayUI pay = Shown<PayUI>();
+		PayUI pay = TestScene.Shown<PayUI>();
 		Assert.Equal("X1725", pay.payLabel03.text);
 		int diamonds = Global.currentDiamond, recharged = Global.diamondTotalCount;
 		pay.SendMessage("PayAction03");
@@ -512,7 +490,7 @@ public class RewardShopTests
 		Press(pay, "ClosePayUI");
 		Assert.False(pay);
 		Assert.Equal((diamonds + 1725).ToString(), shop.diamondLabel.text);
-		Reload();
+		TestScene.Reload();
 		Assert.Equal(diamonds + 1725, Global.currentDiamond);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
 	}
@@ -573,7 +551,7 @@ public class RewardShopTests
 			Assert.False(stick.lockJoystick);
 			Assert.False(fire.lockButton);
 			Assert.True(Global.isRun);
-			Reload();
+			TestScene.Reload();
 			Assert.False(Global.gameGuide);
 			Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
 		}

@@ -83,12 +83,10 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public float speed { get; set; } = 1f;
-		// Seconds at speed 1. There are no clips, so every state lasts this long (settable by a test or host).
-		public float length { get; set; } = 1f;
 		internal float startTime;
 	}
 
-	// One clip at a time: Play starts the named state, which plays for length / speed seconds.
+	// One clip at a time: Play starts the named state. There are no clips: every state plays for 1 / speed seconds.
 	public class Animation : Behaviour
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
@@ -114,7 +112,7 @@ namespace UnityEngine
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = this[name];
-			return current == name && (Time.time - s.startTime) * s.speed < s.length;
+			return current == name && (Time.time - s.startTime) * s.speed < 1f;
 		}
 	}
 
@@ -156,7 +154,7 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		[NonSerialized] bool instanced;
 
-		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new[] { value }; instanced = false; } }
+		public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } }
 
 		public Material[] materials
 		{

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Input, Screen and Random. There is no device: Input holds the state that
-// callers set (SetKey, SetMouseButton, mousePosition, SetTouches) and EngineLoop clears it (ResetState) and
-// closes each frame (EndFrame) so GetKeyDown/GetKeyUp hold only in the frame where the state changed.
+// callers set (SetKey, SetMouseButton, mousePosition; there is no touch screen, so touchCount is 0) and EngineLoop
+// clears it (ResetState) and closes each frame (EndFrame) so GetKeyDown/GetKeyUp hold only in the frame where the
+// state changed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,10 +15,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public Touch(int fingerId, Vector2 position, TouchPhase phase) : this() { this.fingerId = fingerId; this.position = position; this.phase = phase; }
-		public int fingerId { get; private set; }
-		public Vector2 position { get; private set; }
-		public TouchPhase phase { get; private set; }
+		public int fingerId { get; }
+		public Vector2 position { get; }
+		public TouchPhase phase { get; }
 	}
 
 	public static class Input
@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
 		public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
-		public static void SetTouches(params Touch[] current) { touches = current; }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !last.Contains(key); }
@@ -40,13 +39,13 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return touches[index]; }
 
 		internal static void EndFrame() { last = new HashSet<KeyCode>(held); }
-		internal static void ResetState() { held.Clear(); last.Clear(); touches = new Touch[0]; mousePosition = Vector3.zero; }
+		internal static void ResetState() { held.Clear(); last.Clear(); mousePosition = Vector3.zero; }
 	}
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 960;
-		public static int height { get; set; } = 640;
+		public static int width { get; } = 960;
+		public static int height { get; } = 640;
 		public static int sleepTimeout { get; set; }
 	}
 

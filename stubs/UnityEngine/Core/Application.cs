@@ -2,9 +2,8 @@
 // empty. LoadLevel/LoadLevelAsync load at the end of the current frame: every root object not kept by
 // DontDestroyOnLoad is destroyed, loadedLevelName/loadedLevel are set, the AsyncOperation becomes done, and
 // sceneLoaded(name) is raised so a test or the host can build what that scene would hold.
-// Build indices (loadedLevel): the boot scene is 0; a scene's index comes from levelIndex (settable), and a
-// name not in it gets, on its first load, the lowest index >= 2 not yet used (so 0 and 1 stay free for the
-// non-battle scenes, which the game tells apart by loadedLevel < 2).
+// Build indices (loadedLevel): the boot scene is 0; a scene gets, on its first load, the lowest index >= 2 not
+// yet used (so 0 and 1 stay free for the non-battle scenes, which the game tells apart by loadedLevel < 2).
 // platform (default WindowsPlayer) and persistentDataPath (default a folder under the temp directory) are settable.
 using System;
 using System.Collections.Generic;
@@ -17,12 +16,10 @@ namespace UnityEngine
 		static string dataPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
-		public static Dictionary<string, int> levelIndex = new Dictionary<string, int>();
+		static Dictionary<string, int> levelIndex = new Dictionary<string, int>();
 		public static string loadedLevelName { get; set; } = "";
 		public static int loadedLevel { get; set; }
 		public static event Action<string> sceneLoaded;
-		// Set by Quit, for the host.
-		public static bool quitRequested { get; private set; }
 
 		// The folder is made on first use.
 		public static string persistentDataPath
@@ -40,7 +37,7 @@ namespace UnityEngine
 			return op;
 		}
 
-		public static void Quit() { quitRequested = true; }
+		public static void Quit() { }
 
 		internal static void Loaded(string name)
 		{
@@ -64,7 +61,6 @@ namespace UnityEngine
 			loadedLevelName = "";
 			loadedLevel = 0;
 			sceneLoaded = null;
-			quitRequested = false;
 		}
 	}
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static string rootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		static string rootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		internal static Dictionary<string, Object> registered = new Dictionary<string, Object>();
 
 		public static void Register(string path, Object obj)
@@ -45,8 +45,8 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
+		byte[] bytes;
 		internal TextAsset(byte[] bytes) { this.bytes = bytes; }
-		public byte[] bytes { get; private set; }
 		// UTF-8, a byte order mark skipped.
 		public string text { get { return new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true).ReadToEnd(); } }
 	}
