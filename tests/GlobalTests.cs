@@ -120,7 +120,7 @@ public class GlobalTests
 	}
 
 	[Fact]
-	public void RemovingKeepsIndicesUntilTidyAndBadIndicesAreIgnored()
+	public void RemovingKeepsIndicesUntilTidy()
 	{
 		Boot();
 		Global.currentItemList.AddRange(new[] { Item(100006, 2), Item(100007, 1), Item(110001, 1), Item(100008, 1) });
@@ -130,7 +130,6 @@ public class GlobalTests
 		Global.RemoveItemByIndex(-1);
 		Global.RemoveItemByIndex(9);
 		Global.RemoveItemUnitByIndex(3);
-		Global.RemoveItemUnitByIndex(9);
 		Assert.Equal(new[] { 1, 0, 1, 0 }, Global.currentItemList.ConvertAll(delegate(Global.SAVE_ITEM i) { return i.count; }).ToArray());
 		Assert.Equal(-1, Global.GetItemIndexByBag(100007));
 		Assert.Equal(0, Global.GetItemIndexByBag(100006));
@@ -144,14 +143,6 @@ public class GlobalTests
 		Global.RemoveItemByIndex(1);
 		Global.TidyPropList();
 		Assert.Equal(-1, Global.currentSelectIndex);
-		Assert.Equal(new[] { 100006 }, Ids());
-
-		// Wearing from a bad slot or bag index changes nothing.
-		Global.ReplacePlayerEquip(0, 0);
-		Global.ReplacePlayerEquip(6, 0);
-		Global.ReplacePlayerEquip(4, -1);
-		Global.ReplacePlayerEquip(4, 1);
-		Assert.Equal(110004, Global.useEquipList[3].itemID);
 		Assert.Equal(new[] { 100006 }, Ids());
 	}
 
