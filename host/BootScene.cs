@@ -5,14 +5,16 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Plays the part of the engine's scene files, which are not in this repository: builds the boot scene
-/// (jobs.md 1.1) and the prefabs its inspector fields hold, and the objects a loaded scene holds.
+/// Stands in for the engine's scene and prefab files, which are not in this repository: builds the boot
+/// scene (jobs.md 1.1) and every prefab its inspector fields hold, with the parts the screens read, and the
+/// objects each loaded scene holds (LevelScene.cs). Plain blank parts, no art.
 /// </summary>
-public static class BootScene
+public static partial class BootScene
 {
 	/// <summary>
 	/// Fills the empty public fields of a component the way a scene or prefab holds them: a GameObject
-	/// field gets a child object of that name, a component field a child carrying that component, an
+	/// field gets a child object of that name (a "...Label" part carries a UILabel, a "...Bar" part a
+	/// UISlider, a "...Sprite" part a UISprite, a texture-scrolling part a MeshRenderer), a component field a child carrying that component, an
 	/// empty list or array of them listSize children. Fields holding prefabs stay empty.
 	/// </summary>
 	public static T Wire<T>(T c, int listSize = 3, int depth = 2) where T : Component
@@ -59,19 +61,44 @@ public static class BootScene
 				Wire(c, 3, depth - 1);
 			part = c;
 		}
+		else if (name.EndsWith("Label"))
+			go.AddComponent<UILabel>();
+		else if (name.EndsWith("Bar"))
+			go.AddComponent<UISlider>();
+		else if (name.EndsWith("Sprite"))
+			go.AddComponent<UISprite>();
+		else if (name.StartsWith("texturUV"))
+			go.AddComponent<MeshRenderer>();
 		go.SetActive(true);
 		return part;
 	}
 
 	/// <summary>A wired component on a new object, made a prefab (an asset Instantiate copies).</summary>
-	public static T Prefab<T>(string name) where T : Component
+	public static T Prefab<T>(string name, string tag = null, int listSize = 3) where T : Component
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
-		T c = Wire(go.AddComponent<T>());
-		Resources.Register("Prefabs/" + name, go);
+		if (tag != null)
+			go.tag = tag;
+		T c = Wire(go.AddComponent<T>(), listSize);
+		Asset(go);
 		go.SetActive(true);
 		return c;
+	}
+
+	/// <summary>Keeps a prefab an asset once parts are added to it (they are live objects otherwise).</summary>
+	static GameObject Asset(GameObject prefab)
+	{
+		Resources.Register("Prefabs/" + prefab.name, prefab);
+		return prefab;
+	}
+
+	/// <summary>A list cell: a prefab that drags its scroll view.</summary>
+	static GameObject Cell<T>(string name) where T : Component
+	{
+		T c = Prefab<T>(name);
+		c.gameObject.AddComponent<UIDragScrollView>();
+		return Asset(c.gameObject);
 	}
 
 	/// <summary>A wired component on a new live object of the current scene.</summary>
@@ -86,12 +113,46 @@ public static class BootScene
 		return c;
 	}
 
+	/// <summary>A wired component added to an existing part.</summary>
+	static T On<T>(GameObject part, int listSize = 3) where T : Component
+	{
+		return Wire(part.AddComponent<T>(), listSize);
+	}
+
+	static void Add<T>(IEnumerable<GameObject> parts) where T : Component
+	{
+		foreach (GameObject go in parts)
+			go.AddComponent<T>();
+	}
+
+	static void Hide(params GameObject[] parts)
+	{
+		foreach (GameObject go in parts)
+			go.SetActive(false);
+	}
+
+	/// <summary>Parts named "0".."count-1", each carrying T, replacing a wired list.</summary>
+	static void Numbered<T>(Component owner, List<GameObject> list, int count, string prefix = "") where T : Component
+	{
+		foreach (GameObject go in list)
+			NGUITools.Destroy(go);
+		list.Clear();
+		for (int i = 0; i < count; i++)
+		{
+			T part = Prefab<T>(prefix + i);
+			part.transform.parent = owner.transform;
+			list.Add(part.gameObject);
+		}
+	}
+
 	/// <summary>
 	/// The boot scene: GlobalData with Global, PaySDK and GameSDK; the UI root with GlobalUI, ToastTips,
-	/// Sound and AchievementTips; the UI camera. Both roots are kept across scenes by HoldByScene.
+	/// Sound and AchievementTips; the UI camera. Both roots are kept across scenes by HoldByScene. The
+	/// start runs as the phone the game is built for (Android).
 	/// </summary>
 	public static GlobalUI Build()
 	{
+		Application.platform = RuntimePlatform.Android;
 		Application.sceneLoaded += SceneLoaded;
 		GameObject data = new GameObject("GlobalData");
 		data.AddComponent<Global>();
@@ -110,22 +171,9 @@ public static class BootScene
 		snow.obj = new GameObject[] { new GameObject("Snow") };
 		snow.obj[0].SetActive(false);
 		snow.obj[0].transform.parent = snow.transform;
-		ui.prefabCGUI = Prefab<CGUI>("CGUI").gameObject;
-		ui.prefabMainUI = Prefab<Transform>("MainUI").gameObject;
-		ui.prefabMapUI = Prefab<MapUI>("MapUI").gameObject;
-		ui.prefabShopUI = Prefab<ShopUI>("ShopUI").gameObject;
-		ui.prefabDepotUI = Prefab<DepotUI>("DepotUI").gameObject;
-		ui.prefabGameUI = Prefab<GameUI>("GameUI").gameObject;
-		ui.prefabGameUI.tag = "GAMEUI";
-		ui.prefabEnhanceUI = Prefab<EnhanceUI>("EnhanceUI").gameObject;
-		ui.prefabLoadUI = Prefab<LoadUI>("LoadUI").gameObject;
-		ui.prefabPayUI = Prefab<PayUI>("PayUI").gameObject;
-		ui.prefabAssembleUI = Prefab<AssembleUI>("AssembleUI").gameObject;
-		ui.prefabExchangeUI = Prefab<ExchangeUI>("ExchangeUI").gameObject;
-		ui.prefabRewardUI = Prefab<RewardUI>("RewardUI").gameObject;
-		ui.prefabAchievementUI = Prefab<AchievementUI>("AchievementUI").gameObject;
-		ui.prefabLegalUI = Prefab<LegalUI>("LegalUI").gameObject;
-		ui.prefabGuideSets = Prefab<GuideSets>("GuideSets").gameObject;
+		Screens(ui);
+		Controls(ui);
+		ui.prefabPlayer = Player();
 
 		ToastTips toast = Wire(root.AddComponent<ToastTips>());
 		toast.prefabToastTips = Prefab<ToastItem>("ToastItem").gameObject;
@@ -144,13 +192,175 @@ public static class BootScene
 		return ui;
 	}
 
-	/// <summary>The objects a scene holds that the code looks up by name or tag (jobs.md 1.3).</summary>
+	/// <summary>GlobalUI's screen and pop-up prefabs with their cells, popups and sub-pages.</summary>
+	static void Screens(GlobalUI ui)
+	{
+		CGUI cg = Prefab<CGUI>("CGUI");
+		Hide(cg.closeGateRoot, cg.loadRoot);
+		Hide(cg.loadPointList.ToArray());
+		ui.prefabCGUI = cg.gameObject;
+		ui.prefabMainUI = Prefab<Transform>("MainUI").gameObject;
+		ui.prefabLoadUI = Prefab<LoadUI>("LoadUI").gameObject;
+		ui.prefabPayUI = Prefab<PayUI>("PayUI").gameObject;
+		ui.prefabLegalUI = Prefab<LegalUI>("LegalUI").gameObject;
+		ui.prefabMoveLabel = Prefab<LabelMove>("MoveLabel").gameObject;
+		ui.prefabMoveLabel.AddComponent<UILabel>();
+		ui.prefabGameTips = Prefab<UILabel>("GameTips").gameObject;
+		ui.prefabTortalTips = Prefab<Transform>("TortalTips").gameObject;
+
+		MapUI map = Prefab<MapUI>("MapUI");
+		map.prefabChapterSign = Prefab<UISprite>("ChapterSign").gameObject;
+		map.prefabFreeLevel = Prefab<LevelItem>("MapLevel").gameObject;
+		Numbered<LevelStar>(map, map.levelStarList, 10, "LevelStar");
+		LevelInfo info = On<LevelInfo>(map.levelInfoRoot);
+		Add<UISprite>(info.difficultStarList);
+		info.prefabRecommendItem = Prefab<RecommendProp>("RecommendProp").gameObject;
+		Hide(map.levelInfoRoot);
+		ui.prefabMapUI = Asset(map.gameObject);
+
+		ShopUI shop = Prefab<ShopUI>("ShopUI");
+		shop.prefabShopItem = Cell<ShopItem>("ShopItem");
+		ui.prefabShopUI = shop.gameObject;
+
+		DepotUI depot = Prefab<DepotUI>("DepotUI");
+		depot.testPrefabItem = Cell<BagEquip>("Bag");
+		Numbered<UseEquip>(depot, depot.useEquipList, 5, "Worn");
+		foreach (GameObject b in new[] { depot.identifyButton, depot.useButton })
+		{
+			b.AddComponent<UIImageButton>();
+			b.AddComponent<UISprite>();
+			b.AddComponent<UILabel>();
+		}
+		On<SetsTips>(depot.setsTipsUI);
+		Hide(depot.setsTipsUI);
+		depot.prefabUseRrop = Prefab<UseProp>("UseProp").gameObject;
+		foreach (CHEST_TYPE t in new[] { CHEST_TYPE.CHESTT_GOLD, CHEST_TYPE.CHESTT_DIAMOND, CHEST_TYPE.CHESTT_LIFE })
+			depot.chestTypeRandomList.Add(new CHEST_DATA { chestType = t, randomValue = 1 });
+		ui.prefabDepotUI = Asset(depot.gameObject);
+
+		EnhanceUI enhance = Prefab<EnhanceUI>("EnhanceUI");
+		Numbered<EnhanceItem>(enhance, enhance.enhanceItemList, 4);
+		EnhanceEffect effect = Prefab<EnhanceEffect>("EnhanceEffect");
+		Add<UISprite>(effect.valueList);
+		Hide(effect.enhanceSuss, effect.enhanceFail);
+		enhance.prefabEnchanceEffect = effect.gameObject;
+		ui.prefabEnhanceUI = Asset(enhance.gameObject);
+
+		ExchangeUI exchange = Prefab<ExchangeUI>("ExchangeUI");
+		exchange.prefabExchangeItem = Cell<ExchangeItem>("ExchangeItem");
+		ui.prefabExchangeUI = exchange.gameObject;
+
+		AssembleUI assemble = Prefab<AssembleUI>("AssembleUI");
+		assemble.prefabTower = Cell<TowerItem>("TowerItem");
+		assemble.prefabEquip = Cell<BagEquip>("AssembleBag");
+		Add<EnhanceItem>(new[] { assemble.selectMainGunObject, assemble.selectSubGunObject, assemble.selectArmorObject });
+		Add<UILabel>(new[] { assemble.towerAttack, assemble.towerNextAttack, assemble.towerHealth, assemble.towerNextHealth, assemble.towerRange,
+			assemble.towerNextRange, assemble.towerFireRate, assemble.towerNextFireRate, assemble.towerLevelCast,
+			assemble.equipName, assemble.equipWeight, assemble.equipAttack, assemble.equipHealth });
+		ui.prefabAssembleUI = Asset(assemble.gameObject);
+
+		// Pages: recharge, online, level-up, event (the weekly sign-in), redeem.
+		RewardUI reward = Prefab<RewardUI>("RewardUI", null, 5);
+		OnlineUI online = On<OnlineUI>(reward.pageRootList[1]);
+		online.rewardUIRoot = reward.gameObject;
+		Add<UILabel>(online.coundownList);
+		On<LevelUpUI>(reward.pageRootList[2]).rewardUIRoot = reward.gameObject;
+		On<LoginReward>(reward.pageRootList[3]).prefabLoginItem = Prefab<WeekLoginReward>("LoginItem").gameObject;
+		ui.prefabRewardUI = Asset(reward.gameObject);
+
+		AchievementUI achievement = Prefab<AchievementUI>("AchievementUI");
+		achievement.prefabAchievementReward = Prefab<AchievementItem>("AchievementItem").gameObject;
+		achievement.scrollRoot.AddComponent<UIPanel>();
+		ui.prefabAchievementUI = achievement.gameObject;
+
+		GuideSets guide = Prefab<GuideSets>("GuideSets");
+		guide.prefabGuideTarget = Prefab<Transform>("GuideTarget").gameObject;
+		ui.prefabGuideSets = guide.gameObject;
+
+		ui.prefabGameUI = GameScreen().gameObject;
+	}
+
+	/// <summary>The game screen: dialogs hidden; labels, sprites and bars on its plain parts; its pop-ups.</summary>
+	static GameUI GameScreen()
+	{
+		GameUI g = Prefab<GameUI>("GameUI", "GAMEUI");
+		Hide(g.missionRoot, g.settlementRoot, g.clearRoot, g.failRoot, g.pauseRoot, g.relifeRoot, g.maskForGround,
+			g.bossAttackWarning, g.achievementTips, g.superGiftsRoot);
+		Add<UILabel>(g.settlementCountList);
+		Add<UILabel>(new[] { g.expValue, g.goldValue, g.timeValue, g.killValue, g.dropDiamondCount, g.missionTitle01, g.missionTitle02, g.missionTitle03 });
+		Add<UISprite>(g.settlementRewardList);
+		Add<UISlider>(new[] { g.speedBuff, g.armorBuff, g.timeBuff, g.magnetBuff });
+		g.bossAttackWarning.AddComponent<BossWarning>();
+		g.prefabGameStateTips = Prefab<GameStateTips>("GameStateTips").gameObject;
+		g.prefabGameTips = Prefab<TipsLabelMove>("HudTips").gameObject;
+		g.prefabGameTips.AddComponent<UILabel>();
+		On<RelifeUI>(g.relifeRoot);
+		On<StartLoginReward>(g.superGiftsRoot);
+		g.prefabTowerBagUI = TowerBag();
+		Asset(g.gameObject);
+		return g;
+	}
+
+	/// <summary>The in-level controls ShowJoystick creates: the stick and the three fire buttons.</summary>
+	static void Controls(GlobalUI ui)
+	{
+		ui.prefabJoystick = Prefab<Joystick>("Joystick", "JOYSTICK").gameObject;
+		ui.prefabMainGun = FireButton("MainGunButton");
+		ui.prefabNormalGun = FireButton("NormalGunButton");
+		ui.prefabBombs = FireButton("BombsButton");
+	}
+
+	static GameObject FireButton(string name)
+	{
+		GameObject go = Prefab<GUITexture>(name).gameObject;
+		go.AddComponent<Button>();
+		Asset(go);
+		return go;
+	}
+
+	/// <summary>The objects a scene holds that the code looks up by name, tag or Camera.main (jobs.md 1.3).</summary>
 	static void SceneLoaded(string scene)
 	{
-		if (scene == "CG")
+		switch (scene)
 		{
-			new GameObject("CGManager").tag = "CGManager";
-			new GameObject("ShowCGUIGate").AddComponent<ShowCGUIGate>();
+			case "CG":
+				new GameObject("CGManager").tag = "CGManager";
+				new GameObject("ShowCGUIGate").AddComponent<ShowCGUIGate>();
+				break;
+			case "MapScene_Login":
+				MapScene();
+				break;
+			case "EmptyScene":
+				break;
+			default:
+				LevelScene();
+				break;
 		}
+	}
+
+	/// <summary>
+	/// The world map: the cameras, the scene root, and the Cylinder holding one marker per level
+	/// (Level001..), whose last three characters are the level number.
+	/// </summary>
+	static void MapScene()
+	{
+		MainCamera();
+		foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "LevelNameBarRoot", "LoginCamera", "MapCamera" })
+			new GameObject(n);
+		new GameObject("MapSceneNew").AddComponent<MapSceneUI>();
+		GameObject cylinder = new GameObject("Cylinder");
+		for (int i = 1; i <= Global.gameLevelMax; i++)
+		{
+			GameObject level = new GameObject("Level" + i.ToString("000"));
+			level.transform.parent = cylinder.transform;
+			level.transform.localPosition = new Vector3(i * 4, 0, 10);
+		}
+	}
+
+	static Camera MainCamera()
+	{
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		return cam.AddComponent<Camera>();
 	}
 }

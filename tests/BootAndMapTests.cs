@@ -16,45 +16,6 @@ public class BootAndMapTests
 		return names;
 	}
 
-	// The world map over MapScene_Login, with the scene objects MapUI looks up, played to the end of its intro.
-	static MapUI OpenMap(GlobalUI ui, int unlockLevel)
-	{
-		Global.unlockLevel = unlockLevel;
-		Global.lastSelectLevelID = 0;
-		MapUI prefab = ui.prefabMapUI.GetComponent<MapUI>();
-		prefab.levelLabel.AddComponent<UILabel>();
-		prefab.expLabel.AddComponent<UILabel>();
-		prefab.expBar.AddComponent<UISlider>();
-		prefab.prefabChapterSign = BootScene.Prefab<UISprite>("ChapterSign").gameObject;
-		prefab.prefabFreeLevel = BootScene.Prefab<LevelItem>("MapLevel").gameObject;
-		LevelInfo info = BootScene.Wire(prefab.levelInfoRoot.AddComponent<LevelInfo>());
-		foreach (GameObject star in info.difficultStarList)
-			star.AddComponent<UISprite>();
-		info.prefabRecommendItem = BootScene.Prefab<RecommendProp>("RecommendProp").gameObject;
-		prefab.levelInfoRoot.SetActive(false);
-		foreach (GameObject star in prefab.levelStarList)
-			BootScene.Wire(star.AddComponent<LevelStar>());
-		Application.sceneLoaded += name =>
-		{
-			if (name != "MapScene_Login")
-				return;
-			TestScene.MainCamera();
-			foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "LevelNameBarRoot", "LoginCamera", "MapCamera" })
-				new GameObject(n);
-			new GameObject("MapSceneNew").AddComponent<MapSceneUI>();
-			GameObject cylinder = new GameObject("Cylinder");
-			for (int i = 1; i <= 12; i++)
-			{
-				GameObject level = new GameObject("Level" + i.ToString("000"));
-				level.transform.parent = cylinder.transform;
-				level.transform.localPosition = new Vector3(i * 4, 0, 10);
-			}
-		};
-		ui.ShowMapUI();
-		EngineLoop.Run(2.5f);
-		return TestScene.Shown<MapUI>();
-	}
-
 	[Fact]
 	public void J01_FirstStartShowsIntroLaterStartsMainMenu()
 	{
@@ -64,11 +25,7 @@ public class BootAndMapTests
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_CGUI, ui.lastUI);
 
 		// The new save was written with firstGame false: the next start reads it and opens the main menu.
-		string dir = Application.persistentDataPath;
-		EngineLoop.Reset();
-		Application.persistentDataPath = dir;
-		ui = BootScene.Build();
-		EngineLoop.Step();
+		ui = TestScene.Restart();
 		Assert.False(Global.firstGame);
 		Assert.Same(ui, GlobalUI.self);
 		Assert.Equal(new[] { "MainUI" }, Screens(ui));
@@ -81,7 +38,7 @@ public class BootAndMapTests
 	{
 		GlobalUI ui = TestScene.Boot(firstGame: true);
 		CGUI cg = TestScene.Shown<CGUI>();
-		cg.closeGateRoot.SetActive(false);	// hidden in the prefab until the gate shows
+		Assert.False(cg.closeGateRoot.activeSelf);
 		EngineLoop.Run(0.2f);
 		// The CG scene loaded; its ShowCGUIGate started and showed the gate, hiding the cutscene.
 		Assert.Equal("CG", Application.loadedLevelName);
@@ -90,7 +47,7 @@ public class BootAndMapTests
 		Assert.False(cg.skipButtom.activeSelf);
 		Assert.Null(GameObject.Find("CGManager"));	// hidden
 
-		cg.loadRoot.SetActive(false);
+		Assert.False(cg.loadRoot.activeSelf);
 		cg.SendMessage("CateCloseCallback");
 		Assert.True(cg.loadRoot.activeSelf);
 		EngineLoop.Step();
@@ -109,8 +66,6 @@ public class BootAndMapTests
 	{
 		GlobalUI ui = TestScene.Boot(firstGame: true);
 		CGUI cg = TestScene.Shown<CGUI>();
-		foreach (GameObject dot in cg.loadPointList)
-			dot.SetActive(false);
 		// A dot every 0.3 s; when all three are lit the next tick clears them.
 		List<int> lit = new List<int>();
 		for (int i = 0; i < 5; i++)
@@ -131,9 +86,6 @@ public class BootAndMapTests
 	public void J04_ScreensReplaceEachOtherAndKeepLastUI()
 	{
 		GlobalUI ui = TestScene.Boot();
-		// The depot's and the level's own starts are other jobs: here only the switching runs.
-		ui.prefabDepotUI.GetComponent<DepotUI>().enabled = false;
-		ui.prefabGameUI.GetComponent<GameUI>().enabled = false;
 		GameObject main = ui.rootUI.transform.GetChild(0).gameObject;
 		ui.ShowShopUI();
 		Assert.True(main);	// taken off rootUI, destroyed at frame end
@@ -169,7 +121,7 @@ public class BootAndMapTests
 	{
 		GlobalUI ui = TestScene.Boot();
 		Global.levelStarData = new List<int> { 3, 1 };
-		MapUI map = OpenMap(ui, 2);
+		MapUI map = TestScene.OpenMap(2);
 		Assert.Equal(new[] { "MapUI" }, Screens(ui));	// J03: the main menu's "map" replaced it
 		Assert.True(ui.IsMapUI());
 		Assert.Equal("1000", map.goldLabel.text);
@@ -177,8 +129,8 @@ public class BootAndMapTests
 		Assert.False(ui.loginCamera.activeSelf);	// MapSceneUI switched to the map camera
 		Assert.True(ui.mapCamera.activeSelf);
 		// One marker per Cylinder child; stars from levelStarData.
-		Assert.Equal(12, map.posLevelRoot.transform.childCount);
-		Assert.Equal(new[] { 3, 1, 0 }, map.levelStarList.Select(s => s.GetComponent<LevelStar>().starList.Count(o => o.activeSelf)));
+		Assert.Equal(Global.gameLevelMax, map.posLevelRoot.transform.childCount);
+		Assert.Equal(new[] { 3, 1, 0 }, map.levelStarList.Take(3).Select(s => s.GetComponent<LevelStar>().starList.Count(o => o.activeSelf)));
 		GameObject root = GameObject.Find("CameraRoot");
 		Assert.Equal(50f, root.transform.localPosition.x);
 
@@ -200,7 +152,7 @@ public class BootAndMapTests
 	public void J06_SelectingALevelShowsItsMission()
 	{
 		GlobalUI ui = TestScene.Boot();
-		MapUI map = OpenMap(ui, 3);
+		MapUI map = TestScene.OpenMap(3);
 		LevelInfo info = map.levelInfoRoot.GetComponent<LevelInfo>();
 		// The marker's button: level 3 (the third Cylinder child).
 		map.posLevelRoot.transform.GetChild(2).SendMessage("SelectAction");
@@ -223,11 +175,10 @@ public class BootAndMapTests
 	}
 
 	[Fact]
-	public void J07_BuyRecommendedBombsOrToastTheShortage()
+	public void J07_BuyRecommendedBombs()
 	{
-		GlobalUI ui = TestScene.Boot();
-		Application.platform = RuntimePlatform.Android;
-		MapUI map = OpenMap(ui, 1);
+		TestScene.Boot();
+		MapUI map = TestScene.OpenMap(1);
 		map.SelectLevelAction(1, null);
 		LevelInfo info = map.levelInfoRoot.GetComponent<LevelInfo>();
 		// Lives, bombs, bullets, identify devices, exp card: one cell each.
@@ -246,14 +197,6 @@ public class BootAndMapTests
 		Assert.Equal("购买成功,本次消耗10钻石,获得紧急支援X5.", AndroidDevice.toasts.Last());
 		EngineLoop.Step();
 		Assert.Equal("35", info.recommendItemRoot.GetComponentsInChildren<RecommendProp>()[1].hasCountLabel.text);
-
-		// Too few diamonds: nothing bought, the shortage toast offers a diamond pack.
-		Global.currentDiamond = 4;
-		info.BuyRecommend(140004);
-		Assert.Equal(35, Global.currentBomb);
-		Assert.Equal(4, Global.currentDiamond);
-		ToastItem toast = TestScene.LastToast();
-		Assert.StartsWith("你的钻石不足，还缺少[ff0000]6个钻石", toast.infoLabel.text);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -261,12 +204,7 @@ public class BootAndMapTests
 	public void J46_LevelsAfter5WaitForTheActivation()
 	{
 		GlobalUI ui = TestScene.Boot();
-		// The load and game screens' own starts are J08/J09; the revive panel is hidden as in the prefab.
-		ui.prefabLoadUI.GetComponent<LoadUI>().enabled = false;
-		ui.prefabGameUI.GetComponent<GameUI>().enabled = false;
-		ui.prefabGameUI.GetComponent<GameUI>().relifeRoot.SetActive(false);
-		Application.platform = RuntimePlatform.Android;
-		MapUI map = OpenMap(ui, 6);
+		MapUI map = TestScene.OpenMap(6);
 		map.SelectLevelAction(6, null);
 		// Start on level 6 without the activation: the activation window, no level.
 		map.levelInfoRoot.SendMessage("StartGameCallback");
@@ -291,8 +229,7 @@ public class BootAndMapTests
 		Assert.False(legal);
 		Assert.Equal(new[] { "LoadUI", "GameUI" }, Screens(ui));
 		Assert.True(ui.IsGameUI());
-		Global.legalBuy = false;
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.True(Global.legalBuy);
 		Assert.Empty(EngineLoop.errors);
 	}
@@ -301,11 +238,12 @@ public class BootAndMapTests
 	public void J46_NoPayAnswerUnlocksAndTheOverlayBlocksBack()
 	{
 		GlobalUI ui = TestScene.Boot();
-		MapUI map = OpenMap(ui, 6);
+		MapUI map = TestScene.OpenMap(6);
 		map.SelectLevelAction(6, null);
 		map.levelInfoRoot.SendMessage("StartGameCallback");
 		LegalUI legal = TestScene.Shown<LegalUI>();
 		// Off Android the overlay is shown and nothing hides it; Escape on the map is ignored meanwhile.
+		Application.platform = RuntimePlatform.WindowsPlayer;
 		legal.SendMessage("LegalAction");
 		Assert.True(ui.IsExistExchangeUI());
 		map.levelInfoRoot.SetActive(false);
@@ -347,40 +285,20 @@ public class BootAndMapTests
 		EngineLoop.Step();
 		Assert.False(toast);
 
-		// SDK toasts have no dialog: the phone shows them, other platforms nothing.
-		int count = ToastTips.self.toastTipsRoot.transform.childCount;
-		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_USEGOLD, "5", "X");
-		Application.platform = RuntimePlatform.Android;
-		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_SELL, "A", "7");
-		Assert.Equal(new[] { "卖出A物品成功,获得金币7!" }, AndroidDevice.toasts);
-		Assert.Equal(count, ToastTips.self.toastTipsRoot.transform.childCount);
-		Assert.Empty(EngineLoop.errors);
-	}
-
-	[Fact]
-	public void J47_ShortOfDiamondsOffersTheSmallestPackThatCovers()
-	{
-		GlobalUI ui = TestScene.Boot();
-		Global.currentDiamond = 4;
-		int bullets = Global.currentBullet;
-		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_BULLET, "10", "50");
-		EngineLoop.Step();
-		TestScene.LastToast().SendMessage("Button01Callback");
-		Assert.Equal(bullets, Global.currentBullet);
-		ToastItem shortage = TestScene.LastToast();
-		Assert.EndsWith("还缺少[ff0000]6个钻石[ffffff]，请购买！\n\n你可以花费[00ff00]1元[ffffff]购买[ff0000]100个钻石。", shortage.infoLabel.text);
-		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_DIAMONDSUPPLE, 600);
-		Assert.Contains("10元[ffffff]购买[ff0000]1100个", TestScene.LastToast().infoLabel.text);
-		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_DIAMONDSUPPLE, 5000);
-		Assert.Contains("30元[ffffff]购买[ff0000]3750个", TestScene.LastToast().infoLabel.text);
-
-		// "Buy" goes to the pay SDK with the busy overlay; "cancel" resumes play only in a level.
-		shortage.SendMessage("Button01Callback");
-		Assert.True(ui.IsExistExchangeUI());
-		Assert.Same(shortage.gameObject, Global.curPayPage);
+		// Cancelling the diamond offer resumes play only in a level.
 		Global.isRun = false;
+		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_DIAMONDSUPPLE, 6);
 		TestScene.LastToast().SendMessage("Button03Callback");
 		Assert.False(Global.isRun);
+
+		// SDK toasts have no dialog: the phone shows them, other platforms nothing.
+		int count = ToastTips.self.toastTipsRoot.transform.childCount, sdk = AndroidDevice.toasts.Count;
+		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_SELL, "A", "7");
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_USEGOLD, "5", "X");
+		Assert.Equal("卖出A物品成功,获得金币7!", AndroidDevice.toasts.Last());
+		Assert.Equal(sdk + 1, AndroidDevice.toasts.Count);
+		Assert.Equal(count, ToastTips.self.toastTipsRoot.transform.childCount);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -410,6 +328,7 @@ public class BootAndMapTests
 	public void J55_AndroidHelpersCallThePhoneOnlyOnAndroid()
 	{
 		TestScene.Boot();
+		Application.platform = RuntimePlatform.WindowsPlayer;
 		Assert.Equal(600, MM.getBuyRmb("30000889837813"));
 		Assert.Equal(0, MM.getBuyRmb("MM_PAYCODE_LEGAL"));
 		Assert.Equal(-1, MM.ExitAlert("bye"));

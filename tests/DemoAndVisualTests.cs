@@ -4,7 +4,7 @@ using JaltaVan;
 using UnityEngine;
 using Xunit;
 
-// J52, J56, J58 demo harnesses and the visual groups V1-V7, run through their own Start/Update.
+// J52, J56, J57, J58 demo harnesses (the auto-pilot is not part of any scene or prefab the game uses) and the visual groups V1-V7, run through their own Start/Update.
 public class DemoAndVisualTests
 {
 	static GameObject Child(GameObject parent, string name, Vector3 pos)
@@ -83,6 +83,26 @@ public class DemoAndVisualTests
 	}
 
 	[Fact]
+	public void J57_AutoPilotHeadsForEnemiesThenThePortal()
+	{
+		EngineLoop.Reset();
+		Global.isRun = true;
+		new GameObject("Grid").AddComponent<GridManager>();
+		GameObject enemy = Child(new GameObject("Scene"), "Enemy", new Vector3(5, 0, 10));
+		enemy.tag = "ENEMY";
+		PlayerAutoMove pilot = BootScene.Make<PlayerAutoMove>("Player", "CURPLAYER");
+		pilot.moveSpeed = 5;
+		EngineLoop.Run(6);
+		Assert.InRange(Vector3.Distance(pilot.transform.position, enemy.transform.position), 0f, 2f);
+
+		GameObject portal = Child(enemy.transform.parent.gameObject, "Portal", new Vector3(-10, 0, 20));
+		portal.tag = "PORTAL";
+		EngineLoop.Run(8);
+		Assert.InRange(Vector3.Distance(pilot.transform.position, portal.transform.position), 0f, 2f);
+		Assert.Empty(EngineLoop.errors);
+	}
+
+	[Fact]
 	public void J58_SequencePlaysAfterItsDelaySlowsForFiveSecondsAndSetsAmbientLight()
 	{
 		EngineLoop.Reset();
@@ -143,7 +163,9 @@ public class DemoAndVisualTests
 		GoodsRotate spin = new GameObject("Goods").AddComponent<GoodsRotate>();
 		spin.rotateAxis = GoodsRotate.AXIS.AXIS_X;
 		spin.angleValue = 0.25f;		// 45 degrees a second
-		GameObject cam = TestScene.MainCamera();
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
 		cam.transform.position = new Vector3(3, 0, 4);
 		BillBoard board = new GameObject("Board").AddComponent<BillBoard>();
 		LabelMove label = new GameObject("Label").AddComponent<LabelMove>();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,58 +21,20 @@ public class DepotTests
 		Global.currentItemList.AddRange(bag);
 		Global.currentTowerList.Clear();
 		Global.currentSelectIndex = Global.currentSelectUseIndex = -1;
-		ui.guideSets = null;	// no guide running (BootScene wires this runtime field)
 		return ui;
 	}
 
-	// The parts a screen prefab holds beyond what BootScene wires: labels and bars on the plain
-	// "...Label"/"...Bar" objects. Registered again so the parts added make up the prefab; then
-	// the screen is shown and started.
-	static T Open<T>(GlobalUI ui, T c, System.Action show) where T : Component
+	// A screen shown through GlobalUI (or the button that opens it) and started.
+	static T Open<T>(System.Action show) where T : Component
 	{
-		foreach (FieldInfo f in typeof(T).GetFields())
-		{
-			GameObject go = f.GetValue(c) as GameObject;
-			if (go && f.Name.EndsWith("Label")) go.AddComponent<UILabel>();
-			if (go && f.Name.EndsWith("Bar")) go.AddComponent<UISlider>();
-		}
-		Resources.Register("Prefabs/" + c.name, c.gameObject);
 		show();
 		EngineLoop.Step();
 		return TestScene.Shown<T>();
 	}
 
-	static GameObject Cell<T>(string name) where T : Component
-	{
-		GameObject go = BootScene.Prefab<T>(name).gameObject;
-		go.AddComponent<UIDragScrollView>();
-		return go;
-	}
-
-	// DepotUI with bag cells, five worn slots, set tips, the use popup and a chest of gold, diamonds and lives.
 	static DepotUI Depot(GlobalUI ui)
 	{
-		DepotUI d = ui.prefabDepotUI.GetComponent<DepotUI>();
-		d.testPrefabItem = Cell<BagEquip>("Bag");
-		d.useEquipList.Clear();
-		for (int i = 0; i < 5; i++)
-		{
-			UseEquip u = BootScene.Prefab<UseEquip>("Worn" + i);
-			u.transform.parent = d.transform;
-			d.useEquipList.Add(u.gameObject);
-		}
-		foreach (GameObject b in new[] { d.identifyButton, d.useButton })
-		{
-			b.AddComponent<UIImageButton>();
-			b.AddComponent<UISprite>();
-			b.AddComponent<UILabel>();
-		}
-		BootScene.Wire(d.setsTipsUI.AddComponent<SetsTips>());
-		d.setsTipsUI.SetActive(false);
-		d.prefabUseRrop = BootScene.Prefab<UseProp>("UseProp").gameObject;
-		foreach (CHEST_TYPE t in new[] { CHEST_TYPE.CHESTT_GOLD, CHEST_TYPE.CHESTT_DIAMOND, CHEST_TYPE.CHESTT_LIFE })
-			d.chestTypeRandomList.Add(new CHEST_DATA { chestType = t, randomValue = 1 });
-		return Open(ui, d, ui.ShowDepotUI);
+		return Open<DepotUI>(ui.ShowDepotUI);
 	}
 
 	static string Text(GameObject label)
@@ -306,22 +267,9 @@ public class DepotTests
 		Assert.Equal(1, Global.currentFreeIdentify);
 	}
 
-	// EnhanceUI with four material slots "0".."3" and the result effect.
 	static EnhanceUI Enhance(GlobalUI ui, DepotUI d)
 	{
-		EnhanceUI e = ui.prefabEnhanceUI.GetComponent<EnhanceUI>();
-		e.enhanceItemList.Clear();
-		for (int i = 0; i < 4; i++)
-		{
-			EnhanceItem slot = BootScene.Prefab<EnhanceItem>(i.ToString());
-			slot.transform.parent = e.transform;
-			e.enhanceItemList.Add(slot.gameObject);
-		}
-		EnhanceEffect effect = BootScene.Prefab<EnhanceEffect>("EnhanceEffect");
-		effect.enhanceSuss.SetActive(false);
-		effect.enhanceFail.SetActive(false);
-		e.prefabEnchanceEffect = effect.gameObject;
-		return Open(ui, e, d.EnhanceAction);
+		return Open<EnhanceUI>(d.EnhanceAction);
 	}
 
 	[Fact]
@@ -385,7 +333,6 @@ public class DepotTests
 		Assert.Equal(100, Global.currentGold);
 
 		// At the maximum level: the SDK toast, nothing spent.
-		Application.platform = RuntimePlatform.Android;
 		Global.currentGold = 5000;
 		Global.currentSelectIndex = 0;
 		ui.ShowEnhanceUI();
@@ -393,15 +340,13 @@ public class DepotTests
 		e = TestScene.Shown<EnhanceUI>();
 		Assert.Equal("---", Text(e.successRateLabel));
 		e.EnhanceAction();
-		Assert.Equal(new List<string> { "该装备已强化到最高级别!" }, AndroidDevice.toasts);
+		Assert.Equal("该装备已强化到最高级别!", AndroidDevice.toasts[AndroidDevice.toasts.Count - 1]);
 		Assert.Equal(5000, Global.currentGold);
 	}
 
 	static ExchangeUI Exchange(GlobalUI ui)
 	{
-		ExchangeUI x = ui.prefabExchangeUI.GetComponent<ExchangeUI>();
-		x.prefabExchangeItem = Cell<ExchangeItem>("ExchangeItem");
-		return Open(ui, x, ui.ShowExchangeUI);
+		return Open<ExchangeUI>(ui.ShowExchangeUI);
 	}
 
 	[Fact]
@@ -447,17 +392,9 @@ public class DepotTests
 		Assert.Equal(50, Global.currentPoints);
 	}
 
-	// AssembleUI with tower and bag cells and the three chosen-part slots.
 	static AssembleUI Assemble(GlobalUI ui)
 	{
-		AssembleUI a = ui.prefabAssembleUI.GetComponent<AssembleUI>();
-		a.prefabTower = Cell<TowerItem>("TowerItem");
-		a.prefabEquip = Cell<BagEquip>("Bag");
-		foreach (GameObject slot in new[] { a.selectMainGunObject, a.selectSubGunObject, a.selectArmorObject })
-			slot.AddComponent<EnhanceItem>();
-		foreach (GameObject label in new[] { a.towerAttack, a.equipName, a.equipWeight, a.equipAttack, a.equipHealth })
-			label.AddComponent<UILabel>();
-		return Open(ui, a, ui.ShowAssembleUI);
+		return Open<AssembleUI>(ui.ShowAssembleUI);
 	}
 
 	// Main gun Mk1 (tower 180001) chosen from the filtered bag.

@@ -4,58 +4,33 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J18-J23, J26, J27, J43, J54, J57: mission endings, settlement and what follows, bosses, props, towers.
+// J18-J23, J26, J27, J43, J54: mission endings, settlement and what follows, bosses, props, towers.
 public class LevelMissionTests
 {
-	// The boot scene with the game screen prefab as the real one holds it; no tutorial pending.
 	static GlobalUI Boot()
 	{
-		GlobalUI ui = TestScene.Boot();
-		Global.gameGuide = Global.missionGuide = Global.limitTimeGuide = Global.equipGuide = Global.buffGuide = false;
-		TestScene.GameScreen(ui);
-		return ui;
-	}
-
-	static GameObject Thing(string name, string tag, Vector3 pos)
-	{
-		GameObject go = new GameObject(name);
-		go.tag = tag;
-		go.transform.position = pos;
-		return go;
+		return TestScene.Boot();
 	}
 
 	static GameUI Game()
 	{
-		return GameObject.FindGameObjectWithTag("GAMEUI").GetComponent<GameUI>();
+		return TestScene.Game();
 	}
 
-	// Plays a level as the map starts it: LoadUI and GameUI; the level scene loads with its main camera,
-	// PrefabLevelEnemy and what `scene` adds; Space leaves the load screen; the mission's start button;
-	// the opening close-up of the mission kinds that have one.
-	static GameUI Play(int levelID, Action scene = null)
+	// A level of the Level01 scene played as the map starts it, its mission's start button pressed and
+	// its opening close-up over: the game runs.
+	static GameUI Play(int levelID)
 	{
-		Global.currentSelectLevelID = levelID;
-		Application.sceneLoaded += name =>
-		{
-			TestScene.MainCamera().transform.position = new Vector3(0, 20, -10);
-			LevelEnemy level = new GameObject("PrefabLevelEnemy").AddComponent<LevelEnemy>();
-			level.prefabLevelPortal = BootScene.Prefab<Transform>("LevelPortal").gameObject;
-			level.baseWinEffect = BootScene.Prefab<Transform>("BaseWin").gameObject;
-			level.baseFailEffect = BootScene.Prefab<Transform>("BaseFail").gameObject;
-			if (scene != null)
-				scene();
-		};
-		GlobalUI.self.ShowLoadUI();
-		GlobalUI.self.ShowGameUI();
-		Global.ResetGameData();
-		EngineLoop.Run(5);
-		TestScene.Press(KeyCode.Space);
-		Game().SendMessage("MissionEnter");
-		for (int i = 0; i < 900 && !Global.isRun; i++)
-			EngineLoop.Step();
+		GameUI game = TestScene.PlayLevel(levelID);
 		Assert.True(Global.isRun);
+		Assert.Equal("Level_" + (levelID % 10).ToString("00"), GameObject.FindGameObjectWithTag("TRIGER").transform.parent.name);
 		EngineLoop.Run(0.1f);
-		return Game();
+		return game;
+	}
+
+	static T Tagged<T>(string tag) where T : Component
+	{
+		return GameObject.FindGameObjectWithTag(tag).GetComponent<T>();
 	}
 
 	[Fact]
@@ -94,13 +69,8 @@ public class LevelMissionTests
 	public void J19_LostHeadquartersFailsAfterTheCloseUp()
 	{
 		Boot();
-		HealthAI hq = null;
-		GameUI game = Play(150006, () =>
-		{
-			hq = Thing("Headquarter", "HEADQUARTER", new Vector3(10, 0, 0)).AddComponent<HealthAI>();
-			hq.ruins = new GameObject("Ruins");
-			hq.ruins.SetActive(false);
-		});
+		GameUI game = Play(150006);
+		HealthAI hq = Tagged<HealthAI>("HEADQUARTER");
 		Assert.Equal(500, hq.currentHealthMax);
 		Assert.Contains("基地血量：[ff0000]500", game.mission01State.text);
 
@@ -109,7 +79,7 @@ public class LevelMissionTests
 		EngineLoop.Run(0.1f);
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.False(game.settlementRoot.activeSelf);
-		EngineLoop.Run(4);
+		EngineLoop.Run(5);
 		Assert.True(hq.ruins.activeSelf);
 		Assert.False(Global.missionComplete);
 		Assert.True(game.failRoot.activeSelf);
@@ -121,8 +91,8 @@ public class LevelMissionTests
 	public void J20_ConvoyReachesTheEndAndWins()
 	{
 		Boot();
-		EscortTeam team = null;
-		GameUI game = Play(150007, () => team = Convoy());
+		GameUI game = Play(150007);
+		EscortTeam team = Tagged<EscortTeam>("ESCORTTEAM");
 		EngineLoop.Run(1.5f);
 		GameObject unit = GameObject.FindGameObjectWithTag("VIP");
 		Assert.Equal(100, unit.GetComponent<HealthAI>().currentHealth);
@@ -136,28 +106,12 @@ public class LevelMissionTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	// An escort team of one convoy type: a VIP car on a 4-unit path along z.
-	static EscortTeam Convoy()
-	{
-		EscortTeam team = BootScene.Make<EscortTeam>("EscortTeam", "ESCORTTEAM");
-		for (int i = 0; i < 3; i++)
-			team.pathPointList[i].transform.position = new Vector3(0, 0, 2 * i);
-		team.endPoint.position = new Vector3(0, 0, 4);
-		team.endPointSign.AddComponent<TweenPosition>().enabled = false;
-		VIPMove car = BootScene.Prefab<VIPMove>("Track01");
-		car.texturUVObject = null;
-		car.tag = "VIP";
-		car.gameObject.AddComponent<HealthAI>();
-		team.prefabTrackList.Add(car.gameObject);
-		return team;
-	}
-
 	[Fact]
 	public void J21_DestroyedBuildingWins()
 	{
 		Boot();
-		HealthAI fence = null;
-		GameUI game = Play(150008, () => fence = Thing("Fence", "FENCE", new Vector3(5, 0, 5)).AddComponent<HealthAI>());
+		GameUI game = Play(150008);
+		HealthAI fence = Tagged<HealthAI>("FENCE");
 		Assert.Equal("[ffff00]建筑防御度：[ff0000]500", game.mission01State.text);
 		fence.ChangeHealth(1000);
 		EngineLoop.Step();
@@ -170,17 +124,8 @@ public class LevelMissionTests
 	public void J22_BossAttacksAndItsDeathWins()
 	{
 		Boot();
-		BossFire boss = null;
-		GameUI game = Play(150009, () =>
-		{
-			boss = Thing("PrefabBoss01", "BOSS", new Vector3(0, 0, 8)).AddComponent<BossFire>();
-			boss.gameObject.AddComponent<HealthAI>();
-			boss.firePostion01 = boss.transform;
-			boss.prefabNormalBullet = BootScene.Prefab<Bullet>("BossShell").gameObject;
-			boss.attackUnitList.Add(new ATTACK_UNIT { cooldownTime = 0.5f, fireSpanTime = 0.1f, fireCounter = 1 });
-			boss.attackUnitList.Add(new ATTACK_UNIT { cooldownTime = 99 });
-			boss.attackUnitList.Add(new ATTACK_UNIT { cooldownTime = 1, fillTime = 5, fireCounter = 1 });
-		});
+		GameUI game = Play(150009);
+		BossFire boss = Tagged<BossFire>("BOSS");
 		HealthAI health = boss.GetComponent<HealthAI>();
 		Assert.Equal(1000, health.currentHealthMax);
 		Assert.Equal(10, boss.fireDamage01);
@@ -203,23 +148,29 @@ public class LevelMissionTests
 	public void J23_BoxBreaksOnTheSecondHitAndDropsGoods()
 	{
 		Boot();
-		Global.isRun = true;
-		Health box = Thing("Box", "BOX", new Vector3(3, 0, 3)).AddComponent<Health>();
-		box.prefabGoods = BootScene.Prefab<Goods>("Goods").gameObject;
-		box.dropList.Add(110007);
-		box.dropList.Add(110012);
-		EngineLoop.Step();
-		box.ChangeHealth(1);
-		EngineLoop.Step();
-		Assert.True(box);
-		box.ChangeHealth(1);
-		EngineLoop.Step();
+		Play(150001);
+		Health box = Tagged<Health>("BOX");
+		// Two of the player's shots reach the box.
+		for (int hit = 0; hit < 2; hit++)
+		{
+			Assert.True(box);
+			Input.SetKey(KeyCode.J, true);
+			GameObject shot = null;
+			while (!shot)
+			{
+				EngineLoop.Step();
+				shot = GameObject.Find("SubBullet(Clone)");
+			}
+			Input.SetKey(KeyCode.J, false);
+			shot.SendMessage("OnTriggerEnter", box.GetComponent<Collider>());
+			EngineLoop.Step();
+		}
 		Assert.False(box);
 		GameObject goods = GameObject.Find("GuideGoods02");
 		Assert.NotNull(GameObject.Find("GuideGoods01"));
 
 		// Picked up, the second drop is the item its ID names.
-		Thing("Player", "CURPLAYER", goods.transform.position);
+		GameObject.FindGameObjectWithTag("CURPLAYER").transform.position = goods.transform.position;
 		EngineLoop.Step();
 		Assert.Contains(Global.currentItemList, item => item.itemID == 110012);
 		Assert.Empty(EngineLoop.errors);
@@ -248,24 +199,64 @@ public class LevelMissionTests
 	}
 
 	[Fact]
-	public void J26_SettlementGivesStarsRewardsAndUnlocks()
+	public void J26_FromTheMapThroughLevelOneToItsSettlementAndBack()
 	{
-		Boot();
-		string saved = SaveFile();
-		int gold = Global.currentGold, points = Global.currentPoints;
-		Global.getGoldCount = 35;
-		GameUI game = Settle(150001, true, 1);
-		Assert.False(Global.isRun);
+		GlobalUI ui = Boot();
+		Global.gameGuide = Global.missionGuide = Global.buffGuide = Global.equipGuide = false;
+		// On the map: level 1's popup, five bombs bought among its recommended props, then its start button.
+		MapUI map = TestScene.OpenMap(1);
+		map.SelectLevelAction(1, null);
+		int bombs = Global.currentBomb, gold = Global.currentGold, points = Global.currentPoints;
+		map.levelInfoRoot.GetComponent<LevelInfo>().recommendItemRoot.GetComponentsInChildren<RecommendProp>()[1].SendMessage("BuyAction");
+		Assert.Equal(bombs + 5, Global.currentBomb);
+		map.levelInfoRoot.SendMessage("StartGameCallback");
+		EngineLoop.Run(5);
+		TestScene.Press(KeyCode.Space);
+		GameObject player = GameObject.FindGameObjectWithTag("CURPLAYER");
+		Assert.Equal(GameObject.Find("StartPoint").transform.position, player.transform.position);
+		GameUI game = Game();
+		game.SendMessage("MissionEnter");
+
+		// The trigger's tanks come; a shell of theirs hits the player, whose sub gun fires until all six are down.
+		HealthAI hp = player.GetComponent<HealthAI>();
+		GameObject shell = null;
+		while (!(shell = GameObject.Find("EnemyShell(Clone)")))
+			EngineLoop.Step();
+		shell.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+		Assert.True(hp.currentHealth < hp.currentHealthMax);
+		Input.SetKey(KeyCode.J, true);
+		for (int i = 0; i < 3000 && !game.settlementRoot.activeSelf; i++)
+		{
+			EngineLoop.Step();
+			GameObject shot = GameObject.Find("SubBullet(Clone)"), tank = GameObject.FindGameObjectWithTag("ENEMY");
+			if (shot && tank)
+				shot.SendMessage("OnTriggerEnter", tank.GetComponent<Collider>());
+		}
+		Input.SetKey(KeyCode.J, false);
+		Assert.Equal(6, Global.destoryEnemeyCount);
+
+		// All three stars (no life lost), the level's gold and points, the next level open, saved.
 		Assert.True(game.clearRoot.activeSelf);
-		Assert.Equal(new[] { true, true, false }, Stars(game));
+		Assert.Equal(new[] { true, true, true }, Stars(game));
 		Assert.Equal(2, Global.unlockLevel);
-		Assert.Equal(2, Global.levelStarData[0]);
-		Assert.Equal(gold + 200, Global.currentGold);
+		Assert.Equal(3, Global.levelStarData[0]);
+		Assert.Equal(gold + Global.getGoldCount + 200, Global.currentGold);
 		Assert.Equal(points + 10, Global.currentPoints);
-		Assert.Equal("35", game.goldValue.GetComponent<UILabel>().text);
+		Assert.Equal(Global.getGoldCount.ToString(), game.goldValue.GetComponent<UILabel>().text);
 		Assert.Equal("IconPoints", game.settlementRewardList[1].GetComponent<UISprite>().spriteName);
 		Assert.Equal("10", game.settlementCountList[1].GetComponent<UILabel>().text);
-		Assert.NotEqual(saved, SaveFile());
+
+		// Back to the map: level 2 is open and level 1 shows its stars.
+		game.SendMessage("BackMap");
+		EngineLoop.Run(2.5f);
+		map = TestScene.Shown<MapUI>();
+		Assert.True(ui.IsMapUI());
+		Assert.Equal("MapScene_Login", Application.loadedLevelName);
+		Assert.Equal(3, map.levelStarList[0].GetComponent<LevelStar>().starList.Count(o => o.activeSelf));
+		map.SelectLevelAction(2, null);
+		Assert.Equal(150002, Global.currentSelectLevelID);
+		TestScene.Restart();
+		Assert.Equal(new System.Collections.Generic.List<int> { 3 }, Global.levelStarData);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -273,12 +264,20 @@ public class LevelMissionTests
 	public void SettlementRules_StarRecordsRewardKindsAndFailure()
 	{
 		Boot();
-		Settle(150001, true, 1);
 		string saved = SaveFile();
 		int gold = Global.currentGold;
+		Global.getGoldCount = 35;
+		GameUI game = Settle(150001, true, 1);
+		Assert.False(Global.isRun);
+		Assert.Equal(new[] { true, true, false }, Stars(game));
+		Assert.Equal(2, Global.levelStarData[0]);
+		Assert.Equal("35", game.goldValue.GetComponent<UILabel>().text);
+		Assert.NotEqual(saved, SaveFile());
+		saved = SaveFile();
+		gold = Global.currentGold;
 
 		// A replay that does not beat the star record keeps the frontier; its gold is given but not saved.
-		GameUI game = Settle(150001, true, 1);
+		game = Settle(150001, true, 1);
 		Assert.Equal(2, Global.levelStarData[0]);
 		Assert.Equal(2, Global.unlockLevel);
 		Assert.Equal(gold + 200, Global.currentGold);
@@ -344,7 +343,6 @@ public class LevelMissionTests
 		Assert.False(game);
 		Assert.Empty(EngineLoop.errors);
 
-		// The map scene's objects are not built here: only the screens are checked from now on.
 		Game().SendMessage("BackMap");
 		EngineLoop.Step();
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_MapUI, ui.lastUI);
@@ -356,7 +354,6 @@ public class LevelMissionTests
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_MainUI, ui.lastUI);
 
 		// Next from the last level ends the game; from the last free level, it waits for the activation (J46).
-		Application.platform = RuntimePlatform.Android;
 		Settle(150000 + Global.gameLevelMax, true, 0).NextLevel();
 		EngineLoop.Step();
 		Assert.Equal("你已经通关了！", AndroidDevice.toasts.Last());
@@ -373,7 +370,6 @@ public class LevelMissionTests
 	{
 		GlobalUI ui = Boot();
 		AchievementTips tips = AchievementTips.self;
-		tips.prefabAchievementShow.GetComponent<AchievementShow>().iconSprite.AddComponent<UISprite>();
 		Global.currentLevel = 2;				// 240001: level 2
 		Global.killEnemyTotalCount = 50;		// 240002: 50 kills
 		Global.diamondTotalCount = 50;			// 240004: 100 diamonds recharged, half way
@@ -414,61 +410,35 @@ public class LevelMissionTests
 	public void J54_BagTowerStandsOnItsBaseAndShootsEnemies()
 	{
 		GlobalUI ui = Boot();
-		PopTowerBagUI bag = BootScene.Prefab<PopTowerBagUI>("PopTowerBagUI");
-		bag.prefabTower = BootScene.Prefab<TowerItem>("TowerItem").gameObject;
-		TowerFire kind = BootScene.Prefab<TowerFire>("Tower01");
-		kind.tag = "TOWER";
-		kind.gameObject.AddComponent<HealthAI>();
-		kind.prefabShellList.Add(BootScene.Prefab<Bullet>("TowerShell").gameObject);
-		bag.prefabTowerList.Add(kind.gameObject);
-		ui.prefabGameUI.GetComponent<GameUI>().prefabTowerBagUI = bag.gameObject;
 		Global.currentTowerList.Clear();
 		Global.AddTowerToBag(180001);
-		ui.ShowGameUI();
-		TestScene.MainCamera();
-		TowerBase towerBase = Thing("TowerBase", "Untagged", new Vector3(10, 0, 0)).AddComponent<TowerBase>();
-		Thing("Enemy", "ENEMY", new Vector3(10, 0, 6));
-		EngineLoop.Step();
+		GameUI game = Play(150006);
+		TowerBase towerBase = GameObject.Find("TowerBase").GetComponent<TowerBase>();
 
+		// The base opens the tower bag over the game screen; the chosen tower is built on the base.
 		ui.PopTowerBagUI(towerBase.gameObject);
-		Game().towerUIRoot.GetComponentInChildren<TowerItem>().SendMessage("SelectSelf");
+		game.towerUIRoot.GetComponentInChildren<TowerItem>().SendMessage("SelectSelf");
 		EngineLoop.Step();
-		Assert.Null(Game().towerUIRoot.GetComponentInChildren<PopTowerBagUI>());
+		Assert.Null(game.towerUIRoot.GetComponentInChildren<PopTowerBagUI>());
 		GameObject tower = GameObject.FindGameObjectWithTag("TOWER");
-		Assert.Equal(new Vector3(10, 0, 0), tower.transform.position);
+		Assert.Equal(towerBase.transform.position, tower.transform.position);
 		Assert.Equal(600, tower.GetComponent<HealthAI>().currentHealth);
 		Assert.Equal(Global.currentTowerList[0].saveID, towerBase.GetTowerSaveIDFromBase());
 
-		Global.isRun = true;
-		EngineLoop.Run(1.2f);
-		Assert.Null(GameObject.Find("TowerShell(Clone)"));
-		EngineLoop.Run(0.2f);
-		Assert.NotNull(GameObject.Find("TowerShell(Clone)"));
-		Assert.Equal(Vector3.forward, tower.transform.forward);
+		// A tank of the level's trigger within its range: a shell every 1.3 s, the tower turned to it.
+		GameObject tank = null;
+		while (!(tank = GameObject.FindGameObjectWithTag("ENEMY")))
+			EngineLoop.Step();
+		tank.transform.position = tower.transform.position + new Vector3(0, 0, 6);
+		while (!GameObject.Find("TowerShell(Clone)"))
+			EngineLoop.Step();
+		Vector3 aim = Vector3.Normalize(tank.transform.position - tower.transform.position);
+		Assert.True(Vector3.Dot(aim, tower.transform.forward) > 0.9f);
 
 		tower.GetComponent<HealthAI>().ChangeHealth(10000);
 		EngineLoop.Step();
 		Assert.False(tower);
 		Assert.True(Global.currentTowerList[0].isDamage);
-		Assert.Empty(EngineLoop.errors);
-	}
-
-	[Fact]
-	public void J57_AutoPilotHeadsForEnemiesThenThePortal()
-	{
-		Boot();
-		Global.isRun = true;
-		new GameObject("Grid").AddComponent<GridManager>();
-		GameObject enemy = Thing("Enemy", "ENEMY", new Vector3(5, 0, 10));
-		PlayerAutoMove pilot = BootScene.Make<PlayerAutoMove>("Player", "CURPLAYER");
-		pilot.texturUVObject = null;
-		pilot.moveSpeed = 5;
-		EngineLoop.Run(6);
-		Assert.InRange(Vector3.Distance(pilot.transform.position, enemy.transform.position), 0f, 2f);
-
-		GameObject portal = Thing("Portal", "PORTAL", new Vector3(-10, 0, 20));
-		EngineLoop.Run(8);
-		Assert.InRange(Vector3.Distance(pilot.transform.position, portal.transform.position), 0f, 2f);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -486,7 +456,7 @@ public class LevelMissionTests
 
 		// Defence: all enemies down with the base standing wins after the close-up on the base.
 		Boot();
-		game = Play(150006, () => Thing("Headquarter", "HEADQUARTER", new Vector3(10, 0, 0)).AddComponent<HealthAI>());
+		game = Play(150006);
 		Global.destoryEnemeyCount = 6;
 		EngineLoop.Run(6);
 		Assert.NotNull(GameObject.Find("BaseWin(Clone)"));
@@ -495,7 +465,7 @@ public class LevelMissionTests
 
 		// Convoy: losing the only car fails.
 		Boot();
-		game = Play(150007, () => Convoy());
+		game = Play(150007);
 		EngineLoop.Run(1.5f);
 		GameObject.FindGameObjectWithTag("VIP").GetComponent<HealthAI>().ChangeHealth(1000);
 		EngineLoop.Run(4);

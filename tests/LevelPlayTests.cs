@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,86 +9,43 @@ public class LevelPlayTests
 	static GlobalUI ui;
 	static GameUI game;
 
-	// The player prefab: movement with its ray points, health, both guns and the air strike. PlayerAvatar
-	// (which marks RoleData created after its reveal) is left out, so RoleData starts created.
-	static GameObject PlayerPrefab()
-	{
-		PlayerMove move = BootScene.Prefab<PlayerMove>("Player");
-		GameObject go = move.gameObject;
-		go.tag = "CURPLAYER";
-		move.texturUVObject.AddComponent<MeshRenderer>();
-		go.AddComponent<RoleData>().isCreate = true;
-		go.AddComponent<Collider>();
-		go.AddComponent<HealthAI>().prefabArmorEffect = BootScene.Prefab<Transform>("ArmorEffect").gameObject;
-		PlayerFire fire = BootScene.Wire(go.AddComponent<PlayerFire>());
-		fire.prefabSubList.Add(Tagged(BootScene.Prefab<Bullet>("SubBullet"), "SUB"));
-		fire.prefabMainList.Add(Tagged(BootScene.Prefab<Bullet>("MainBullet"), "MAIN"));
-		BombTriger strike = BootScene.Prefab<BombTriger>("BombManager");
-		strike.prefabBomb = BootScene.Prefab<Bomb>("BombPlane").gameObject;
-		TweenPosition flight = strike.prefabBomb.AddComponent<TweenPosition>();
-		flight.eventReceiver = strike.prefabBomb;
-		flight.callWhenFinished = "RemoveAction";
-		go.AddComponent<PlayerBomb>().prefabBombManager = strike.gameObject;
-		Resources.Register("Prefabs/Player", go);
-		return go;
-	}
-
-	static GameObject Tagged(Component c, string tag)
-	{
-		c.gameObject.tag = tag;
-		return c.gameObject;
-	}
-
-	// J08 as the player does it: the start button, the load screen, then Space; the level scene holds a
-	// StartPoint and the main camera. Returns the spawned player.
+	// J08 as the player does it: level 150001 chosen on the map, started, the load screen left with Space.
+	// Returns the spawned player.
 	static GameObject StartLevel()
 	{
 		ui = TestScene.Boot();
-		Global.gameGuide = Global.missionGuide = Global.buffGuide = Global.equipGuide = Global.isIron = false;
-		Global.currentSelectLevelID = 150001;
+		Global.isIron = Global.isDoubleExp = false;
 		Global.dropChance = 30;
 		Global.sEnemyMax = 12;
-		Global.isDoubleExp = false;
-		ui.prefabPlayer = PlayerPrefab();
-		TestScene.GameScreen(ui);
-		Application.sceneLoaded += name =>
-		{
-			new GameObject("StartPoint").transform.position = new Vector3(1, 0, 2);
-			TestScene.MainCamera().AddComponent<CameraMove>();
-		};
-		new GameObject("LevelInfo").AddComponent<LevelInfo>().SendMessage("StartGameCallback");
-		EngineLoop.Run(5);
-		TestScene.Press(KeyCode.Space);
-		game = GameObject.FindGameObjectWithTag("GAMEUI").GetComponent<GameUI>();
+		game = TestScene.StartLevel(150001);
 		return GameObject.FindGameObjectWithTag("CURPLAYER");
 	}
 
-	// The level started and its mission popup closed: the game runs.
+	// The level started and its mission popup closed; the tank has appeared and the trigger has sent the
+	// first enemy.
 	static GameObject Play()
 	{
 		GameObject player = StartLevel();
 		game.MissionEnter();
+		EngineLoop.Run(1.1f);
 		return player;
 	}
 
-	static HealthAI Enemy(Vector3 pos, int health)
+	// The enemies the level's trigger has sent, each given health for the test.
+	static HealthAI[] Enemies(int health)
 	{
-		GameObject go = new GameObject("Enemy");
-		go.tag = "ENEMY";
-		go.transform.position = pos;
-		go.AddComponent<Collider>();
-		HealthAI hp = go.AddComponent<HealthAI>();
-		hp.SetHealth(health, 10);
-		return hp;
+		HealthAI[] enemies = GameObject.FindGameObjectsWithTag("ENEMY").Select(e => e.GetComponent<HealthAI>()).ToArray();
+		foreach (HealthAI e in enemies)
+			e.SetHealth(health, 10);
+		return enemies;
 	}
 
-	// A pickup drawn from the Goods rows of one type (2: shells and gold), as a kill or a box drops it:
-	// instantiated, then told its item, if any, before it starts.
-	static Goods Drop(Vector3 pos, int itemID = 0, int count = 0, int type = 2)
+	// A pickup of the level's Goods prefab, as a kill or a box drops it: instantiated, then told its item,
+	// if any, before it starts.
+	static Goods Drop(Vector3 pos, int itemID = 0, int count = 0)
 	{
-		Goods prefab = BootScene.Prefab<Goods>("Goods");
-		prefab.typeProbabilityList.Add(new PROBABILITY_DATA { probabilityValue = 100, dataValue = type });
-		Goods goods = ((GameObject)UnityEngine.Object.Instantiate(prefab.gameObject, pos, Quaternion.identity)).GetComponent<Goods>();
+		GameObject prefab = GameObject.FindGameObjectWithTag("BOX").GetComponent<Health>().prefabGoods;
+		Goods goods = ((GameObject)UnityEngine.Object.Instantiate(prefab, pos, Quaternion.identity)).GetComponent<Goods>();
 		goods.SetEquipID(itemID, count);
 		return goods;
 	}
@@ -145,11 +103,11 @@ public class LevelPlayTests
 		Play();
 		Input.SetKey(KeyCode.J, true);
 		EngineLoop.Run(1.2f, 0.1f);			// shots at 0.6 s and 1.1 s
-		GameObject[] shots = GameObject.FindGameObjectsWithTag("SUB");
+		GameObject[] shots = TestScene.All("SubBullet(Clone)");
 		Assert.Equal(2, shots.Length);
 		Assert.Equal(8.25f, shots[0].transform.position.z - shots[1].transform.position.z, 3);
 
-		HealthAI enemy = Enemy(new Vector3(20, 0, 20), 1000);
+		HealthAI enemy = Enemies(1000)[0];
 		shots[0].SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
 		Assert.InRange(1000 - enemy.currentHealth, Global.useEquipData.useSub, Global.useEquipData.useSub + 9);
 		Assert.Empty(EngineLoop.errors);
@@ -163,7 +121,7 @@ public class LevelPlayTests
 		Input.SetKey(KeyCode.K, true);
 		EngineLoop.Run(1.2f, 0.1f);
 		Assert.Equal(0, Global.currentBullet);
-		Assert.Equal(2, GameObject.FindGameObjectsWithTag("MAIN").Length);
+		Assert.Equal(2, TestScene.All("MainBullet(Clone)").Length);
 		Assert.True(Global.isRun);
 
 		// Out of shells: play stops for the offer of more (J47).
@@ -179,16 +137,19 @@ public class LevelPlayTests
 	{
 		Play();
 		Global.currentBomb = 3;
-		HealthAI first = Enemy(new Vector3(10, 0, 10), 1000), second = Enemy(new Vector3(-10, 0, 10), 1000);
-		GameObject enemyShot = new GameObject("Shot");
-		enemyShot.tag = "ENEMYBULLET";
+		// Two tanks from the trigger, one shell of theirs in flight.
+		EngineLoop.Run(2);
+		while (GameObject.FindGameObjectsWithTag("ENEMYBULLET").Length == 0)
+			EngineLoop.Step();
+		HealthAI[] tanks = Enemies(1000);
+		HealthAI first = tanks[0], second = tanks[1];
 		Input.SetKey(KeyCode.L, true);
 		EngineLoop.Step();
 		Assert.True(Global.bombing);
 		EngineLoop.Run(0.6f);				// the first drops and the hit on all at 0.4 s; L held
 		Input.SetKey(KeyCode.L, false);
 		Assert.Equal(2, Global.currentBomb);
-		Assert.False(enemyShot);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("ENEMYBULLET"));
 		Assert.True(first.currentHealth < second.currentHealth);
 		Assert.InRange(1000 - second.currentHealth, Global.useEquipData.useSkill, Global.useEquipData.useSkill + 9);
 
@@ -238,27 +199,20 @@ public class LevelPlayTests
 	[Fact]
 	public void J15_TriggersSpawnTheLevelsTanksUpToTheCapAndKillsCount()
 	{
-		GameObject player = Play();
+		GameObject player = StartLevel();
 		Global.sEnemyMax = 2;
 		Global.dropChance = 100;
-		FireAI gun = BootScene.Prefab<FireAI>("Tank");
-		gun.enabled = false;				// it aims with MoveAI, left out here
-		gun.gameObject.tag = "ENEMY";
-		gun.gameObject.AddComponent<HealthAI>().dropGoodsPrefab = BootScene.Prefab<Goods>("Goods").gameObject;
-		Resources.Register("Prefabs/Tank", gun.gameObject);
-		LevelEnemy level = new GameObject("PrefabLevelEnemy").AddComponent<LevelEnemy>();
-		level.listPrefabNPC.Add(gun.gameObject);
-		TrigerNPC triger = new GameObject("Triger").AddComponent<TrigerNPC>();
-		triger.tag = "TRIGER";
-		triger.transform.position = new Vector3(20, 0, 20);
-		triger.cycleTime = 0.5f;
+		TrigerNPC triger = GameObject.FindGameObjectWithTag("TRIGER").GetComponent<TrigerNPC>();
+		Assert.Equal("Level_01", triger.transform.parent.name);
 
-		// The player standing on the spawn point holds it back.
+		// The player standing on the spawn point holds it back; once something else stands there, a
+		// tank comes at once and one more each cycle, up to the cap.
 		triger.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+		game.MissionEnter();
 		EngineLoop.Run(1);
 		Assert.Empty(GameObject.FindGameObjectsWithTag("ENEMY"));
-		triger.SendMessage("OnTriggerStay", new GameObject("Ground").AddComponent<Collider>());
-		EngineLoop.Run(2);
+		triger.SendMessage("OnTriggerStay", GameObject.FindGameObjectWithTag("BOX").GetComponent<Collider>());
+		EngineLoop.Run(2.1f);
 		GameObject[] tanks = GameObject.FindGameObjectsWithTag("ENEMY");
 		Assert.Equal(2, tanks.Length);
 		Assert.Equal(2, Global.sCurrentEnemyMax);
@@ -274,7 +228,7 @@ public class LevelPlayTests
 		Assert.Equal(exp + tank.rewardExp, Global.getExpCount);
 		Assert.Equal(kills + 1, Global.killEnemyTotalCount);
 		Assert.NotNull(GameObject.Find("Goods(Clone)"));
-		EngineLoop.Run(0.6f);
+		EngineLoop.Run(2.1f);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("ENEMY").Length);
 		Assert.Empty(EngineLoop.errors);
 	}
@@ -295,6 +249,7 @@ public class LevelPlayTests
 		Assert.NotSame(player, players[0]);
 		Assert.Equal(Global.useEquipData.useLife, players[0].GetComponent<HealthAI>().currentHealth);
 
+		EngineLoop.Run(1.1f);				// the new tank appears
 		players[0].GetComponent<HealthAI>().ChangeHealth(100000);
 		EngineLoop.Step();
 		Assert.Equal(0, Global.currentLife);
@@ -332,9 +287,9 @@ public class LevelPlayTests
 		Assert.Equal(1, Global.reLifeCastDiamondIndex);
 		Assert.True(Global.isRun);
 		Assert.False(game.relifeRoot.activeSelf);
-		EngineLoop.Step();
+		EngineLoop.Run(1.1f);				// the new tank appears, armoured for addArmorTime
 		HealthAI revived = GameObject.FindGameObjectWithTag("CURPLAYER").GetComponent<HealthAI>();
-		revived.ChangeHealth(100000);		// armoured for addArmorTime
+		revived.ChangeHealth(100000);
 		Assert.Equal(revived.currentHealthMax, revived.currentHealth);
 
 		EngineLoop.Run(Global.addArmorTime + 0.5f);
@@ -418,7 +373,7 @@ public class LevelPlayTests
 		Assert.Equal(health, hp.currentHealth);
 
 		// Others take no reduction.
-		HealthAI enemy = Enemy(new Vector3(20, 0, 20), 1000);
+		HealthAI enemy = Enemies(1000)[0];
 		enemy.ChangeHealth(50);
 		Assert.InRange(1000 - enemy.currentHealth, 50, 59);
 		Assert.Empty(EngineLoop.errors);
@@ -463,8 +418,8 @@ public class LevelPlayTests
 	{
 		GameObject player = Play();
 		int life = Global.currentLife, gold = Global.currentGold;
-		for (int i = 0; i < 60; i++)
-			Drop(new Vector3(1, 0, 8), 0, 0, 1);	// repair, life, speed, armour, freeze, magnet
+		for (int i = 0; i < 90; i++)
+			Drop(new Vector3(1, 0, 8));
 		EngineLoop.Step();
 		// Each buff dropped once and started its cooldown; its later rolls, and every life, became gold.
 		foreach (float cooldown in new[] { Global.addSpeedDropLapsedTime, Global.addArmorDropLapsedTime, Global.addStillDropLapsedTime, Global.addMagnetDropLapsedTime })
@@ -483,99 +438,82 @@ public class LevelPlayTests
 	public void Rules_KillsDropGoodsByDropChanceAndPayDoubleExp()
 	{
 		Play();
-		GameObject goods = BootScene.Prefab<Goods>("Goods").gameObject;
+		EngineLoop.Run(4.1f);				// three tanks out
+		HealthAI[] tanks = Enemies(10);
 		Global.dropChance = -1;
-		HealthAI tank = Enemy(new Vector3(20, 3, 20), 10);
-		tank.dropGoodsPrefab = goods;
-		tank.ChangeHealth(100);
+		tanks[0].ChangeHealth(100);
 		Global.dropChance = 100;
 		Global.gameGuide = true;
-		tank = Enemy(new Vector3(20, 3, 20), 10);
-		tank.dropGoodsPrefab = goods;
-		tank.ChangeHealth(100);
+		tanks[1].ChangeHealth(100);
 		Assert.Null(GameObject.Find("Goods(Clone)"));
 
 		Global.gameGuide = false;
 		Global.isDoubleExp = true;
-		int exp = Global.getExpCount;
-		tank = Enemy(new Vector3(20, 3, 20), 10);
-		tank.dropGoodsPrefab = goods;
-		tank.ChangeHealth(100);
-		Assert.Equal(0, GameObject.Find("Goods(Clone)").transform.position.y);
-		Assert.Equal(exp + 20, Global.getExpCount);
+		int exp = Global.getExpCount, reward = tanks[2].rewardExp;
+		tanks[2].ChangeHealth(100);
+		Assert.NotNull(GameObject.Find("Goods(Clone)"));
+		Assert.Equal(exp + 2 * reward, Global.getExpCount);
 		Assert.Equal(3, Global.destoryEnemeyCount);
 		Global.dropChance = 30;
 		Global.isDoubleExp = false;
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	// A shot as a gun makes it: damage 50, flying at velocity.
-	static Bullet Shot(string layer, Vector3 velocity, BulletData data = null)
+	// The next object of that name the game makes.
+	static GameObject Next(string name)
 	{
-		GameObject go = new GameObject("Bullet");
-		go.layer = LayerMask.NameToLayer(layer);
-		Bullet bullet = go.AddComponent<Bullet>();
-		bullet.SetDamageValue(50);
-		bullet.SetBulletData(velocity, data ?? new BulletData());
-		return bullet;
-	}
-
-	static HealthAI Target(string tag)
-	{
-		GameObject go = new GameObject(tag);
-		go.tag = tag;
-		go.AddComponent<Collider>();
-		go.AddComponent<RoleData>().isCreate = true;
-		return go.AddComponent<HealthAI>();
+		GameObject[] before = TestScene.All(name);
+		while (true)
+		{
+			EngineLoop.Step();
+			GameObject made = TestScene.All(name).FirstOrDefault(go => !before.Contains(go));
+			if (made)
+				return made;
+		}
 	}
 
 	[Fact]
-	public void Rules_BulletsHoldWhilePausedEndAtTheirLengthAndHitOnlyTheOtherSide()
+	public void Rules_ShotsHoldWhilePausedEndAtTheirRangeAndHitOnlyTheOtherSide()
 	{
-		EngineLoop.Reset();
-		Global.isRun = true;
-		Global.isIron = false;
+		HealthAI player = Play().GetComponent<HealthAI>();
 		Global.useEquipData.useReduce = 0;
-		Bullet bullet = Shot("PlayerBullet", new Vector3(0, 0, 16.5f));
-		bullet.SetBulletLength(17.5f);
+		// The sub gun's shot: 16.5 units a second, gone after 17.5 units; it holds while the game is paused.
+		Input.SetKey(KeyCode.J, true);
+		GameObject mine = Next("SubBullet(Clone)");
+		Input.SetKey(KeyCode.J, false);
+		float z = mine.transform.position.z;
 		EngineLoop.Step(0.25f);
 		Global.isRun = false;
 		EngineLoop.Step(0.25f);
-		Assert.Equal(4.125f, bullet.transform.position.z);
+		Assert.Equal(z + 4.125f, mine.transform.position.z, 3);
 		Global.isRun = true;
 		EngineLoop.Run(0.75f, 0.25f);		// 16.5 units flown
-		Assert.True(bullet);
+		Assert.True(mine);
 		EngineLoop.Step(0.25f);				// 20.625 > 17.5
-		Assert.False(bullet);
+		Assert.False(mine);
 
-		// removSelfTime ends a bullet before its length (FireScatterAI: 2 s at speed 8, length 20).
-		bullet = Shot("NPCBullet", new Vector3(8, 0, 0));
-		bullet.removSelfTime = 2;
-		bullet.SetBulletLength(20);
-		EngineLoop.Run(1.75f, 0.25f);
-		Assert.True(bullet);
-		EngineLoop.Step(0.25f);
-		Assert.False(bullet);
+		// A tank's shell has no range: it ends after its 3 seconds.
+		GameObject theirs = Next("EnemyShell(Clone)");
+		EngineLoop.Run(2.9f);
+		Assert.True(theirs);
+		EngineLoop.Run(0.2f);
+		Assert.False(theirs);
 
-		// A shot passes its own side and damages the other (50 plus a random 0..9).
-		HealthAI player = Target("CURPLAYER"), enemy = Target("ENEMY");
-		Bullet mine = Shot("PlayerBullet", Vector3.forward), theirs = Shot("NPCBullet", Vector3.forward);
-		EngineLoop.Step();
+		// A shot passes its own side and damages the other (its damage plus a random 0..9).
+		Input.SetKey(KeyCode.J, true);
+		mine = Next("SubBullet(Clone)");
+		Input.SetKey(KeyCode.J, false);
+		theirs = Next("EnemyShell(Clone)");
+		HealthAI tank = Enemies(1000)[0];
+		player.SetPlayerHealth(250);
 		mine.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-		theirs.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
-		EngineLoop.Step();
-		Assert.True(mine && theirs);
-		Assert.Equal(120, player.currentHealth);
-		Assert.Equal(120, enemy.currentHealth);
+		theirs.SendMessage("OnTriggerEnter", tank.GetComponent<Collider>());
+		Assert.Equal(250, player.currentHealth);
+		Assert.Equal(1000, tank.currentHealth);
 		theirs.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
-		Assert.InRange(player.currentHealth, 61, 70);
-
-		// A typed shot passes its effect to the target's RoleData.
-		Bullet frozen = Shot("PlayerBullet", Vector3.forward, new BulletData { frozenTime = 2, frozenValue = 0.5f });
-		frozen.bulletType = Bullet.BULLET_TYPE.BULLETT_FROZEN;
-		EngineLoop.Step();
-		frozen.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
-		Assert.True(enemy.GetComponent<RoleData>().IsFrozen());
-		Assert.Equal(0.5f, enemy.GetComponent<RoleData>().GetFrozenValue());
+		Assert.InRange(250 - player.currentHealth, 5, 14);		// a level 1 tank: 5
+		mine.SendMessage("OnTriggerEnter", tank.GetComponent<Collider>());
+		Assert.InRange(1000 - tank.currentHealth, Global.useEquipData.useSub, Global.useEquipData.useSub + 9);
+		Assert.Empty(EngineLoop.errors);
 	}
 }

@@ -23,30 +23,10 @@ public class RewardShopTests
 		EngineLoop.Step();
 	}
 
-	// Keeps a changed prefab an asset (parts added after BootScene.Build are live objects otherwise).
-	static void Asset(Component prefab) { Resources.Register("Prefabs/" + prefab.name, prefab.gameObject); }
-
 	static void PaidAnswer(string product)
 	{
 		MM.productType = product;
 		GameObject.Find("GlobalData").SendMessage("paycode", "0|ok");
-	}
-
-	// The reward centre as its prefab holds it: 5 tab pages, the online page and the level-up page.
-	static void RewardPrefab()
-	{
-		RewardUI r = ui.prefabRewardUI.GetComponent<RewardUI>();
-		for (int i = 3; i < 5; i++)
-		{
-			r.pageRootList.Add(new GameObject("Page" + i));
-			r.pageRootList[i].transform.parent = r.transform;
-		}
-		OnlineUI online = BootScene.Wire(r.pageRootList[1].AddComponent<OnlineUI>());
-		online.rewardUIRoot = r.gameObject;
-		foreach (GameObject countdown in online.coundownList)
-			countdown.AddComponent<UILabel>();
-		BootScene.Wire(r.pageRootList[2].AddComponent<LevelUpUI>()).rewardUIRoot = r.gameObject;
-		Asset(r);
 	}
 
 	static bool[] Pages(RewardUI r) { return r.pageRootList.Select(p => p.activeSelf).ToArray(); }
@@ -55,14 +35,10 @@ public class RewardShopTests
 	public void J37_RewardCentreTabsSwitchPages()
 	{
 		Boot();
-		RewardPrefab();
 		Global.lastOnlineRewardTime = DateTime.Now;
 		Global.onlineReceiveList = new List<bool> { false, false, false };
 		Global.onlineLapsedTime = 301;
-		TestScene.GameScreen(ui);
-		ui.ShowGameUI();
-		EngineLoop.Step();
-		Press(TestScene.Shown<GameUI>(), "RewardCallback");
+		Press(TestScene.PlayLevel(150001), "RewardCallback");
 		RewardUI reward = TestScene.Shown<RewardUI>();
 		Assert.False(Global.isRun);
 		Assert.True(ui.snowCamera.activeSelf);
@@ -76,7 +52,6 @@ public class RewardShopTests
 		Assert.Equal(new[] { false, false, false, true, false }, Pages(reward));
 		reward.SendMessage("RechargeAction");
 		Assert.Equal(new[] { true, false, false, false, false }, Pages(reward));
-		Application.platform = RuntimePlatform.Android;
 		reward.SendMessage("RedeemAction");
 		Assert.Contains("暂未开放!敬请期待!", AndroidDevice.toasts);
 
@@ -92,7 +67,6 @@ public class RewardShopTests
 	public void J38_OnlineRewardAfterFiveMinutesOnce()
 	{
 		Boot();
-		RewardPrefab();
 		Global.lastOnlineRewardTime = DateTime.Now;
 		Global.onlineReceiveList = new List<bool> { false, false, false };
 		Global.onlineLapsedTime = 100;
@@ -115,7 +89,7 @@ public class RewardShopTests
 		Assert.True(online.receiveSignList[0].activeSelf);
 		Assert.False(online.receiveButton[0].activeSelf);
 		Assert.Equal((gold + 1000).ToString(), reward.goldLabel.text);
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.Equal(gold + 1000, Global.currentGold);
 		Assert.Equal(new[] { true, false, false }, Global.onlineReceiveList);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
@@ -125,7 +99,6 @@ public class RewardShopTests
 	public void J39_LevelUpRewardThroughTheRewardCentre()
 	{
 		Boot();
-		RewardPrefab();
 		ui.ShowRewardUI();
 		EngineLoop.Step();
 		ui.ShowRewardLevelUpTab();
@@ -140,7 +113,7 @@ public class RewardShopTests
 		Assert.Equal(diamonds + 10, Global.currentDiamond);
 		Assert.True(page.receiveSignList[0].activeSelf);
 		Assert.Equal((gold + 1000).ToString(), TestScene.Shown<RewardUI>().goldLabel.text);
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.Equal(new[] { true }, Global.levelUpReceiveList);
 		Assert.Equal(gold + 1000, Global.currentGold);
 	}
@@ -149,7 +122,6 @@ public class RewardShopTests
 	public void LevelUpRowsOpenWithTheLevelAndPayOnce()
 	{
 		Boot();
-		RewardPrefab();
 		Global.currentLevel = 3;
 		ui.ShowRewardUI();
 		EngineLoop.Step();
@@ -182,12 +154,13 @@ public class RewardShopTests
 	static readonly Func<int>[] signGot = { () => Global.currentGold, () => Global.currentDiamond, () => Global.currentBomb,
 		() => Global.currentGold, () => Global.currentBullet, () => Global.currentIdentify, () => Global.currentDiamond };
 
+	// The reward centre's event page.
 	static LoginReward OpenSignIn()
 	{
-		LoginReward login = BootScene.Make<LoginReward>("LoginReward");
-		login.prefabLoginItem = BootScene.Prefab<WeekLoginReward>("LoginItem").gameObject;
+		GlobalUI.self.ShowRewardUI();
 		EngineLoop.Step();
-		return login;
+		Press(TestScene.Shown<RewardUI>(), "EventAction");
+		return TestScene.Shown<LoginReward>();
 	}
 
 	static WeekLoginReward Day(LoginReward login, int index)
@@ -210,7 +183,7 @@ public class RewardShopTests
 		Assert.Equal(before + signCount[today], signGot[today]());
 		Assert.True(cell.itemReceiveSign.activeSelf);
 
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.Equal(before + signCount[today], signGot[today]());
 		cell = Day(OpenSignIn(), today);
 		Assert.True(cell.itemReceiveSign.activeSelf);
@@ -253,7 +226,6 @@ public class RewardShopTests
 	public void OnlineRewardsComeBackTheNextDay()
 	{
 		Boot();
-		RewardPrefab();
 		Global.lastOnlineRewardTime = DateTime.Now.AddDays(-1.5);
 		Global.onlineReceiveList = new List<bool> { true, true, true };
 		Global.onlineLapsedTime = 2000;
@@ -264,7 +236,7 @@ public class RewardShopTests
 		Assert.Equal(new[] { false, false, false }, Global.onlineReceiveList);
 		Assert.True(Global.onlineLapsedTime < 1);
 		Assert.False(online.receiveButton[0].activeSelf);
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.Equal(DateTime.Now.Date, Global.lastOnlineRewardTime);
 	}
 
@@ -272,14 +244,7 @@ public class RewardShopTests
 	public void J41_DeluxeWelcomeGiftIsPaidOnce()
 	{
 		Boot();
-		GameUI prefab = TestScene.GameScreen(ui);
-		BootScene.Wire(prefab.superGiftsRoot.AddComponent<StartLoginReward>());
-		prefab.superGiftsRoot.SetActive(false);
-		Asset(prefab);
-		Application.platform = RuntimePlatform.Android;
-		ui.ShowGameUI();
-		EngineLoop.Step();
-		GameUI game = TestScene.Shown<GameUI>();
+		GameUI game = TestScene.PlayLevel(150001);
 		Assert.True(game.gameSuperGiftsButton.activeSelf);
 		Press(game, "SuperGiftsCallback");
 		StartLoginReward gift = game.superGiftsRoot.GetComponent<StartLoginReward>();
@@ -288,7 +253,7 @@ public class RewardShopTests
 
 		int diamonds = Global.currentDiamond, bombs = Global.currentBomb, gold = Global.currentGold;
 		gift.SendMessage("ReceiveReward");
-		Assert.Empty(AndroidDevice.calls);
+		Assert.DoesNotContain(AndroidDevice.calls, c => c.StartsWith("showPaySDK"));
 		gift.DropCallback();
 		gift.SendMessage("ReceiveReward");
 		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, MM_PAYCODE_STARTLOGIN)", AndroidDevice.calls);
@@ -308,7 +273,7 @@ public class RewardShopTests
 		Assert.False(gift);
 		Assert.False(game.gameSuperGiftsButton);
 		Assert.True(Global.isRun);
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.False(Global.startLoginReward);
 		Assert.Equal(diamonds + 488, Global.currentDiamond);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
@@ -318,10 +283,6 @@ public class RewardShopTests
 	public void J42_AchievementClaimedOnceWhenReached()
 	{
 		Boot();
-		AchievementUI prefab = ui.prefabAchievementUI.GetComponent<AchievementUI>();
-		prefab.prefabAchievementReward = BootScene.Prefab<AchievementItem>("AchievementItem").gameObject;
-		prefab.scrollRoot.AddComponent<UIPanel>();
-		Asset(prefab);
 		ui.ShowAchievementUI();
 		EngineLoop.Step();
 		AchievementUI screen = TestScene.Shown<AchievementUI>();
@@ -344,19 +305,18 @@ public class RewardShopTests
 		Assert.Equal((gold + 500).ToString(), screen.goldLabel.text);
 		Assert.False(screen.receiveTipsList[0].activeSelf);
 		Assert.False(Global.isAchievementReward);
-		TestScene.Reload();
-		Assert.True(Global.achievementReceiveList[0]);
 
 		// Below 100 the toast follows the open tab: kills still needed on the fight tab.
 		Press(screen, "FightTabAction");
 		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
 		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需杀敌50", TestScene.LastToast().infoLabel.text);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+		TestScene.Restart();
+		Assert.True(Global.achievementReceiveList[0]);
 	}
 
 	static ShopUI OpenShop()
 	{
-		ui.prefabShopUI.GetComponent<ShopUI>().prefabShopItem = BootScene.Prefab<ShopItem>("ShopItem").gameObject;
 		ui.ShowShopUI();
 		EngineLoop.Step();
 		return TestScene.Shown<ShopUI>();
@@ -374,25 +334,23 @@ public class RewardShopTests
 		EngineLoop.Step();
 		ShopItem[] cells = Cells(shop);
 		Assert.Equal(10, cells.Length);
-		ShopItem bombCell = cells[2];
-		Assert.Equal("紧急支援", bombCell.itemNameLabel.text);
-		Assert.Equal("X5", bombCell.itemCountLabel.text);
-		Assert.Equal("10", bombCell.itemCastLabel.text);
+		ShopItem materialCell = cells[5];
+		Assert.Equal("强化装置1", materialCell.itemNameLabel.text);
+		Assert.Equal("", materialCell.itemCountLabel.text);	// a count of one is not shown
+		Assert.Equal("5", materialCell.itemCastLabel.text);
 
-		Application.platform = RuntimePlatform.Android;
 		Global.currentDiamond = 15;
-		int bombs = Global.currentBomb, spent = Global.spendDiamondTotalCount;
-		bombCell.SendMessage("SelectSelf");
-		Assert.Equal("你是否要购买紧急支援X5?", TestScene.LastToast().infoLabel.text);
+		int spent = Global.spendDiamondTotalCount;
+		materialCell.SendMessage("SelectSelf");
+		Assert.Equal("你是否要购买强化装置1X1?", TestScene.LastToast().infoLabel.text);
 		Press(TestScene.LastToast(), "Button01Callback");
-		Assert.Equal(5, Global.currentDiamond);
-		Assert.Equal(bombs + 5, Global.currentBomb);
-		Assert.Equal(spent + 10, Global.spendDiamondTotalCount);
-		Assert.Equal("5", shop.diamondLabel.text);
-		Assert.Contains("购买成功,本次消耗10钻石,获得紧急支援X5.", AndroidDevice.toasts);
+		Assert.Equal(10, Global.currentDiamond);
+		Assert.Equal(1, Global.GetItemTotalCountByBag(100006));
+		Assert.Equal(spent + 5, Global.spendDiamondTotalCount);
+		Assert.Equal("10", shop.diamondLabel.text);
 		Assert.Null(TestScene.LastToast());
-		TestScene.Reload();
-		Assert.Equal(bombs + 5, Global.currentBomb);
+		TestScene.Restart();
+		Assert.Equal(1, Global.GetItemTotalCountByBag(100006));
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
 	}
 
@@ -403,7 +361,6 @@ public class RewardShopTests
 		ShopUI shop = OpenShop();
 		ui.ShowShopPropTab();
 		EngineLoop.Step();
-		Application.platform = RuntimePlatform.Android;
 		Global.currentDiamond = 5;
 		int bombs = Global.currentBomb;
 		Cells(shop)[2].SendMessage("SelectSelf");
@@ -442,7 +399,6 @@ public class RewardShopTests
 	{
 		Boot();
 		ShopUI shop = OpenShop();
-		Application.platform = RuntimePlatform.Android;
 		int bag = Global.currentItemList.Count;
 		Cells(shop)[3].SendMessage("SelectSelf");
 		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, PAYCODE_PLACEHOLDER_10)", AndroidDevice.calls);
@@ -459,7 +415,7 @@ public class RewardShopTests
 		PaidAnswer("30000889837810");
 		Assert.Equal(1, Global.GetItemTotalCountByBag(100025));
 		Assert.StartsWith("购买物品成功", TestScene.LastToast().infoLabel.text);
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.Equal(1, Global.GetItemTotalCountByBag(100025));
 	}
 
@@ -472,6 +428,7 @@ public class RewardShopTests
 		PayUI pay = TestScene.Shown<PayUI>();
 		Assert.Equal("X1725", pay.payLabel03.text);
 		int diamonds = Global.currentDiamond, recharged = Global.diamondTotalCount;
+		Application.platform = RuntimePlatform.WindowsPlayer;
 		pay.SendMessage("PayAction03");
 		Assert.Empty(AndroidDevice.calls);
 
@@ -490,31 +447,15 @@ public class RewardShopTests
 		Press(pay, "ClosePayUI");
 		Assert.False(pay);
 		Assert.Equal((diamonds + 1725).ToString(), shop.diamondLabel.text);
-		TestScene.Reload();
+		TestScene.Restart();
 		Assert.Equal(diamonds + 1725, Global.currentDiamond);
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
-	}
-
-	static void Click()
-	{
-		Input.SetMouseButton(0, true);
-		EngineLoop.Step();
-		Input.SetMouseButton(0, false);
-		EngineLoop.Step();
 	}
 
 	[Fact]
 	public void J48_GameTutorialStepsOnClicksAndTimeThenEnds()
 	{
 		Boot();
-		ui.prefabGuideSets.GetComponent<GuideSets>().prefabGuideTarget = BootScene.Prefab<Transform>("GuideTarget").gameObject;
-		Joystick stick = BootScene.Make<Joystick>("Joystick", "JOYSTICK");
-		GameObject fireButton = new GameObject("ButtonNormalFire");
-		fireButton.AddComponent<GUITexture>();
-		Button fire = fireButton.AddComponent<Button>();
-		Global.gameGuide = true;
-		Global.currentSelectLevelID = 150001;
-		Global.isRun = true;
 		FAccess_Data guideData = null;
 		FAccess_Loader.Handle().GetAccessData("Guide", ref guideData);
 		EFProperty row = null;
@@ -523,9 +464,12 @@ public class RewardShopTests
 		row.SetValue("WaitTime", 1f);
 		try
 		{
-			ui.ShowGuideUI();
+			// A new player's first level: the mission's start button opens the tutorial.
+			TestScene.StartLevel(150001, guide: true).SendMessage("MissionEnter");
 			EngineLoop.Step();
 			GuideSets guide = ui.guideSets.GetComponent<GuideSets>();
+			Joystick stick = GameObject.FindGameObjectWithTag("JOYSTICK").GetComponent<Joystick>();
+			Button fire = GameObject.Find("ButtonNormalFire").GetComponent<Button>();
 			Assert.False(Global.isRun);
 			Assert.True(stick.lockJoystick);
 			Assert.True(fire.lockButton);
@@ -533,8 +477,8 @@ public class RewardShopTests
 			Assert.Equal("引导201第1步,点击继续", guide.guideInfoLabel.text);
 			EngineLoop.Step();
 			Assert.Equal(201001, guide.currentStep);
-			Click();
-			Click();
+			TestScene.Click();
+			TestScene.Click();
 			Assert.Equal(201003, guide.currentStep);
 			EngineLoop.Run(0.9f);
 			Assert.Equal(201003, guide.currentStep);
@@ -543,7 +487,7 @@ public class RewardShopTests
 			Assert.False(stick.lockJoystick);
 
 			for (int i = 0; i < 31 && guide; i++)
-				Click();
+				TestScene.Click();
 			Assert.False(guide);
 			Assert.False(Global.gameGuide);
 			Assert.False(ui.isGuideExist);
@@ -551,7 +495,7 @@ public class RewardShopTests
 			Assert.False(stick.lockJoystick);
 			Assert.False(fire.lockButton);
 			Assert.True(Global.isRun);
-			TestScene.Reload();
+			TestScene.Restart();
 			Assert.False(Global.gameGuide);
 			Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
 		}

@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 
 // Shared start of the job tests: a fresh engine, a fresh save folder, the phone's records cleared and the
@@ -29,32 +29,70 @@ public static class TestScene
 		return GlobalUI.self.rootUI.GetComponentInChildren<T>();
 	}
 
-	// The game screen prefab as the real one holds it: dialogs hidden; labels, sprites and bars on its plain parts.
-	public static GameUI GameScreen(GlobalUI ui)
+	// The world map over MapScene_Login, played to the end of its intro.
+	public static MapUI OpenMap(int unlockLevel)
 	{
-		GameUI g = ui.prefabGameUI.GetComponent<GameUI>();
-		foreach (GameObject go in new[] { g.missionRoot, g.settlementRoot, g.clearRoot, g.failRoot, g.pauseRoot, g.relifeRoot, g.maskForGround, g.bossAttackWarning, g.achievementTips })
-			go.SetActive(false);
-		foreach (GameObject go in g.settlementCountList.Concat(new[] { g.expValue, g.goldValue, g.timeValue, g.killValue, g.missionTitle01, g.missionTitle02, g.missionTitle03 }))
-			go.AddComponent<UILabel>();
-		foreach (GameObject go in g.settlementRewardList)
-			go.AddComponent<UISprite>();
-		g.bossAttackWarning.AddComponent<BossWarning>();
-		g.prefabGameStateTips = BootScene.Prefab<GameStateTips>("GameStateTips").gameObject;
-		BootScene.Wire(g.relifeRoot.AddComponent<RelifeUI>()).reLifeCastLabel.AddComponent<UILabel>();
-		g.speedBuff.AddComponent<UISlider>();
-		g.armorBuff.AddComponent<UISlider>();
-		Resources.Register("Prefabs/GameUI", g.gameObject);
-		return g;
+		Global.unlockLevel = unlockLevel;
+		Global.lastSelectLevelID = 0;
+		GlobalUI.self.ShowMapUI();
+		EngineLoop.Run(2.5f);
+		return Shown<MapUI>();
 	}
 
-	// A scene's main camera.
-	public static GameObject MainCamera()
+	// A level as its start button loads it: chosen on the map and started from the level popup (levels
+	// after 5 begin behind the activation, as LegalUI.LegalCallback starts them); the load screen left with
+	// Space. The tutorials are done unless guide is set. Returns the game screen with its mission popup.
+	public static GameUI StartLevel(int levelID, bool guide = false)
 	{
-		GameObject cam = new GameObject("Main Camera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		return cam;
+		Global.gameGuide = Global.missionGuide = Global.buffGuide = Global.equipGuide = Global.limitTimeGuide = guide;
+		Global.shopGuide = Global.enhanceGuide = guide;
+		if (levelID <= 150005)
+		{
+			MapUI map = OpenMap(Math.Max(Global.unlockLevel, levelID % 1000));
+			map.SelectLevelAction(levelID % 1000, null);
+			map.levelInfoRoot.SendMessage("StartGameCallback");
+		}
+		else
+		{
+			Global.currentSelectLevelID = levelID;
+			GlobalUI.self.ShowLoadUI();
+			GlobalUI.self.ShowGameUI();
+			Global.ResetGameData();
+		}
+		EngineLoop.Run(5);
+		Press(KeyCode.Space);
+		return Game();
+	}
+
+	// StartLevel, then the mission popup's start button and the opening close-up of the kinds that have one:
+	// the game runs.
+	public static GameUI PlayLevel(int levelID)
+	{
+		GameUI game = StartLevel(levelID);
+		game.SendMessage("MissionEnter");
+		for (int i = 0; i < 900 && !Global.isRun; i++)
+			EngineLoop.Step();
+		return game;
+	}
+
+	// Every live object of that name, oldest first (Find gives the first, so each is renamed while counted).
+	public static GameObject[] All(string name)
+	{
+		List<GameObject> found = new List<GameObject>();
+		for (GameObject go = GameObject.Find(name); go; go = GameObject.Find(name))
+		{
+			go.name = "#";
+			found.Add(go);
+		}
+		foreach (GameObject go in found)
+			go.name = name;
+		return found.ToArray();
+	}
+
+	public static GameUI Game()
+	{
+		GameObject go = GameObject.FindGameObjectWithTag("GAMEUI");
+		return go ? go.GetComponent<GameUI>() : null;
 	}
 
 	// A key held for one frame.
@@ -65,6 +103,15 @@ public static class TestScene
 		Input.SetKey(key, false);
 	}
 
+	// A tap: the mouse button down for a frame, then up.
+	public static void Click()
+	{
+		Input.SetMouseButton(0, true);
+		EngineLoop.Step();
+		Input.SetMouseButton(0, false);
+		EngineLoop.Step();
+	}
+
 	// The newest toast dialog, or null.
 	public static ToastItem LastToast()
 	{
@@ -72,8 +119,16 @@ public static class TestScene
 		return t.childCount == 0 ? null : t.GetChild(t.childCount - 1).GetComponent<ToastItem>();
 	}
 
-	// Reads the save back into Global's statics, as the next start would.
-	public static void Reload() { new GameObject("Restart").AddComponent<Global>(); }
+	// The next start of the program on this phone: the engine anew, the same save folder.
+	public static GlobalUI Restart()
+	{
+		string dir = Application.persistentDataPath;
+		EngineLoop.Reset();
+		Application.persistentDataPath = dir;
+		GlobalUI ui = BootScene.Build();
+		EngineLoop.Step();
+		return ui;
+	}
 
 	public static string SavePath() { return Path.Combine(Application.persistentDataPath, "GameSave.dat"); }
 }
