@@ -17,7 +17,7 @@ public static partial class BootScene
 	/// UISlider, a "...Sprite" part a UISprite, a texture-scrolling part a MeshRenderer), a component field a child carrying that component, an
 	/// empty list or array of them listSize children. Fields holding prefabs stay empty.
 	/// </summary>
-	public static T Wire<T>(T c, int listSize = 3, int depth = 2) where T : Component
+	static T Wire<T>(T c, int listSize = 3, int depth = 2) where T : Component
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{

@@ -36,15 +36,21 @@ public class LevelMissionTests
 	[Fact]
 	public void J18_MissionsEndOnKillsSurvivalAndTimeout()
 	{
-		Boot();
-		GameUI game = Play(150001);
-		Assert.Equal("[ffff00]敌人数量:[ff0000]6", game.mission01State.text);
-		Global.destoryEnemeyCount = 6;
-		EngineLoop.Step();
-		Assert.True(Global.missionComplete);
-		Assert.True(game.clearRoot.activeSelf);
-		Assert.True(Global.isIron);
-		Assert.Null(GameObject.Find("PrefabLevelEnemy"));
+		// Kill-all, levels 1 to 3 (6, 8 and 10 tanks): won when the last is down.
+		GameUI game = null;
+		foreach (int level in new[] { 150001, 150002, 150003 })
+		{
+			Boot();
+			game = Play(level);
+			int tanks = 6 + 2 * (level - 150001);
+			Assert.Equal("[ffff00]敌人数量:[ff0000]" + tanks, game.mission01State.text);
+			Global.destoryEnemeyCount = tanks;
+			EngineLoop.Step();
+			Assert.True(Global.missionComplete);
+			Assert.True(game.clearRoot.activeSelf);
+			Assert.True(Global.isIron);
+			Assert.Null(GameObject.Find("PrefabLevelEnemy"));
+		}
 
 		// Survival: the level clock runs while the game does; 90 s pass.
 		Boot();

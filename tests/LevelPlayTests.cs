@@ -40,16 +40,6 @@ public class LevelPlayTests
 		return enemies;
 	}
 
-	// A pickup of the level's Goods prefab, as a kill or a box drops it: instantiated, then told its item,
-	// if any, before it starts.
-	static Goods Drop(Vector3 pos, int itemID = 0, int count = 0)
-	{
-		GameObject prefab = GameObject.FindGameObjectWithTag("BOX").GetComponent<Health>().prefabGoods;
-		Goods goods = ((GameObject)UnityEngine.Object.Instantiate(prefab, pos, Quaternion.identity)).GetComponent<Goods>();
-		goods.SetEquipID(itemID, count);
-		return goods;
-	}
-
 	[Fact]
 	public void J08_StartButtonLoadsTheLevelAndSpawnsThePlayer()
 	{
@@ -166,9 +156,9 @@ public class LevelPlayTests
 		GameObject player = Play();			// at (1, 0, 2)
 		Global.currentBullet = 0;
 		int gold = Global.currentGold, bag = Global.currentItemList.Count;
-		Goods shells = Drop(new Vector3(1, 0, 5), 130005, 7);
-		Goods coins = Drop(new Vector3(2, 0, 2), 130011, 4);
-		Goods equip = Drop(new Vector3(1, 0, 3.5f), 110006);
+		Goods shells = TestScene.Drop(new Vector3(1, 0, 5), 130005, 7);
+		Goods coins = TestScene.Drop(new Vector3(2, 0, 2), 130011, 4);
+		Goods equip = TestScene.Drop(new Vector3(1, 0, 3.5f), 110006);
 		EngineLoop.Step();
 		Assert.False(coins);
 		Assert.False(equip);
@@ -187,7 +177,7 @@ public class LevelPlayTests
 
 		// A full bag refuses equipment; it stays until there is room.
 		Global.bagItemCountMax = Global.currentItemList.Count;
-		equip = Drop(new Vector3(1, 0, 4), 110007);
+		equip = TestScene.Drop(new Vector3(1, 0, 4), 110007);
 		EngineLoop.Step();
 		Assert.True(equip);
 		Global.bagItemCountMax = 50;
@@ -279,6 +269,15 @@ public class LevelPlayTests
 		Assert.True(ui.isExistPayUI());
 		EngineLoop.Run(13);
 		Assert.False(game.settlementRoot.activeSelf);
+		// A diamond pack asked of the phone comes back unpaid; closing the pay screen restarts the countdown.
+		PayUI pay = TestScene.Shown<PayUI>();
+		pay.SendMessage("PayAction06");
+		Assert.Contains(AndroidDevice.calls, c => c.StartsWith("showPaySDK"));
+		Assert.False(ui.IsExistExchangeUI());
+		Assert.Equal(30, Global.currentDiamond);
+		pay.SendMessage("ClosePayUI");
+		EngineLoop.Step();
+		Assert.False(ui.isExistPayUI());
 
 		Global.currentDiamond = 80;
 		relife.SendMessage("RelifeAction");
@@ -388,7 +387,7 @@ public class LevelPlayTests
 		hp.AddArmor();
 		hp.AddMagnet();
 		int gold = Global.currentGold;
-		Goods coins = Drop(new Vector3(1, 0, 8), 130011, 1);	// 6 units off, pulled in at 12 u/s
+		Goods coins = TestScene.Drop(new Vector3(1, 0, 8), 130011, 1);	// 6 units off, pulled in at 12 u/s
 		EngineLoop.Run(0.5f);
 		Assert.False(coins);
 		Assert.Equal(gold + 1, Global.currentGold);
@@ -419,7 +418,7 @@ public class LevelPlayTests
 		GameObject player = Play();
 		int life = Global.currentLife, gold = Global.currentGold;
 		for (int i = 0; i < 90; i++)
-			Drop(new Vector3(1, 0, 8));
+			TestScene.Drop(new Vector3(1, 0, 8));
 		EngineLoop.Step();
 		// Each buff dropped once and started its cooldown; its later rolls, and every life, became gold.
 		foreach (float cooldown in new[] { Global.addSpeedDropLapsedTime, Global.addArmorDropLapsedTime, Global.addStillDropLapsedTime, Global.addMagnetDropLapsedTime })

@@ -505,4 +505,74 @@ public class RewardShopTests
 			row.SetValue("WaitTime", 0f);
 		}
 	}
+
+	// Taps through the running guide, giving the enhance effect its animation's end. True once it has ended
+	// with no engine error.
+	static bool TapThroughGuide()
+	{
+		Assert.True(ui.guideSets);
+		for (int i = 0; i < 100 && ui.guideSets; i++)
+		{
+			TestScene.Click();
+			EnhanceEffect effect = TestScene.Shown<EnhanceEffect>();
+			if (effect)
+				effect.FinishCallback();
+			EngineLoop.Run(0.2f);
+		}
+		return !ui.guideSets && EngineLoop.errors.Count == 0;
+	}
+
+	// A level started with no tutorial pending but the one given, its mission's start button pressed.
+	static GameObject Enter(int levelID, Action pending)
+	{
+		Boot();
+		GameUI game = TestScene.StartLevel(levelID);
+		pending();
+		game.SendMessage("MissionEnter");
+		EngineLoop.Run(1.1f);
+		return GameObject.FindGameObjectWithTag("CURPLAYER");
+	}
+
+	[Fact]
+	public void EveryOtherGuideOpensWhereTheGameRaisesItAndRunsToItsEnd()
+	{
+		// The mission tutorial, going on into the shop's, and the time-limit one open with the mission.
+		Enter(150002, () => Global.missionGuide = Global.shopGuide = true);
+		Assert.True(TapThroughGuide());
+		Assert.False(Global.missionGuide || Global.shopGuide);
+		Enter(150004, () => Global.limitTimeGuide = true);
+		Assert.True(TapThroughGuide());
+		Assert.False(Global.limitTimeGuide);
+
+		// The buff and equipment tutorials open on a pickup, the enhance one on a kill in level 3.
+		GameObject player = Enter(150002, () => Global.buffGuide = true);
+		while (!ui.guideSets)
+		{
+			TestScene.Drop(player.transform.position);		// any buff is a speed-up while this tutorial waits
+			EngineLoop.Step();
+		}
+		Assert.True(TapThroughGuide());
+		Assert.False(Global.buffGuide);
+		player = Enter(150002, () => Global.equipGuide = true);
+		TestScene.Drop(player.transform.position, 110006);
+		EngineLoop.Step();
+		Assert.True(TapThroughGuide());
+		Assert.False(Global.equipGuide);
+		Enter(150003, () => Global.enhanceGuide = true);
+		GameObject tank = null;
+		while (!(tank = GameObject.FindGameObjectWithTag("ENEMY")))
+			EngineLoop.Step();
+		EngineLoop.Run(1);
+		tank.GetComponent<HealthAI>().ChangeHealth(9999);
+		Assert.True(TapThroughGuide());
+		Assert.False(Global.enhanceGuide);
+
+		// Those the game never raises run too once shown.
+		foreach (GuideSets.GUIDE_TYPE type in new[] { GuideSets.GUIDE_TYPE.GUIDET_LEVELUP, GuideSets.GUIDE_TYPE.GUIDET_EXCHANGE, GuideSets.GUIDE_TYPE.GUIDET_ACHIEVE })
+		{
+			Enter(150002, () => Global.levelUpGuide = Global.exchangeGuide = Global.achieveGuide = true);
+			ui.ShowGuideUI(type);
+			Assert.True(TapThroughGuide(), type.ToString());
+		}
+	}
 }

@@ -89,6 +89,16 @@ public static class TestScene
 		return found.ToArray();
 	}
 
+	// A pickup of the level's Goods prefab, as a kill or a box drops it: instantiated, then told its item,
+	// if any, before it starts.
+	public static Goods Drop(Vector3 pos, int itemID = 0, int count = 0)
+	{
+		GameObject prefab = GameObject.FindGameObjectWithTag("BOX").GetComponent<Health>().prefabGoods;
+		Goods goods = ((GameObject)UnityEngine.Object.Instantiate(prefab, pos, Quaternion.identity)).GetComponent<Goods>();
+		goods.SetEquipID(itemID, count);
+		return goods;
+	}
+
 	public static GameUI Game()
 	{
 		GameObject go = GameObject.FindGameObjectWithTag("GAMEUI");
