@@ -29,8 +29,9 @@ public class AchievementTips : MonoBehaviour
 
 	/// <summary>
 	/// Both kinds are checkpoints after which any counter may have moved, so every row is rechecked.
-	/// Progress is counted for Type 1 (Global.currentLevel), 2 (killEnemyTotalCount) and 4
-	/// (diamondTotalCount), the values AchievementUI compares AchieveValue with; other types keep theirs.
+	/// Progress is counted for Type 1 (Global.currentLevel), 2 (killEnemyTotalCount), 3 (the highest
+	/// enhance level reached), 4 (diamondTotalCount) and 5 (the record the row's Info names: bosses
+	/// beaten, else diamonds spent).
 	/// </summary>
 	public void AchievementComplete(COMPLETE_TYPE type)
 	{
@@ -58,8 +59,14 @@ public class AchievementTips : MonoBehaviour
 			case 2:
 				value = Global.killEnemyTotalCount;
 				break;
+			case 3:
+				value = Mathf.Max(Mathf.Max(Mathf.Max(Global.whiteEnhanceLevel, Global.greenEnhanceLevel), Mathf.Max(Global.blueEnhanceLevel, Global.purpleEnhanceLevel)), Global.orangeEnhanceLevel);
+				break;
 			case 4:
 				value = Global.diamondTotalCount;
+				break;
+			case 5:
+				value = achievementAccessData.GetAccessPropValue<string>(achievementID, "Info").Contains("BOSS") ? Global.killBossTotalCount : Global.spendDiamondTotalCount;
 				break;
 			}
 			int achieveValue = achievementAccessData.GetAccessPropValue<int>(achievementID, "AchieveValue");

@@ -315,6 +315,75 @@ public class RewardShopTests
 		Assert.True(Global.achievementReceiveList[0]);
 	}
 
+	// The card AchievementTips pops for a completed achievement.
+	static string PoppedIcon()
+	{
+		AchievementShow card = AchievementTips.self.achievementShowRoot.GetComponentInChildren<AchievementShow>();
+		return card ? card.iconSprite.GetComponent<UISprite>().spriteName : null;
+	}
+
+	[Fact]
+	public void EnhanceAndOtherAchievementsCompleteThroughPlayAndAreClaimedOnTheirTabs()
+	{
+		Boot();
+		Global.equipGuide = Global.enhanceGuide = Global.shopGuide = false;
+		Global.currentItemList.Clear();
+		Global.currentItemList.AddRange(new[] { new Global.SAVE_ITEM { itemID = 110001, count = 1 }, new Global.SAVE_ITEM { itemID = 100009, count = 1 },
+			new Global.SAVE_ITEM { itemID = 100001, count = 1 } });
+		Global.currentSelectIndex = Global.currentSelectUseIndex = -1;
+
+		// 240003: a main gun enhanced to +1 (material 4 makes it sure); the next checkpoint, a sale, pops it.
+		ui.ShowDepotUI();
+		EngineLoop.Step();
+		DepotUI depot = TestScene.Shown<DepotUI>();
+		depot.testItemRoot.transform.GetChild(0).SendMessage("SelectSelf");
+		Press(depot, "EnhanceAction");
+		EnhanceUI enhance = TestScene.Shown<EnhanceUI>();
+		enhance.EnhanceItemAction(enhance.enhanceItemList[3]);
+		enhance.EnhanceAction();
+		Assert.Equal(1, Global.currentItemList[0].enchantlvl);
+		Assert.Null(PoppedIcon());
+		enhance.enchanceRoot.GetComponentInChildren<EnhanceEffect>().FinishCallback();
+		Press(enhance, "BackAction");
+		depot = TestScene.Shown<DepotUI>();
+		depot.testItemRoot.transform.GetChild(1).SendMessage("SelectSelf");
+		depot.SellAction();
+		Assert.Equal(100, Global.achievementProgressList[2]);
+		Assert.Equal("AchievementIcon03", PoppedIcon());
+
+		// Claimed on the enhance tab: ten identify devices.
+		int identify = Global.currentIdentify;
+		ui.ShowAchievementUI();
+		EngineLoop.Step();
+		AchievementUI screen = TestScene.Shown<AchievementUI>();
+		Press(screen, "EnhanceTabAction");
+		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
+		Assert.Equal(identify + 10, Global.currentIdentify);
+		Assert.True(Global.achievementReceiveList[2]);
+
+		// 240005: 100 diamonds spent, ten gold packs bought in the shop; each purchase is a checkpoint.
+		ShopUI shop = OpenShop();
+		ui.ShowShopPropTab();
+		EngineLoop.Step();
+		for (int i = 1; i <= 10; i++)
+		{
+			Cells(shop)[9].SendMessage("SelectSelf");
+			Press(TestScene.LastToast(), "Button01Callback");
+			Assert.Equal(i * 10, Global.achievementProgressList[4]);
+		}
+		Assert.Equal(100, Global.spendDiamondTotalCount);
+
+		// Claimed on the "other" tab: the item it names.
+		ui.ShowAchievementUI();
+		EngineLoop.Step();
+		screen = TestScene.Shown<AchievementUI>();
+		Press(screen, "OtherTabAction");
+		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
+		Assert.Equal(1, Global.GetItemTotalCountByBag(100017));
+		Assert.True(Global.achievementReceiveList[4]);
+		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
+	}
+
 	static ShopUI OpenShop()
 	{
 		ui.ShowShopUI();
