@@ -125,6 +125,16 @@ public static partial class BootScene
 			go.AddComponent<T>();
 	}
 
+	/// <summary>Scroll views: a clipping panel that its cells drag.</summary>
+	static void Scroll(params GameObject[] parts)
+	{
+		foreach (GameObject go in parts)
+		{
+			go.AddComponent<UIPanel>();
+			go.AddComponent<UIScrollView>();
+		}
+	}
+
 	static void Hide(params GameObject[] parts)
 	{
 		foreach (GameObject go in parts)
@@ -171,6 +181,7 @@ public static partial class BootScene
 		snow.obj = new GameObject[] { new GameObject("Snow") };
 		snow.obj[0].SetActive(false);
 		snow.obj[0].transform.parent = snow.transform;
+		LevelPrefabs();
 		Screens(ui);
 		Controls(ui);
 		ui.prefabPlayer = Player();
@@ -211,6 +222,7 @@ public static partial class BootScene
 		MapUI map = Prefab<MapUI>("MapUI");
 		map.prefabChapterSign = Prefab<UISprite>("ChapterSign").gameObject;
 		map.prefabFreeLevel = Prefab<LevelItem>("MapLevel").gameObject;
+		map.prefabUnlockLevelArrow = Prefab<Transform>("UnlockLevelArrow").gameObject;
 		Numbered<LevelStar>(map, map.levelStarList, 10, "LevelStar");
 		LevelInfo info = On<LevelInfo>(map.levelInfoRoot);
 		Add<UISprite>(info.difficultStarList);
@@ -220,10 +232,12 @@ public static partial class BootScene
 
 		ShopUI shop = Prefab<ShopUI>("ShopUI");
 		shop.prefabShopItem = Cell<ShopItem>("ShopItem");
+		Scroll(shop.scrollRoot);
 		ui.prefabShopUI = shop.gameObject;
 
 		DepotUI depot = Prefab<DepotUI>("DepotUI");
 		depot.testPrefabItem = Cell<BagEquip>("Bag");
+		Scroll(depot.testItemRoot);
 		Numbered<UseEquip>(depot, depot.useEquipList, 5, "Worn");
 		foreach (GameObject b in new[] { depot.identifyButton, depot.useButton })
 		{
@@ -234,6 +248,7 @@ public static partial class BootScene
 		On<SetsTips>(depot.setsTipsUI);
 		Hide(depot.setsTipsUI);
 		depot.prefabUseRrop = Prefab<UseProp>("UseProp").gameObject;
+		depot.prafabPlayerAvator = Prefab<AvatorCamera>("PlayerAvator").gameObject;
 		foreach (CHEST_TYPE t in new[] { CHEST_TYPE.CHESTT_GOLD, CHEST_TYPE.CHESTT_DIAMOND, CHEST_TYPE.CHESTT_LIFE })
 			depot.chestTypeRandomList.Add(new CHEST_DATA { chestType = t, randomValue = 1 });
 		ui.prefabDepotUI = Asset(depot.gameObject);
@@ -248,15 +263,19 @@ public static partial class BootScene
 
 		ExchangeUI exchange = Prefab<ExchangeUI>("ExchangeUI");
 		exchange.prefabExchangeItem = Cell<ExchangeItem>("ExchangeItem");
+		Scroll(exchange.scrollRoot);
 		ui.prefabExchangeUI = exchange.gameObject;
 
 		AssembleUI assemble = Prefab<AssembleUI>("AssembleUI");
 		assemble.prefabTower = Cell<TowerItem>("TowerItem");
 		assemble.prefabEquip = Cell<BagEquip>("AssembleBag");
+		Scroll(assemble.towerListRoot, assemble.equipListRoot);
 		Add<EnhanceItem>(new[] { assemble.selectMainGunObject, assemble.selectSubGunObject, assemble.selectArmorObject });
 		Add<UILabel>(new[] { assemble.towerAttack, assemble.towerNextAttack, assemble.towerHealth, assemble.towerNextHealth, assemble.towerRange,
 			assemble.towerNextRange, assemble.towerFireRate, assemble.towerNextFireRate, assemble.towerLevelCast,
 			assemble.equipName, assemble.equipWeight, assemble.equipAttack, assemble.equipHealth });
+		assemble.prefabTowerCamera = Prefab<Camera>("TowerCamera").gameObject;
+		assemble.prefabTowerList.Add(tower);
 		ui.prefabAssembleUI = Asset(assemble.gameObject);
 
 		// Pages: recharge, online, level-up, event (the weekly sign-in), redeem.
@@ -269,12 +288,14 @@ public static partial class BootScene
 		ui.prefabRewardUI = Asset(reward.gameObject);
 
 		AchievementUI achievement = Prefab<AchievementUI>("AchievementUI");
-		achievement.prefabAchievementReward = Prefab<AchievementItem>("AchievementItem").gameObject;
-		achievement.scrollRoot.AddComponent<UIPanel>();
+		achievement.prefabAchievementReward = Cell<AchievementItem>("AchievementItem");
+		Scroll(achievement.scrollRoot);
 		ui.prefabAchievementUI = achievement.gameObject;
 
 		GuideSets guide = Prefab<GuideSets>("GuideSets");
 		guide.prefabGuideTarget = Prefab<Transform>("GuideTarget").gameObject;
+		guide.prefabGoods = goods;
+		guide.prefabGuideEnemy = tanks[0];
 		ui.prefabGuideSets = guide.gameObject;
 
 		ui.prefabGameUI = GameScreen().gameObject;
@@ -294,7 +315,7 @@ public static partial class BootScene
 		g.prefabGameStateTips = Prefab<GameStateTips>("GameStateTips").gameObject;
 		g.prefabGameTips = Prefab<TipsLabelMove>("HudTips").gameObject;
 		g.prefabGameTips.AddComponent<UILabel>();
-		On<RelifeUI>(g.relifeRoot);
+		On<RelifeUI>(g.relifeRoot).prefabCountdownSecond = Prefab<UISprite>("CountdownSecond").gameObject;
 		On<StartLoginReward>(g.superGiftsRoot);
 		g.prefabTowerBagUI = TowerBag();
 		Asset(g.gameObject);
@@ -339,14 +360,16 @@ public static partial class BootScene
 	}
 
 	/// <summary>
-	/// The world map: the cameras, the scene root, and the Cylinder holding one marker per level
-	/// (Level001..), whose last three characters are the level number.
+	/// The world map: the cameras, the scene root, the chapter bar, the cleared-level sign, the chapter
+	/// points, and the Cylinder holding one marker per level (Level001..), whose last three characters are
+	/// the level number.
 	/// </summary>
 	static void MapScene()
 	{
 		MainCamera();
-		foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "LevelNameBarRoot", "LoginCamera", "MapCamera" })
+		foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "UI_LevelNameBar", "LevelNameBarRoot", "MapBG", "LeveStarPoint01", "LoginCamera", "MapCamera" })
 			new GameObject(n);
+		Make<ClearLevelSign>("ClearLevelSign");
 		new GameObject("MapSceneNew").AddComponent<MapSceneUI>();
 		GameObject cylinder = new GameObject("Cylinder");
 		for (int i = 1; i <= Global.gameLevelMax; i++)

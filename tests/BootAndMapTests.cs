@@ -98,14 +98,14 @@ public class BootAndMapTests
 		EngineLoop.Step();
 		Assert.Equal(new[] { "MainUI" }, Screens(ui));
 
-		ui.ShowDepotUI();
+		ui.ShowExchangeUI();
 		EngineLoop.Step();
-		Assert.True(ui.IsDepotUI());
+		Assert.Equal(GlobalUI.MainUIState.MainUIS_ExchangeUI, ui.lastUI);
 		// Assemble keeps the old lastUI.
 		ui.ShowAssembleUI();
 		EngineLoop.Step();
 		Assert.Equal(new[] { "AssembleUI" }, Screens(ui));
-		Assert.True(ui.IsDepotUI());
+		Assert.Equal(GlobalUI.MainUIState.MainUIS_ExchangeUI, ui.lastUI);
 		// The load screen is not the current screen: the game screen replaces the one before it.
 		ui.ShowLoadUI();
 		ui.ShowGameUI();
@@ -129,7 +129,7 @@ public class BootAndMapTests
 		Assert.False(ui.loginCamera.activeSelf);	// MapSceneUI switched to the map camera
 		Assert.True(ui.mapCamera.activeSelf);
 		// One marker per Cylinder child; stars from levelStarData.
-		Assert.Equal(Global.gameLevelMax, map.posLevelRoot.transform.childCount);
+		Assert.Equal(Global.gameLevelMax, map.posLevelRoot.GetComponentsInChildren<LevelItem>().Length);
 		Assert.Equal(new[] { 3, 1, 0 }, map.levelStarList.Take(3).Select(s => s.GetComponent<LevelStar>().starList.Count(o => o.activeSelf)));
 		GameObject root = GameObject.Find("CameraRoot");
 		Assert.Equal(50f, root.transform.localPosition.x);
@@ -155,7 +155,7 @@ public class BootAndMapTests
 		MapUI map = TestScene.OpenMap(3);
 		LevelInfo info = map.levelInfoRoot.GetComponent<LevelInfo>();
 		// The marker's button: level 3 (the third Cylinder child).
-		map.posLevelRoot.transform.GetChild(2).SendMessage("SelectAction");
+		map.posLevelRoot.GetComponentsInChildren<LevelItem>()[2].SendMessage("SelectAction");
 		Assert.Equal(150003, Global.currentSelectLevelID);
 		Assert.True(map.levelInfoRoot.activeSelf);
 		Assert.Equal("3", info.levelLabel.text);

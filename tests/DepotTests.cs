@@ -34,7 +34,7 @@ public class DepotTests
 
 	static DepotUI Depot(GlobalUI ui)
 	{
-		return Open<DepotUI>(ui.ShowDepotUI);
+		return TestScene.OpenDepot();
 	}
 
 	static string Text(GameObject label)

@@ -333,9 +333,7 @@ public class RewardShopTests
 		Global.currentSelectIndex = Global.currentSelectUseIndex = -1;
 
 		// 240003: a main gun enhanced to +1 (material 4 makes it sure); the next checkpoint, a sale, pops it.
-		ui.ShowDepotUI();
-		EngineLoop.Step();
-		DepotUI depot = TestScene.Shown<DepotUI>();
+		DepotUI depot = TestScene.OpenDepot();
 		depot.testItemRoot.transform.GetChild(0).SendMessage("SelectSelf");
 		Press(depot, "EnhanceAction");
 		EnhanceUI enhance = TestScene.Shown<EnhanceUI>();

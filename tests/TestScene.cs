@@ -99,6 +99,14 @@ public static class TestScene
 		return goods;
 	}
 
+	// The depot as the game screen's button opens it, during level 1 (it shows the player's tank).
+	public static DepotUI OpenDepot()
+	{
+		PlayLevel(150001).ShowDepotUI();
+		EngineLoop.Step();
+		return Shown<DepotUI>();
+	}
+
 	public static GameUI Game()
 	{
 		GameObject go = GameObject.FindGameObjectWithTag("GAMEUI");
