@@ -4,25 +4,21 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Global on a "GlobalData" object: J50 save and load, the bag rules, the worn equipment, exp and the timers.
+// Global on the boot scene's "GlobalData": J50 save and load, the bag rules, the worn equipment, exp and the timers.
 public class GlobalTests
 {
 	static string dir;
 
-	// A fresh engine and a fresh save folder, then one Global that loads (a new save) in Awake.
+	// The boot scene on a fresh save folder (its Global makes a new save), or started again on the same one.
 	static Global Boot(bool newFolder = true)
 	{
-		EngineLoop.Reset();
 		if (newFolder)
-		{
-			dir = Path.Combine(Path.GetTempPath(), "global_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
-		}
-		Application.persistentDataPath = dir;
-		Global g = new GameObject("GlobalData").AddComponent<Global>();
-		EngineLoop.Step();
+			TestScene.Boot(firstGame: true);
+		else
+			TestScene.Restart();
+		dir = Application.persistentDataPath;
 		Global.currentSelectIndex = -1;
-		return g;
+		return GameObject.Find("GlobalData").GetComponent<Global>();
 	}
 
 	static Global.SAVE_ITEM Item(int id, int count, int lvl = 0, bool isNew = false)
