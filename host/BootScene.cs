@@ -258,6 +258,8 @@ public static partial class BootScene
 		EnhanceEffect effect = Prefab<EnhanceEffect>("EnhanceEffect");
 		Add<UISprite>(effect.valueList);
 		Hide(effect.enhanceSuss, effect.enhanceFail);
+		Hide(effect.typeList.ToArray());
+		Hide(effect.valueList.ToArray());
 		enhance.prefabEnchanceEffect = effect.gameObject;
 		ui.prefabEnhanceUI = Asset(enhance.gameObject);
 

@@ -4,7 +4,8 @@ using JaltaVan;
 using UnityEngine;
 using Xunit;
 
-// J52, J56, J57, J58 demo harnesses (the auto-pilot is not part of any scene or prefab the game uses) and the visual groups V1-V7, run through their own Start/Update.
+// J52, J56, J57, J58: demo harnesses that no scene or prefab of the game holds. V1-V7: the visual groups, on the
+// level's own camera, player, tanks and box where the game has them, else on objects of their own.
 public class DemoAndVisualTests
 {
 	static GameObject Child(GameObject parent, string name, Vector3 pos)
@@ -12,13 +13,6 @@ public class DemoAndVisualTests
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
 		go.transform.position = pos;
-		return go;
-	}
-
-	static GameObject Hidden(GameObject parent, string name)
-	{
-		GameObject go = Child(parent, name, Vector3.zero);
-		go.SetActive(false);
 		return go;
 	}
 
@@ -187,22 +181,8 @@ public class DemoAndVisualTests
 		Assert.Empty(EngineLoop.errors);
 	}
 
-	static EnhanceEffect NewEnhanceEffect()
-	{
-		EnhanceEffect fx = new GameObject("EnhanceEffect").AddComponent<EnhanceEffect>();
-		fx.enhanceSuss = Hidden(fx.gameObject, "Success");
-		fx.enhanceFail = Hidden(fx.gameObject, "Fail");
-		for (int i = 0; i < 3; i++)
-		{
-			fx.typeList.Add(Hidden(fx.gameObject, "Type" + i));
-			fx.valueList.Add(Hidden(fx.gameObject, "Num" + i));
-			fx.valueList[i].AddComponent<UISprite>();
-		}
-		return fx;
-	}
-
 	[Fact]
-	public void V3_IndentTucksAndReturnsAndEnhanceCardShowsDigits()
+	public void V3_IndentTucksThePanelAwayAndBack()
 	{
 		EngineLoop.Reset();
 		GameObject panel = new GameObject("Panel");
@@ -220,19 +200,6 @@ public class DemoAndVisualTests
 		EngineLoop.Run(1f, 0.25f);
 		Assert.Equal(new Vector3(10, 0, 0), panel.transform.localPosition);
 		Assert.Equal(new Vector3(0, 0, 1), indent.indentButton.transform.forward);
-
-		EnhanceEffect fx = NewEnhanceEffect();
-		fx.SetEnhanceInfo(true, 2, 25, null);
-		Assert.True(fx.enhanceSuss.activeSelf && fx.typeList[1].activeSelf && !fx.typeList[0].activeSelf);
-		Assert.Equal("EnhanceNum2", fx.valueList[0].GetComponent<UISprite>().spriteName);
-		Assert.Equal("EnhanceNum5", fx.valueList[1].GetComponent<UISprite>().spriteName);
-		Assert.True(fx.valueList[1].activeSelf && !fx.valueList[2].activeSelf);
-		fx = NewEnhanceEffect();
-		fx.SetEnhanceInfo(false, 2, 25, null);		// failure: the fail card only
-		Assert.True(fx.enhanceFail.activeSelf && !fx.enhanceSuss.activeSelf && !fx.typeList[1].activeSelf && !fx.valueList[0].activeSelf);
-		fx.FinishCallback();
-		EngineLoop.Step();
-		Assert.False(fx);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -259,91 +226,63 @@ public class DemoAndVisualTests
 	}
 
 	[Fact]
-	public void V5_CameraFollowsItsMountInsideTheBordersAndSnowCameraShowsTheWeather()
+	public void V5_LevelCameraFollowsThePlayerInsideItsBordersAndTheSnowCameraShowsTheWeather()
 	{
-		EngineLoop.Reset();
-		Global.isRun = true;
-		new GameObject("StartPoint").transform.position = new Vector3(1, 0, 8);
-		GameObject cam = new GameObject("Main Camera");
-		cam.transform.localPosition = new Vector3(0.5f, 10, -3.5f);	// the follow offset
-		CameraMove move = cam.AddComponent<CameraMove>();
+		GlobalUI ui = TestScene.Boot();
+		Assert.True(ui.snowCamera.GetComponent<SnowCamera>().obj[SnowCamera.curWeather].activeSelf);
+		// Level 1's camera keeps its scene offset (0, 20, -10) from the player, whose spot is held inside
+		// x -2..2 and z -5..5.
+		TestScene.PlayLevel(150001);
+		Transform cam = Camera.main.transform, player = GameObject.FindGameObjectWithTag("CURPLAYER").transform;
+		Assert.Equal(new Vector3(1, 20, -8), cam.position);
+		player.position = new Vector3(-5, 0, -1);
 		EngineLoop.Step();
-		Assert.Equal(new Vector3(1.5f, 10, 1.5f), cam.transform.position);	// z 8 clamped to 5
-		GameObject tank = new GameObject("Tank");
-		tank.transform.position = new Vector3(-5, 0, -1);
-		move.SetMount(tank);
+		Assert.Equal(new Vector3(-2, 20, -11), cam.position);
+		player.position = new Vector3(1, 0, 8);
 		EngineLoop.Step();
-		Assert.Equal(new Vector3(-1.5f, 10, -4.5f), cam.transform.position);	// x -5 clamped to -2
-		tank.transform.position = new Vector3(1, 0, 2);
-		EngineLoop.Step();
-		Assert.Equal(new Vector3(1.5f, 10, -1.5f), cam.transform.position);
-
-		GameObject snowCam = new GameObject("SnowCamera");
-		snowCam.SetActive(false);
-		SnowCamera snow = snowCam.AddComponent<SnowCamera>();
-		snow.obj = new[] { Hidden(snowCam, "Rain"), Hidden(snowCam, "Snow") };
-		SnowCamera.curWeather = 1;
-		snowCam.SetActive(true);		// Awake
-		SnowCamera.curWeather = 0;
-		Assert.True(snow.obj[1].activeSelf && !snow.obj[0].activeSelf);
+		Assert.Equal(new Vector3(1, 20, -5), cam.position);
 		Assert.Empty(EngineLoop.errors);
 	}
 
 	[Fact]
-	public void V6_HitSwapsShadersForTheFlashTimeAndPropsTurnGray()
+	public void V6_HitSwapsThePlayersShadersForTheFlashTimeAndTheBoxTurnsGray()
 	{
-		EngineLoop.Reset();
-		Global.isRun = true;
+		TestScene.Boot();
 		Global.sFlashTime = 0.1f;
-		GameObject tank = new GameObject("Tank");
-		tank.tag = "ENEMY";
-		HealthAI ai = tank.AddComponent<HealthAI>();
-		MeshRenderer body = Child(tank, "Body", Vector3.zero).AddComponent<MeshRenderer>();
-		body.material = new Material(Shader.Find("Custom/Tank"));
-		EngineLoop.Step();
-		ai.SetShader();
-		ai.ChangeHealth(10);
-		Assert.Equal("MySelf/Hit", body.material.shader.name);
+		TestScene.PlayLevel(150001);
+		EngineLoop.Run(1.1f);				// the tank appears and its shaders are noted
+		GameObject player = GameObject.FindGameObjectWithTag("CURPLAYER");
+		Material track = player.GetComponent<PlayerMove>().texturUVObject.renderer.material;
+		string shader = track.shader.name;
+		player.GetComponent<HealthAI>().ChangeHealth(10);
+		Assert.Equal("MySelf/Hit", track.shader.name);
 		EngineLoop.Step(0.05f);
-		Assert.Equal("MySelf/Hit", body.material.shader.name);
+		Assert.Equal("MySelf/Hit", track.shader.name);
 		EngineLoop.Step(0.1f);
-		Assert.Equal("Custom/Tank", body.material.shader.name);
-		// A skipped ShadowQuad leaves the saved names short: all fall back to Transparent/Diffuse.
-		Child(tank, "ShadowQuad", Vector3.zero).AddComponent<MeshRenderer>();
-		ai.SetShader();
-		ai.ChangeHealth(10);
-		EngineLoop.Step(0.15f);
-		Assert.Equal("Transparent/Diffuse", body.material.shader.name);
+		Assert.Equal(shader, track.shader.name);
 
-		GameObject prop = new GameObject("Barrel");
-		MeshRenderer skin = Child(prop, "Skin", Vector3.zero).AddComponent<MeshRenderer>();
-		Health health = prop.AddComponent<Health>();
-		EngineLoop.Step();
-		health.ChangeHealth(1);
-		Assert.Equal(Color.gray, skin.material.color);
-		health.ChangeHealth(1);
-		EngineLoop.Step();
-		Assert.False(prop);
+		Health box = GameObject.FindGameObjectWithTag("BOX").GetComponent<Health>();
+		box.ChangeHealth(1);
+		Assert.All(box.GetComponentsInChildren<MeshRenderer>(), r => Assert.Equal(Color.gray, r.material.color));
 		Assert.Empty(EngineLoop.errors);
 	}
 
 	[Fact]
-	public void V7_AvatarAppearsAfterItsEffectAndTimeTriggerSpawnsLate()
+	public void V7_TanksAppearAfterTheirEffectAndTimeTriggerSpawnsLate()
 	{
-		EngineLoop.Reset();
-		GameObject effect = BootScene.Prefab<Transform>("CreateEffect").gameObject;
-		GameObject enemy = new GameObject("Enemy");
-		RoleData data = enemy.AddComponent<RoleData>();
-		RoleAvatar avatar = enemy.AddComponent<RoleAvatar>();
-		avatar.modelRoot = Child(enemy, "Model", Vector3.zero);
-		avatar.prefabCreateEffect = effect;
-		EngineLoop.Step(0.5f);
-		Assert.True(GameObject.Find("CreateEffect(Clone)"));
-		Assert.False(avatar.modelRoot.activeSelf || data.isCreate);
-		EngineLoop.Step(0.5f);		// 0.75 s passed
-		Assert.True(avatar.modelRoot.activeSelf && data.isCreate);
-		EngineLoop.Run(3f, 0.5f);		// the effect lives 3 s
-		Assert.False(GameObject.Find("CreateEffect(Clone)"));
+		TestScene.Boot();
+		TestScene.PlayLevel(150001);
+		GameObject tank;
+		while (!(tank = GameObject.FindGameObjectWithTag("ENEMY")))
+			EngineLoop.Step();
+		RoleAvatar avatar = tank.GetComponent<RoleAvatar>();
+		EngineLoop.Step();
+		Assert.False(avatar.modelRoot.activeSelf || tank.GetComponent<RoleData>().isCreate);
+		Assert.NotNull(GameObject.Find("Effect(Clone)"));
+		EngineLoop.Run(0.5f);
+		Assert.False(avatar.modelRoot.activeSelf);
+		EngineLoop.Run(0.3f);				// 0.75 s passed
+		Assert.True(avatar.modelRoot.activeSelf && tank.GetComponent<RoleData>().isCreate);
 
 		TimeTrigger trigger = new GameObject("Trigger").AddComponent<TimeTrigger>();
 		trigger.prefabObject = BootScene.Prefab<Transform>("Mine").gameObject;

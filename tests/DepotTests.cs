@@ -290,7 +290,11 @@ public class DepotTests
 		Assert.Equal(900, Global.currentGold);
 		Assert.Equal(-1, Global.GetItemIndexByBag(100009));
 		Assert.Equal(1, Global.whiteEnhanceLevel);
-		Assert.True(e.enchanceRoot.GetComponentInChildren<EnhanceEffect>().enhanceSuss.activeSelf);
+		// The result card: success, the main gun's icon and its gain a level, +3.
+		EnhanceEffect card = e.enchanceRoot.GetComponentInChildren<EnhanceEffect>();
+		Assert.True(card.enhanceSuss.activeSelf && card.typeList[0].activeSelf && !card.typeList[1].activeSelf);
+		Assert.Equal("EnhanceNum3", card.valueList[0].GetComponent<UISprite>().spriteName);
+		Assert.False(card.valueList[1].activeSelf);
 		Assert.Equal("[5cff64]1[ffffff]/10", Text(e.levelLabel));
 		Assert.Equal("150", Text(e.enhanceCastLabel));
 		Assert.Equal("64%", Text(e.successRateLabel));
@@ -323,7 +327,8 @@ public class DepotTests
 		Assert.Equal(9, Global.currentItemList[1].enchantlvl);
 		Assert.Equal(5000 - (4050 + 100), Global.currentGold);
 		Assert.Equal(fails + 1, Global.enhanceFailCount);
-		Assert.True(e.enchanceRoot.GetComponentInChildren<EnhanceEffect>().enhanceFail.activeSelf);
+		EnhanceEffect card = e.enchanceRoot.GetComponentInChildren<EnhanceEffect>();
+		Assert.True(card.enhanceFail.activeSelf && !card.enhanceSuss.activeSelf && !card.valueList[0].activeSelf);
 		e.EnhanceEffectOver();
 
 		// Short of gold (no auto-buy): a toast, nothing spent.
