@@ -14,8 +14,9 @@ public static partial class BootScene
 	/// <summary>
 	/// Fills the empty public fields of a component the way a scene or prefab holds them: a GameObject
 	/// field gets a child object of that name (a "...Label" part carries a UILabel, a "...Bar" part a
-	/// UISlider, a "...Sprite" part a UISprite, a texture-scrolling part a MeshRenderer), a component field a child carrying that component, an
-	/// empty list or array of them listSize children. Fields holding prefabs stay empty.
+	/// UISlider, a "...Sprite" part a UISprite, a texture-scrolling part a MeshRenderer), a component
+	/// field a child carrying that component, an empty list or array of them listSize children. Fields
+	/// holding prefabs stay empty.
 	/// </summary>
 	static T Wire<T>(T c, int listSize = 3, int depth = 2) where T : Component
 	{
@@ -141,7 +142,7 @@ public static partial class BootScene
 			go.SetActive(false);
 	}
 
-	/// <summary>Parts named "0".."count-1", each carrying T, replacing a wired list.</summary>
+	/// <summary>Parts named prefix + "0".."count-1", each carrying T, in place of a wired list.</summary>
 	static void Numbered<T>(Component owner, List<GameObject> list, int count, string prefix = "") where T : Component
 	{
 		foreach (GameObject go in list)
