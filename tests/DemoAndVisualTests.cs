@@ -272,9 +272,7 @@ public class DemoAndVisualTests
 	{
 		TestScene.Boot();
 		TestScene.PlayLevel(150001);
-		GameObject tank;
-		while (!(tank = GameObject.FindGameObjectWithTag("ENEMY")))
-			EngineLoop.Step();
+		GameObject tank = TestScene.Await(() => GameObject.FindGameObjectWithTag("ENEMY"));
 		RoleAvatar avatar = tank.GetComponent<RoleAvatar>();
 		EngineLoop.Step();
 		Assert.False(avatar.modelRoot.activeSelf || tank.GetComponent<RoleData>().isCreate);

@@ -161,12 +161,7 @@ public class LevelMissionTests
 		{
 			Assert.True(box);
 			Input.SetKey(KeyCode.J, true);
-			GameObject shot = null;
-			while (!shot)
-			{
-				EngineLoop.Step();
-				shot = GameObject.Find("SubBullet(Clone)");
-			}
+			GameObject shot = TestScene.Await(() => GameObject.Find("SubBullet(Clone)"));
 			Input.SetKey(KeyCode.J, false);
 			shot.SendMessage("OnTriggerEnter", box.GetComponent<Collider>());
 			EngineLoop.Step();
@@ -225,9 +220,7 @@ public class LevelMissionTests
 
 		// The trigger's tanks come; a shell of theirs hits the player, whose sub gun fires until all six are down.
 		HealthAI hp = player.GetComponent<HealthAI>();
-		GameObject shell = null;
-		while (!(shell = GameObject.Find("EnemyShell(Clone)")))
-			EngineLoop.Step();
+		GameObject shell = TestScene.Await(() => GameObject.Find("EnemyShell(Clone)"));
 		shell.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
 		Assert.True(hp.currentHealth < hp.currentHealthMax);
 		Input.SetKey(KeyCode.J, true);
@@ -432,12 +425,9 @@ public class LevelMissionTests
 		Assert.Equal(Global.currentTowerList[0].saveID, towerBase.GetTowerSaveIDFromBase());
 
 		// A tank of the level's trigger within its range: a shell every 1.3 s, the tower turned to it.
-		GameObject tank = null;
-		while (!(tank = GameObject.FindGameObjectWithTag("ENEMY")))
-			EngineLoop.Step();
+		GameObject tank = TestScene.Await(() => GameObject.FindGameObjectWithTag("ENEMY"));
 		tank.transform.position = tower.transform.position + new Vector3(0, 0, 6);
-		while (!GameObject.Find("TowerShell(Clone)"))
-			EngineLoop.Step();
+		TestScene.Await(() => GameObject.Find("TowerShell(Clone)"));
 		Vector3 aim = Vector3.Normalize(tank.transform.position - tower.transform.position);
 		Assert.True(Vector3.Dot(aim, tower.transform.forward) > 0.9f);
 

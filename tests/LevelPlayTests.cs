@@ -129,8 +129,7 @@ public class LevelPlayTests
 		Global.currentBomb = 3;
 		// Two tanks from the trigger, one shell of theirs in flight.
 		EngineLoop.Run(2);
-		while (GameObject.FindGameObjectsWithTag("ENEMYBULLET").Length == 0)
-			EngineLoop.Step();
+		TestScene.Await(() => GameObject.FindGameObjectWithTag("ENEMYBULLET"));
 		HealthAI[] tanks = Enemies(1000);
 		HealthAI first = tanks[0], second = tanks[1];
 		Input.SetKey(KeyCode.L, true);

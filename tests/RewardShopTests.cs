@@ -626,9 +626,7 @@ public class RewardShopTests
 		Assert.True(TapThroughGuide());
 		Assert.False(Global.equipGuide);
 		Enter(150003, () => Global.enhanceGuide = true);
-		GameObject tank = null;
-		while (!(tank = GameObject.FindGameObjectWithTag("ENEMY")))
-			EngineLoop.Step();
+		GameObject tank = TestScene.Await(() => GameObject.FindGameObjectWithTag("ENEMY"));
 		EngineLoop.Run(1);
 		tank.GetComponent<HealthAI>().ChangeHealth(9999);
 		Assert.True(TapThroughGuide());

@@ -75,6 +75,15 @@ public static class TestScene
 		return game;
 	}
 
+	// The object find gives, once frames have made one.
+	public static GameObject Await(Func<GameObject> find)
+	{
+		GameObject go;
+		while (!(go = find()))
+			EngineLoop.Step();
+		return go;
+	}
+
 	// Every live object of that name, oldest first (Find gives the first, so each is renamed while counted).
 	public static GameObject[] All(string name)
 	{
