@@ -267,7 +267,7 @@ public class DepotTests
 		Assert.Equal(1, Global.currentFreeIdentify);
 	}
 
-	static EnhanceUI Enhance(GlobalUI ui, DepotUI d)
+	static EnhanceUI Enhance(DepotUI d)
 	{
 		return Open<EnhanceUI>(d.EnhanceAction);
 	}
@@ -278,7 +278,7 @@ public class DepotTests
 		GlobalUI ui = Boot(Item(110001), Item(100009));
 		DepotUI d = Depot(ui);
 		Child(d.testItemRoot, 0).SendMessage("SelectSelf");
-		EnhanceUI e = Enhance(ui, d);
+		EnhanceUI e = Enhance(d);
 		Assert.Equal("[5cff64]0[ffffff]/10", Text(e.levelLabel));
 		Assert.Equal("100", Text(e.enhanceCastLabel));
 		// Material 4 (+20) in slot 3 makes 80% a sure 100%.
@@ -320,7 +320,7 @@ public class DepotTests
 		Global.currentGold = 5000;
 		int fails = Global.enhanceFailCount;
 		Child(d.testItemRoot, 1).SendMessage("SelectSelf");
-		EnhanceUI e = Enhance(ui, d);
+		EnhanceUI e = Enhance(d);
 		Assert.Equal("10%", Text(e.successRateLabel));
 		UnityEngine.Random.seed = 1;
 		e.EnhanceAction();

@@ -7,16 +7,6 @@ using Xunit;
 // J18-J23, J26, J27, J43, J54: mission endings, settlement and what follows, bosses, props, towers.
 public class LevelMissionTests
 {
-	static GlobalUI Boot()
-	{
-		return TestScene.Boot();
-	}
-
-	static GameUI Game()
-	{
-		return TestScene.Game();
-	}
-
 	// A level of the Level01 scene played as the map starts it, its mission's start button pressed and
 	// its opening close-up over: the game runs.
 	static GameUI Play(int levelID)
@@ -40,7 +30,7 @@ public class LevelMissionTests
 		GameUI game = null;
 		foreach (int level in new[] { 150001, 150002, 150003 })
 		{
-			Boot();
+			TestScene.Boot();
 			game = Play(level);
 			int tanks = 6 + 2 * (level - 150001);
 			Assert.Equal("[ffff00]敌人数量:[ff0000]" + tanks, game.mission01State.text);
@@ -53,7 +43,7 @@ public class LevelMissionTests
 		}
 
 		// Survival: the level clock runs while the game does; 90 s pass.
-		Boot();
+		TestScene.Boot();
 		game = Play(150005);
 		EngineLoop.Run(80, 0.5f);
 		Assert.Equal("[ff0000]0:10", game.gameCountDownLabel.text);
@@ -63,7 +53,7 @@ public class LevelMissionTests
 		Assert.True(game.clearRoot.activeSelf);
 
 		// Timed kill: 180 s run out with enemies left.
-		Boot();
+		TestScene.Boot();
 		game = Play(150004);
 		EngineLoop.Run(181, 0.5f);
 		Assert.False(Global.missionComplete);
@@ -74,7 +64,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J19_LostHeadquartersFailsAfterTheCloseUp()
 	{
-		Boot();
+		TestScene.Boot();
 		GameUI game = Play(150006);
 		HealthAI hq = Tagged<HealthAI>("HEADQUARTER");
 		Assert.Equal(500, hq.currentHealthMax);
@@ -96,7 +86,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J20_ConvoyReachesTheEndAndWins()
 	{
-		Boot();
+		TestScene.Boot();
 		GameUI game = Play(150007);
 		EscortTeam team = Tagged<EscortTeam>("ESCORTTEAM");
 		EngineLoop.Run(1.5f);
@@ -115,7 +105,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J21_DestroyedBuildingWins()
 	{
-		Boot();
+		TestScene.Boot();
 		GameUI game = Play(150008);
 		HealthAI fence = Tagged<HealthAI>("FENCE");
 		Assert.Equal("[ffff00]建筑防御度：[ff0000]500", game.mission01State.text);
@@ -129,7 +119,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J22_BossAttacksAndItsDeathWins()
 	{
-		Boot();
+		TestScene.Boot();
 		GameUI game = Play(150009);
 		BossFire boss = Tagged<BossFire>("BOSS");
 		HealthAI health = boss.GetComponent<HealthAI>();
@@ -153,7 +143,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J23_BoxBreaksOnTheSecondHitAndDropsGoods()
 	{
-		Boot();
+		TestScene.Boot();
 		Play(150001);
 		Health box = Tagged<Health>("BOX");
 		// Two of the player's shots reach the box.
@@ -186,7 +176,7 @@ public class LevelMissionTests
 		Global.missionComplete = won;
 		Global.deadByLevel = deaths;
 		GlobalUI.self.ShowLevelSettlement();
-		return Game();
+		return TestScene.Game();
 	}
 
 	static bool[] Stars(GameUI game)
@@ -202,7 +192,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J26_FromTheMapThroughLevelOneToItsSettlementAndBack()
 	{
-		GlobalUI ui = Boot();
+		GlobalUI ui = TestScene.Boot();
 		Global.gameGuide = Global.missionGuide = Global.buffGuide = Global.equipGuide = false;
 		// On the map: level 1's popup, five bombs bought among its recommended props, then its start button.
 		MapUI map = TestScene.OpenMap(1);
@@ -215,7 +205,7 @@ public class LevelMissionTests
 		TestScene.Press(KeyCode.Space);
 		GameObject player = GameObject.FindGameObjectWithTag("CURPLAYER");
 		Assert.Equal(GameObject.Find("StartPoint").transform.position, player.transform.position);
-		GameUI game = Game();
+		GameUI game = TestScene.Game();
 		game.SendMessage("MissionEnter");
 
 		// The trigger's tanks come; a shell of theirs hits the player, whose sub gun fires until all six are down.
@@ -262,7 +252,7 @@ public class LevelMissionTests
 	[Fact]
 	public void SettlementRules_StarRecordsRewardKindsAndFailure()
 	{
-		Boot();
+		TestScene.Boot();
 		string saved = SaveFile();
 		int gold = Global.currentGold;
 		Global.getGoldCount = 35;
@@ -324,7 +314,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J27_AfterTheSettlementNextReplayMapMenuShop()
 	{
-		GlobalUI ui = Boot();
+		GlobalUI ui = TestScene.Boot();
 		GameUI game = Settle(150004, true, 0);
 		TestScene.Press(KeyCode.Space);
 		Assert.Equal(150005, Global.currentSelectLevelID);
@@ -334,7 +324,7 @@ public class LevelMissionTests
 		Assert.False(Global.missionComplete);
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_GameUI, ui.lastUI);
 
-		game = Game();
+		game = TestScene.Game();
 		game.SendMessage("RepeatMission");
 		EngineLoop.Step();
 		Assert.Equal(150005, Global.currentSelectLevelID);
@@ -342,7 +332,7 @@ public class LevelMissionTests
 		Assert.False(game);
 		Assert.Empty(EngineLoop.errors);
 
-		Game().SendMessage("BackMap");
+		TestScene.Game().SendMessage("BackMap");
 		EngineLoop.Step();
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_MapUI, ui.lastUI);
 		Settle(150005, false, 0).SendMessage("MissionFailToShop");
@@ -359,7 +349,7 @@ public class LevelMissionTests
 		Assert.Equal(GlobalUI.MainUIState.MainUIS_MainUI, ui.lastUI);
 		Settle(150005, true, 0).NextLevel();
 		EngineLoop.Step();
-		Assert.NotNull(Game());
+		Assert.NotNull(TestScene.Game());
 		Assert.Single(ui.rootUI.GetComponentsInChildren<LegalUI>());
 		Assert.Equal(150005, Global.currentSelectLevelID);
 	}
@@ -367,7 +357,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J43_LevelClearPopsAchievementsInTurn()
 	{
-		GlobalUI ui = Boot();
+		GlobalUI ui = TestScene.Boot();
 		AchievementTips tips = AchievementTips.self;
 		Global.currentLevel = 2;				// 240001: level 2
 		Global.killEnemyTotalCount = 50;		// 240002: 50 kills
@@ -400,7 +390,7 @@ public class LevelMissionTests
 		// The next game screen takes the flag over as its red dot.
 		ui.ShowGameUI();
 		EngineLoop.Step();
-		Assert.True(Game().achievementTips.activeSelf);
+		Assert.True(TestScene.Game().achievementTips.activeSelf);
 		Assert.False(ui.isShowAchievement);
 		Assert.Empty(EngineLoop.errors);
 	}
@@ -408,7 +398,7 @@ public class LevelMissionTests
 	[Fact]
 	public void J54_BagTowerStandsOnItsBaseAndShootsEnemies()
 	{
-		GlobalUI ui = Boot();
+		GlobalUI ui = TestScene.Boot();
 		Global.currentTowerList.Clear();
 		Global.AddTowerToBag(180001);
 		GameUI game = Play(150006);
@@ -442,7 +432,7 @@ public class LevelMissionTests
 	public void MissionRules_TimedKillDefenceAndConvoyEndings()
 	{
 		// Timed kill: all enemies down in time wins at once.
-		Boot();
+		TestScene.Boot();
 		GameUI game = Play(150004);
 		Assert.Equal("[ffff00]时间：[ff0000]180[ffff00]s  敌人：[ff0000]12", game.mission01State.text);
 		Global.destoryEnemeyCount = 12;
@@ -451,7 +441,7 @@ public class LevelMissionTests
 		Assert.True(game.clearRoot.activeSelf);
 
 		// Defence: all enemies down with the base standing wins after the close-up on the base.
-		Boot();
+		TestScene.Boot();
 		game = Play(150006);
 		Global.destoryEnemeyCount = 6;
 		EngineLoop.Run(6);
@@ -460,7 +450,7 @@ public class LevelMissionTests
 		Assert.True(game.clearRoot.activeSelf);
 
 		// Convoy: losing the only car fails.
-		Boot();
+		TestScene.Boot();
 		game = Play(150007);
 		EngineLoop.Run(1.5f);
 		GameObject.FindGameObjectWithTag("VIP").GetComponent<HealthAI>().ChangeHealth(1000);
