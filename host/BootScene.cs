@@ -211,7 +211,7 @@ public static partial class BootScene
 		Hide(cg.closeGateRoot, cg.loadRoot);
 		Hide(cg.loadPointList.ToArray());
 		ui.prefabCGUI = cg.gameObject;
-		ui.prefabMainUI = Prefab<Transform>("MainUI").gameObject;
+		ui.prefabMainUI = Prefab<MainUI>("MainUI").gameObject;
 		ui.prefabLoadUI = Prefab<LoadUI>("LoadUI").gameObject;
 		ui.prefabPayUI = Prefab<PayUI>("PayUI").gameObject;
 		ui.prefabLegalUI = Prefab<LegalUI>("LegalUI").gameObject;
