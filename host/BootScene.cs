@@ -237,7 +237,7 @@ public static partial class BootScene
 		ui.prefabShopUI = shop.gameObject;
 
 		DepotUI depot = Prefab<DepotUI>("DepotUI");
-		depot.testPrefabItem = Cell<BagEquip>("Bag");
+		depot.testPrefabItem = Blink(Cell<BagEquip>("Bag"));
 		Scroll(depot.testItemRoot);
 		Numbered<UseEquip>(depot, depot.useEquipList, 5, "Worn");
 		foreach (GameObject b in new[] { depot.identifyButton, depot.useButton })
@@ -250,7 +250,7 @@ public static partial class BootScene
 		Hide(depot.setsTipsUI);
 		depot.prefabUseRrop = Prefab<UseProp>("UseProp").gameObject;
 		depot.prafabPlayerAvator = Prefab<AvatorCamera>("PlayerAvator").gameObject;
-		foreach (CHEST_TYPE t in new[] { CHEST_TYPE.CHESTT_GOLD, CHEST_TYPE.CHESTT_DIAMOND, CHEST_TYPE.CHESTT_LIFE })
+		foreach (CHEST_TYPE t in Enum.GetValues(typeof(CHEST_TYPE)))
 			depot.chestTypeRandomList.Add(new CHEST_DATA { chestType = t, randomValue = 1 });
 		ui.prefabDepotUI = Asset(depot.gameObject);
 
@@ -271,7 +271,7 @@ public static partial class BootScene
 
 		AssembleUI assemble = Prefab<AssembleUI>("AssembleUI");
 		assemble.prefabTower = Cell<TowerItem>("TowerItem");
-		assemble.prefabEquip = Cell<BagEquip>("AssembleBag");
+		assemble.prefabEquip = Blink(Cell<BagEquip>("AssembleBag"));
 		Scroll(assemble.towerListRoot, assemble.equipListRoot);
 		Add<EnhanceItem>(new[] { assemble.selectMainGunObject, assemble.selectSubGunObject, assemble.selectArmorObject });
 		Add<UILabel>(new[] { assemble.towerAttack, assemble.towerNextAttack, assemble.towerHealth, assemble.towerNextHealth, assemble.towerRange,
@@ -283,6 +283,7 @@ public static partial class BootScene
 
 		// Pages: recharge, online, level-up, event (the weekly sign-in), redeem.
 		RewardUI reward = Prefab<RewardUI>("RewardUI", null, 5);
+		On<RechargeUI>(reward.pageRootList[0]).rewardUIRoot = reward.gameObject;
 		OnlineUI online = On<OnlineUI>(reward.pageRootList[1]);
 		online.rewardUIRoot = reward.gameObject;
 		Add<UILabel>(online.coundownList);
@@ -290,7 +291,8 @@ public static partial class BootScene
 		On<LoginReward>(reward.pageRootList[3]).prefabLoginItem = Prefab<WeekLoginReward>("LoginItem").gameObject;
 		ui.prefabRewardUI = Asset(reward.gameObject);
 
-		AchievementUI achievement = Prefab<AchievementUI>("AchievementUI");
+		// Tabs: level, kills, enhance, recharge, other (the Achievement table's Types 1-5).
+		AchievementUI achievement = Prefab<AchievementUI>("AchievementUI", null, 5);
 		achievement.prefabAchievementReward = Cell<AchievementItem>("AchievementItem");
 		Scroll(achievement.scrollRoot);
 		ui.prefabAchievementUI = achievement.gameObject;
@@ -314,15 +316,51 @@ public static partial class BootScene
 		Add<UILabel>(new[] { g.expValue, g.goldValue, g.timeValue, g.killValue, g.dropDiamondCount, g.missionTitle01, g.missionTitle02, g.missionTitle03 });
 		Add<UISprite>(g.settlementRewardList);
 		Add<UISlider>(new[] { g.speedBuff, g.armorBuff, g.timeBuff, g.magnetBuff });
-		g.bossAttackWarning.AddComponent<BossWarning>();
-		g.prefabGameStateTips = Prefab<GameStateTips>("GameStateTips").gameObject;
+		On<BossWarning>(g.bossAttackWarning);
+		g.prefabGameStateTips = StateTips();
 		g.prefabGameTips = Prefab<TipsLabelMove>("HudTips").gameObject;
 		g.prefabGameTips.AddComponent<UILabel>();
 		On<RelifeUI>(g.relifeRoot).prefabCountdownSecond = Prefab<UISprite>("CountdownSecond").gameObject;
-		On<StartLoginReward>(g.superGiftsRoot);
+		StartLoginReward gift = On<StartLoginReward>(g.superGiftsRoot);
+		Hide(gift.moveRoot, gift.popRoot);	// shown once paid and once the box has dropped
 		g.prefabTowerBagUI = TowerBag();
 		Asset(g.gameObject);
 		return g;
+	}
+
+	/// <summary>A bag cell whose selection frames blink: selectSpriteA are alpha tweens on its selectSprite.</summary>
+	static GameObject Blink(GameObject cell)
+	{
+		BagEquip bag = cell.GetComponent<BagEquip>();
+		foreach (TweenAlpha t in bag.selectSpriteA)
+			NGUITools.Destroy(t.gameObject);
+		bag.selectSpriteA = Array.ConvertAll(bag.selectSprite, s => s.gameObject.AddComponent<TweenAlpha>());
+		foreach (TweenAlpha t in bag.selectSpriteA)
+		{
+			t.to = 0;
+			t.duration = 0.5f;
+			t.enabled = false;
+		}
+		return Asset(cell);
+	}
+
+	/// <summary>
+	/// The in-level state tip: its label pops in by a TweenScale whose end calls PopCallback; the closing
+	/// TweenScale on the tip, started by GameStateTips, calls OverCallback at its end.
+	/// </summary>
+	static GameObject StateTips()
+	{
+		GameStateTips tips = Prefab<GameStateTips>("GameStateTips");
+		TweenScale close = tips.gameObject.AddComponent<TweenScale>();
+		close.to = Vector3.zero;
+		close.enabled = false;
+		close.eventReceiver = tips.gameObject;
+		close.callWhenFinished = "OverCallback";
+		TweenScale pop = tips.tipsInfo.gameObject.AddComponent<TweenScale>();
+		pop.from = Vector3.zero;
+		pop.eventReceiver = tips.gameObject;
+		pop.callWhenFinished = "PopCallback";
+		return Asset(tips.gameObject);
 	}
 
 	/// <summary>The in-level controls ShowJoystick creates: the stick and the three fire buttons.</summary>
@@ -369,9 +407,9 @@ public static partial class BootScene
 	/// </summary>
 	static void MapScene()
 	{
-		MainCamera();
 		foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "UI_LevelNameBar", "LevelNameBarRoot", "MapBG", "LeveStarPoint01", "LoginCamera", "MapCamera" })
 			new GameObject(n);
+		MainCamera().transform.parent = GameObject.Find("CameraRoot").transform;	// pages turn by moving the root
 		Make<ClearLevelSign>("ClearLevelSign");
 		new GameObject("MapSceneNew").AddComponent<MapSceneUI>();
 		GameObject cylinder = new GameObject("Cylinder");

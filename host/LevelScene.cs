@@ -62,6 +62,11 @@ public static partial class BootScene
 			"prefabMagnetEffect", "prefabBoss01Armor");
 		hp.shockwave = shockwave;
 		hp.bloodBarPrefab = bloodBar;
+		// The damaged look below half health: a blank texture for the body part's material.
+		hp.chipTexture = new Texture();
+		hp.chipObject = new GameObject("Body");
+		hp.chipObject.transform.parent = go.transform;
+		hp.chipObject.AddComponent<MeshRenderer>();
 		return hp;
 	}
 
@@ -96,6 +101,9 @@ public static partial class BootScene
 		MoveAI move = Effects(Prefab<MoveAI>(name, "ENEMY"), "prefabFreezeSign");
 		GameObject go = move.gameObject;
 		go.AddComponent<Collider>();
+		// The track mesh whose UVs MoveAI scrolls while the tank drives.
+		move.texturUVObject.AddComponent<MeshFilter>().sharedMesh = new Mesh { uv = new Vector2[4] };
+		move.texturUVObject.AddComponent<MeshUVMove>().speedU = 1;
 		Effects(go.AddComponent<RoleData>(), "prefabFrozenBuffEffect", "prefabLastBuffEffect", "prefabTransmitBuffEffect");
 		Health(go).dropGoodsPrefab = goods;
 		On<FireAI>(go).bulletNormalPrefab = Prefab<Bullet>("EnemyShell", "ENEMYBULLET").gameObject;
@@ -161,6 +169,12 @@ public static partial class BootScene
 		team.endPoint.position = new Vector3(0, 0, 4);
 		team.endPointSign.AddComponent<TweenPosition>().enabled = false;
 		team.prefabTrackList.Add(track);
+		// The road strips ShowMovePath lays along the path: begin and end pieces and a scrolling middle one.
+		team.prefabPathBegin = Prefab<Transform>("PathBegin").gameObject;
+		team.prefabPathEnd = Prefab<Transform>("PathEnd").gameObject;
+		PathMoveUV strip = Prefab<PathMoveUV>("PathMove");
+		strip.moveObject.AddComponent<MeshRenderer>();
+		team.prefabPathMove = Asset(strip.gameObject);
 		// Level 8 destroys a building.
 		Health(Thing<Collider>(level.levelRootList[7], "Fence", "FENCE", new Vector3(5, 0, 5)).gameObject);
 		// Level 9 fights a boss: plain shots, a skill and a full attack that is announced.

@@ -143,6 +143,7 @@ public class BootAndMapTests
 		Input.SetMouseButton(0, false);
 		EngineLoop.Run(1.5f);
 		Assert.Equal(100f, root.transform.localPosition.x);
+		Assert.Equal(100f, Camera.main.transform.position.x);	// the camera under the root went along
 		Assert.Equal("ChapterSelect01", map.chapterSignList[1].GetComponent<UISprite>().spriteName);
 		Assert.Equal("ChapterNormal01", map.chapterSignList[0].GetComponent<UISprite>().spriteName);
 		Assert.Empty(EngineLoop.errors);

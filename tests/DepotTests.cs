@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +58,14 @@ public class DepotTests
 		return Global.currentItemList.ConvertAll(delegate(Global.SAVE_ITEM i) { return i.itemID; });
 	}
 
+	// What a chest can give, in CHEST_TYPE order: gold, diamonds, equipment, lives, shells, bombs, enhance
+	// materials, identify devices.
+	static int[] Stock()
+	{
+		return new[] { Global.currentGold, Global.currentDiamond, Global.currentItemList.Count(i => i.itemID > 110000), Global.currentLife,
+			Global.currentBullet, Global.currentBomb, Enumerable.Range(100006, 4).Sum(Global.GetItemTotalCountByBag), Global.currentIdentify };
+	}
+
 	[Fact]
 	public void J28_DepotShowsStatsBagCellsAndWornSlots()
 	{
@@ -91,6 +100,8 @@ public class DepotTests
 		Assert.True(d.equipButton.activeSelf && d.sellButton.activeSelf && d.enhanceButton.activeSelf);
 		Assert.False(d.useButton.activeSelf);
 		Assert.True(Child(d.testItemRoot, 0).GetComponent<BagEquip>().selectSprite[0].enabled);
+		EngineLoop.Run(0.8f);
+		Assert.InRange(Child(d.testItemRoot, 0).GetComponent<BagEquip>().selectSprite[0].alpha, 0.1f, 0.9f);	// the frame blinks
 
 		// A plain material: count and info shown; use and identify shown but disabled.
 		Child(d.testItemRoot, 1).SendMessage("SelectSelf");
@@ -192,21 +203,32 @@ public class DepotTests
 	public void J32_ChestNeedsKeyAndSupplyPackGivesEquipment()
 	{
 		DepotUI d = Depot(Boot(Item(100018)));
-		int gold = Global.currentGold, diamonds = Global.currentDiamond, lives = Global.currentLife;
 		Child(d.testItemRoot, 0).SendMessage("SelectSelf");
 		d.UseAction();
 		Assert.Equal(new List<int> { 100018 }, Ids());
 		Assert.Null(d.usePropItemRoot.GetComponentInChildren<UseProp>());
 
-		// With the key: chest and key are spent for two or three different rewards.
-		Global.AddItemToBag(Item(100019));
-		d.UseAction();
-		Assert.Empty(Global.currentItemList);
-		int rewards = (Global.currentGold > gold ? 1 : 0) + (Global.currentDiamond > diamonds ? 1 : 0) + (Global.currentLife > lives ? 1 : 0);
-		Assert.InRange(rewards, 2, 3);
+		// With a key: chest and key are spent for two or three different rewards; chests give every kind.
+		bool[] given = new bool[8];
+		for (int chest = 0; chest < 20 && given.Contains(false); chest++)
+		{
+			int[] before = Stock();
+			Global.AddItemToBag(Item(100019));
+			if (chest > 0)
+				Global.AddItemToBag(Item(100018));
+			Global.currentSelectIndex = Global.GetItemIndexByBag(100018);
+			d.UseAction();
+			Assert.Equal(new[] { -1, -1 }, new[] { Global.GetItemIndexByBag(100018), Global.GetItemIndexByBag(100019) });
+			int[] after = Stock();
+			Assert.InRange(Enumerable.Range(0, 8).Count(k => after[k] > before[k]), 2, 3);
+			for (int k = 0; k < 8; k++)
+				given[k] |= after[k] > before[k];
+		}
+		Assert.DoesNotContain(false, given);
+		Global.currentItemList.Clear();
 
 		// Supply pack: one GiftsDrop equipment at +0..Quality-1, 20..99 gold, 50 bullets or 5 bombs.
-		gold = Global.currentGold;
+		int gold = Global.currentGold;
 		int ammo = Global.currentBullet + Global.currentBomb;
 		Global.AddItemToBag(Item(100013));
 		Global.currentSelectIndex = 0;

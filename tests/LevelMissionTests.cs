@@ -45,10 +45,15 @@ public class LevelMissionTests
 		// Survival: the level clock runs while the game does; 90 s pass.
 		TestScene.Boot();
 		game = Play(150005);
-		EngineLoop.Run(80, 0.5f);
+		EngineLoop.Run(79, 0.5f);
+		GameStateTips tip = game.GetComponentInChildren<GameStateTips>();		// shown at 15 s left, up for 4 s
+		Assert.Equal("游戏时间只剩15秒了", tip.tipsInfo.text);
+		Assert.Equal(Vector3.one, tip.transform.localScale);
+		EngineLoop.Run(1, 0.5f);
 		Assert.Equal("[ff0000]0:10", game.gameCountDownLabel.text);
 		Assert.False(game.settlementRoot.activeSelf);
 		EngineLoop.Run(11, 0.5f);
+		Assert.False(tip);		// closed and gone
 		Assert.True(Global.missionComplete);
 		Assert.True(game.clearRoot.activeSelf);
 
@@ -90,6 +95,7 @@ public class LevelMissionTests
 		GameUI game = Play(150007);
 		EscortTeam team = Tagged<EscortTeam>("ESCORTTEAM");
 		EngineLoop.Run(1.5f);
+		Assert.Equal(2, TestScene.All("PathMove(Clone)").Length);	// a road strip between each two path points
 		GameObject unit = GameObject.FindGameObjectWithTag("VIP");
 		Assert.Equal(100, unit.GetComponent<HealthAI>().currentHealth);
 		Assert.InRange(unit.transform.position.z, 0.1f, 2f);
@@ -129,6 +135,7 @@ public class LevelMissionTests
 		EngineLoop.Run(1.5f);
 		Assert.NotNull(GameObject.Find("BossShell(Clone)"));
 		Assert.True(game.bossAttackWarning.activeSelf);
+		Assert.Equal(Vector3.zero, game.bossAttackWarning.GetComponent<BossWarning>().moveRoot.transform.position);	// slid in
 		Assert.Equal("[ffff00]BOSS生命值：[ff0000]1000/1000", game.mission01State.text);
 
 		health.ChangeHealth(5000);

@@ -209,6 +209,9 @@ public class LevelPlayTests
 		HealthAI tank = tanks[0].GetComponent<HealthAI>();
 		Assert.Equal(33, tank.currentHealthMax);		// 20*(1*0.1+1)*1.0*1.5
 		Assert.InRange(tank.rewardExp, 12, 32);		// 20*(1.0+0.1) -10..10
+		Assert.NotEqual(Vector2.zero, tanks[0].GetComponent<MoveAI>().texturUVObject.GetComponent<MeshFilter>().mesh.uv[0]);	// the track scrolled
+		tank.ChangeHealth(20);
+		Assert.Same(tank.chipTexture, tank.chipObject.renderer.material.mainTexture);	// below half: the damaged look
 
 		int exp = Global.getExpCount, kills = Global.killEnemyTotalCount;
 		tank.ChangeHealth(9999);

@@ -45,6 +45,11 @@ public class RewardShopTests
 		Assert.Equal(Global.currentGold.ToString(), reward.goldLabel.text);
 		Assert.Equal(new[] { true, false, false, false, false }, Pages(reward));
 		Assert.True(reward.onlineTips.activeSelf);
+		// The recharge page's pack: its pay request, answered unpaid, gives nothing.
+		int diamonds = Global.currentDiamond;
+		TestScene.Shown<RechargeUI>().SendMessage("PayAction01");
+		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, PAYCODE_PLACEHOLDER_01)", AndroidDevice.calls);
+		Assert.Equal(diamonds, Global.currentDiamond);
 
 		reward.SendMessage("OnlineAction");
 		Assert.Equal(new[] { false, true, false, false, false }, Pages(reward));
@@ -257,6 +262,8 @@ public class RewardShopTests
 		gift.DropCallback();
 		gift.SendMessage("ReceiveReward");
 		Assert.Contains("showPaySDK(GlobalData, paycode, , 0, MM_PAYCODE_STARTLOGIN)", AndroidDevice.calls);
+		EngineLoop.Run(2);
+		Assert.False(gift.moveRoot.activeSelf || gift.popRoot.activeSelf);	// unpaid: no content, no card
 		Assert.Same(gift.gameObject, Global.curPayPage);
 		Assert.False(ui.exchangeUI.activeSelf);
 		Assert.Equal(diamonds, Global.currentDiamond);
@@ -266,6 +273,7 @@ public class RewardShopTests
 		Assert.Equal(diamonds + 488, Global.currentDiamond);
 		Assert.Equal(bombs + 30, Global.currentBomb);
 		Assert.Equal(gold + 19999, Global.currentGold);
+		Assert.True(gift.moveRoot.activeSelf);
 		EngineLoop.Run(1.6f);
 		Assert.True(gift.popRoot.activeSelf);
 		gift.EffectCallback();
@@ -310,6 +318,17 @@ public class RewardShopTests
 		Press(screen, "FightTabAction");
 		Press(screen.achievementRewardRoot.GetComponentInChildren<AchievementItem>(), "ReceiveAction");
 		Assert.Equal("对不起您尚未达成该成就!您距离达成该成就还需杀敌50", TestScene.LastToast().infoLabel.text);
+
+		// Each of the five tabs shows its page; reached achievements mark the tabs of their types.
+		for (int i = 1; i <= 4; i++)
+			Global.achievementProgressList[i] = 100;
+		string[] tabs = { "LevelUpTabAction", "FightTabAction", "EnhanceTabAction", "RechargeTabAction", "OtherTabAction" };
+		for (int i = 4; i >= 0; i--)
+		{
+			Press(screen, tabs[i]);
+			Assert.True(screen.pageRootList[i].activeSelf, tabs[i]);
+		}
+		Assert.Equal(new[] { false, true, true, true, true }, screen.receiveTipsList.Select(t => t.activeSelf));
 		Assert.True(EngineLoop.errors.Count == 0, string.Join("\n", EngineLoop.errors));
 		TestScene.Restart();
 		Assert.True(Global.achievementReceiveList[0]);
