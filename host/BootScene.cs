@@ -228,7 +228,7 @@ public static partial class BootScene
 		LevelInfo info = On<LevelInfo>(map.levelInfoRoot);
 		Add<UISprite>(info.difficultStarList);
 		info.prefabRecommendItem = Prefab<RecommendProp>("RecommendProp").gameObject;
-		Hide(map.levelInfoRoot);
+		Hide(map.levelInfoRoot, map.gameShopButton);
 		ui.prefabMapUI = Asset(map.gameObject);
 
 		ShopUI shop = Prefab<ShopUI>("ShopUI");
@@ -309,7 +309,7 @@ public static partial class BootScene
 	{
 		GameUI g = Prefab<GameUI>("GameUI", "GAMEUI");
 		Hide(g.missionRoot, g.settlementRoot, g.clearRoot, g.failRoot, g.pauseRoot, g.relifeRoot, g.maskForGround,
-			g.bossAttackWarning, g.achievementTips, g.superGiftsRoot);
+			g.bossAttackWarning, g.achievementTips, g.superGiftsRoot, g.gameShopButton, g.gameRewardButton, g.gameAchievementButton);
 		Add<UILabel>(g.settlementCountList);
 		Add<UILabel>(new[] { g.expValue, g.goldValue, g.timeValue, g.killValue, g.dropDiamondCount, g.missionTitle01, g.missionTitle02, g.missionTitle03 });
 		Add<UISprite>(g.settlementRewardList);

@@ -631,13 +631,84 @@ public class RewardShopTests
 		tank.GetComponent<HealthAI>().ChangeHealth(9999);
 		Assert.True(TapThroughGuide());
 		Assert.False(Global.enhanceGuide);
+	}
 
-		// Those the game never raises run too once shown.
-		foreach (GuideSets.GUIDE_TYPE type in new[] { GuideSets.GUIDE_TYPE.GUIDET_LEVELUP, GuideSets.GUIDE_TYPE.GUIDET_EXCHANGE, GuideSets.GUIDE_TYPE.GUIDET_ACHIEVE })
+	// Kills in the running level until the game raises a tutorial or the level is cleared; true for a tutorial.
+	static bool KillUntilGuide()
+	{
+		for (int i = 0; i < 3000 && !ui.guideSets && !TestScene.Game().settlementRoot.activeSelf; i++)
 		{
-			Enter(150002, () => Global.levelUpGuide = Global.exchangeGuide = Global.achieveGuide = true);
-			ui.ShowGuideUI(type);
-			Assert.True(TapThroughGuide(), type.ToString());
+			GameObject tank = GameObject.FindGameObjectWithTag("ENEMY");
+			if (tank && Global.isRun)
+				tank.GetComponent<HealthAI>().ChangeHealth(9999);
+			EngineLoop.Step();
 		}
+		return ui.guideSets;
+	}
+
+	// A tutorial of that kind is running.
+	static bool Raised(GuideSets.GUIDE_TYPE type) { return ui.guideSets && ui.guideSets.GetComponent<GuideSets>().GetGuideType(type); }
+
+	[Fact]
+	public void LevelUpAchievementAndExchangeGuidesComeUpInPlay()
+	{
+		// A new player: the reward and achievement buttons hidden, the depot's exchange button only a toast.
+		Boot();
+		GameUI game = TestScene.PlayLevel(150001);
+		Assert.False(game.gameRewardButton.activeSelf || game.gameAchievementButton.activeSelf);
+		game.ShowDepotUI();
+		EngineLoop.Step();
+		TestScene.Shown<DepotUI>().ShowExchange();
+		Assert.Equal("此功能在15级开放!", AndroidDevice.toasts.Last());
+		Assert.Null(TestScene.Shown<ExchangeUI>());
+		TestScene.Shown<DepotUI>().BackAction();
+
+		// Level 1 cleared by kills: level 2 reached in it, no tutorial; the clear completes 240001 (level 2).
+		Assert.False(KillUntilGuide());
+		Assert.Equal(2, Global.currentLevel);
+		Assert.Equal(100, Global.achievementProgressList[0]);
+
+		// Level 2: a kill raises the level-up tutorial (the reward button, level 2's reward), the next the achievement one.
+		TestScene.PlayLevel(150002);
+		Assert.True(KillUntilGuide() && Raised(GuideSets.GUIDE_TYPE.GUIDET_LEVELUP));
+		Assert.True(TapThroughGuide());
+		Assert.True(TestScene.Game().gameRewardButton.activeSelf && Global.levelUpReceiveList[0]);
+		Assert.True(KillUntilGuide() && Raised(GuideSets.GUIDE_TYPE.GUIDET_ACHIEVE));
+		Assert.True(TapThroughGuide());
+		Assert.True(TestScene.Game().gameAchievementButton.activeSelf && Global.achievementReceiveList[0]);
+
+		// Level 15, not before: the exchange tutorial; then the depot's button opens the exchange screen.
+		while (Global.currentLevel < 15)
+		{
+			Assert.False(ui.guideSets);
+			Global.AddExp(Global.levelUpExp);
+		}
+		Assert.True(Raised(GuideSets.GUIDE_TYPE.GUIDET_EXCHANGE));
+		Assert.True(TapThroughGuide());
+		TestScene.Game().ShowDepotUI();
+		EngineLoop.Step();
+		TestScene.Shown<DepotUI>().ShowExchange();
+		Assert.NotNull(TestScene.Shown<ExchangeUI>());
+
+		// Levelled up in level 2 instead: the tutorial comes with that kill; its claim completes 240001, whose
+		// tutorial waits for the next kill.
+		Boot();
+		TestScene.PlayLevel(150002);
+		Global.AddExp(Global.levelUpExp);
+		Assert.True(Raised(GuideSets.GUIDE_TYPE.GUIDET_LEVELUP));
+		Assert.True(TapThroughGuide());
+		Assert.True(KillUntilGuide() && Raised(GuideSets.GUIDE_TYPE.GUIDET_ACHIEVE));
+	}
+
+	[Fact]
+	public void AGuideSavedPastItsSavePointIsNotReplayedAfterARestart()
+	{
+		// The shop tutorial, taken over from the mission one, saves as it hands out its gift pack (208008).
+		Enter(150002, () => Global.missionGuide = Global.shopGuide = true);
+		GuideSets guide = ui.guideSets.GetComponent<GuideSets>();
+		while (guide.currentStep <= 208008)
+			TestScene.Click();
+		TestScene.Restart();
+		Assert.False(Global.missionGuide || Global.shopGuide);
 	}
 }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-// Shared start of the job tests: a fresh engine, a fresh save folder, the phone's records cleared and the
-// boot scene the host builds; and the steps several test files take the same way.
+// Shared start of the job tests: a fresh engine, a fresh save folder, the phone's records and the game's reward
+// marks cleared and the boot scene the host builds; and the steps several test files take the same way.
 public static class TestScene
 {
 	public static GlobalUI Boot(bool firstGame = false)
@@ -17,6 +17,7 @@ public static class TestScene
 		AndroidDevice.toasts.Clear();
 		AndroidDevice.calls.Clear();
 		UnityEngine.Random.seed = 1;
+		Global.isLevelUpReward = Global.isAchievementReward = false;
 		GlobalUI ui = BootScene.Build();
 		Global.firstGame = firstGame;
 		EngineLoop.Step();
@@ -41,7 +42,8 @@ public static class TestScene
 
 	// A level as its start button loads it: chosen on the map and started from the level popup (levels
 	// after 5 begin behind the activation, as LegalUI.LegalCallback starts them); the load screen left with
-	// Space. The tutorials are done unless guide is set. Returns the game screen with its mission popup.
+	// Space. The tutorials are done unless guide is set (the level-up, achievement and exchange ones stay as saved).
+	// Returns the game screen with its mission popup.
 	public static GameUI StartLevel(int levelID, bool guide = false)
 	{
 		Global.gameGuide = Global.missionGuide = Global.buffGuide = Global.equipGuide = Global.limitTimeGuide = guide;
