@@ -407,7 +407,7 @@ public static partial class BootScene
 	/// </summary>
 	static void MapScene()
 	{
-		foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "UI_LevelNameBar", "LevelNameBarRoot", "MapBG", "LeveStarPoint01", "LoginCamera", "MapCamera" })
+		foreach (string n in new[] { "Scene", "LevelRoot", "CameraRoot", "UI_LevelNameBar", "LevelNameBarRoot", "MapBG", "LeveStarPoint01", "LeveStarPoint02", "LoginCamera", "MapCamera" })
 			new GameObject(n);
 		MainCamera().transform.parent = GameObject.Find("CameraRoot").transform;	// pages turn by moving the root
 		Make<ClearLevelSign>("ClearLevelSign");

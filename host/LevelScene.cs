@@ -164,24 +164,10 @@ public static partial class BootScene
 			return;
 		}
 		// Level 6 defends the headquarters, with a tower base beside it.
-		HealthAI hq = Health(Thing<Collider>(level.levelRootList[5], "Headquarter", "HEADQUARTER", new Vector3(10, 0, 0)).gameObject);
-		hq.ruins = new GameObject("Ruins");
-		hq.ruins.SetActive(false);
-		hq.ruins.transform.parent = level.levelRootList[5].transform;
+		Headquarter(level.levelRootList[5]);
 		Thing<TowerBase>(level.levelRootList[5], "TowerBase", "Untagged", new Vector3(10, 0, 4));
 		// Level 7 escorts a convoy of VIP cars along a path.
-		EscortTeam team = Wire(Thing<EscortTeam>(level.levelRootList[6], "EscortTeam", "ESCORTTEAM", Vector3.zero));
-		for (int i = 0; i < team.pathPointList.Count; i++)
-			team.pathPointList[i].transform.position = new Vector3(0, 0, 2 * i);
-		team.endPoint.position = new Vector3(0, 0, 4);
-		team.endPointSign.AddComponent<TweenPosition>().enabled = false;
-		team.prefabTrackList.Add(track);
-		// The road strips ShowMovePath lays along the path: begin and end pieces and a scrolling middle one.
-		team.prefabPathBegin = Prefab<Transform>("PathBegin").gameObject;
-		team.prefabPathEnd = Prefab<Transform>("PathEnd").gameObject;
-		PathMoveUV strip = Prefab<PathMoveUV>("PathMove");
-		strip.moveObject.AddComponent<MeshRenderer>();
-		team.prefabPathMove = Asset(strip.gameObject);
+		Convoy(level.levelRootList[6]);
 		// Level 8 destroys a building.
 		Health(Thing<Collider>(level.levelRootList[7], "Fence", "FENCE", new Vector3(5, 0, 5)).gameObject);
 		// Level 9 fights a boss: plain shots, a skill and a full attack that is announced.
@@ -301,6 +287,23 @@ public static partial class BootScene
 		hq.ruins.transform.parent = root.transform;
 	}
 
+	/// <summary>A convoy of VIP cars on its path, with the road strips ShowMovePath lays along it: begin and end
+	/// pieces and a scrolling middle one.</summary>
+	static void Convoy(GameObject root)
+	{
+		EscortTeam team = Wire(Thing<EscortTeam>(root, "EscortTeam", "ESCORTTEAM", Vector3.zero));
+		for (int i = 0; i < team.pathPointList.Count; i++)
+			team.pathPointList[i].transform.position = new Vector3(0, 0, 2 * i);
+		team.endPoint.position = new Vector3(0, 0, 4);
+		team.endPointSign.AddComponent<TweenPosition>().enabled = false;
+		team.prefabTrackList.Add(track);
+		team.prefabPathBegin = Prefab<Transform>("PathBegin").gameObject;
+		team.prefabPathEnd = Prefab<Transform>("PathEnd").gameObject;
+		PathMoveUV strip = Prefab<PathMoveUV>("PathMove");
+		strip.moveObject.AddComponent<MeshRenderer>();
+		team.prefabPathMove = Asset(strip.gameObject);
+	}
+
 	/// <summary>
 	/// Level 10 (type 3): the wall (FENCE) that holds the convoy back, the convoy on its path, and a LockFire
 	/// turret beside the path that shoots the cars or the player.
@@ -308,12 +311,7 @@ public static partial class BootScene
 	static void RescueLevel(GameObject root)
 	{
 		Health(Thing<Collider>(root, "Wall", "FENCE", new Vector3(0, 0, -3)).gameObject);
-		EscortTeam team = Wire(Thing<EscortTeam>(root, "EscortTeam", "ESCORTTEAM", Vector3.zero));
-		for (int i = 0; i < team.pathPointList.Count; i++)
-			team.pathPointList[i].transform.position = new Vector3(0, 0, 2 * i);
-		team.endPoint.position = new Vector3(0, 0, 4);
-		team.endPointSign.AddComponent<TweenPosition>().enabled = false;
-		team.prefabTrackList.Add(track);
+		Convoy(root);
 		LockFire turret = Wire(Thing<LockFire>(root, "LockFire", "Untagged", new Vector3(4, 0, 4)));
 		turret.prefabBullet = Prefab<Bullet>("TurretShell").gameObject;
 		turret.damageValue = 20;
