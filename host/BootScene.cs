@@ -310,6 +310,7 @@ public static partial class BootScene
 	static GameUI GameScreen()
 	{
 		GameUI g = Prefab<GameUI>("GameUI", "GAMEUI");
+		g.levelUpEffect = new AudioClip();
 		Hide(g.missionRoot, g.settlementRoot, g.clearRoot, g.failRoot, g.pauseRoot, g.relifeRoot, g.maskForGround,
 			g.bossAttackWarning, g.achievementTips, g.superGiftsRoot, g.gameShopButton, g.gameRewardButton, g.gameAchievementButton);
 		Add<UILabel>(g.settlementCountList);

@@ -12,7 +12,7 @@ public static partial class BootScene
 	static GameObject effect, shockwave, goods, bloodBar, tower, track;
 	static List<GameObject> tanks = new List<GameObject>();
 
-	/// <summary>The level prefabs; effects and the art the tables name are blank.</summary>
+	/// <summary>The level prefabs; effects, sounds and the art the tables name are blank.</summary>
 	static void LevelPrefabs()
 	{
 		effect = Prefab<Transform>("Effect").gameObject;
@@ -21,6 +21,7 @@ public static partial class BootScene
 		state.gameObject.AddComponent<UISlider>();
 		bloodBar = state.gameObject;
 		Goods pickup = Prefab<Goods>("Goods");
+		pickup.goodsEffect = new AudioClip();
 		// Which Goods row a pickup is drawn from, by Type: 1 buffs, 2 shells and gold, 3 the rest.
 		for (int type = 1; type <= 3; type++)
 			pickup.typeProbabilityList.Add(new PROBABILITY_DATA { probabilityValue = 1, dataValue = type });
@@ -63,6 +64,7 @@ public static partial class BootScene
 		HealthAI hp = Effects(go.AddComponent<HealthAI>(), "explodeEffect01", "explodeEffect02", "prefabHealthEffect", "prefabArmorEffect",
 			"prefabMagnetEffect", "prefabBoss01Armor");
 		hp.shockwave = shockwave;
+		hp.explodeEffect = new AudioClip();
 		hp.bloodBarPrefab = bloodBar;
 		// The damaged look below half health: a blank texture for the body part's material.
 		hp.chipTexture = new Texture();
@@ -201,6 +203,7 @@ public static partial class BootScene
 	static GameObject ChasingBomb(string name)
 	{
 		TrackMove bomb = Effects(Prefab<TrackMove>(name, "ENEMY"), "prefabFreezeSign", "prefabExplodeEffect");
+		bomb.countdownEffect = new AudioClip();
 		GameObject go = bomb.gameObject;
 		go.AddComponent<Collider>();
 		Effects(go.AddComponent<RoleData>(), "prefabFrozenBuffEffect", "prefabLastBuffEffect", "prefabTransmitBuffEffect");
@@ -255,6 +258,7 @@ public static partial class BootScene
 			case 1:
 				boss.fullBullet01 = Effects(Prefab<BossFullMissle01>("BossMissile01"), "prefabMissile", "prefabExplodeEffect").gameObject;
 				boss.fullBullet01.GetComponent<BossFullMissle01>().prefabMissileSign = Prefab<Transform>("MissileSign").gameObject;
+				boss.fullBullet01.GetComponent<BossFullMissle01>().explodeEffect = new AudioClip();
 				break;
 			case 2:
 				boss.skillBullet01 = ChasingBomb("BossTrackBomb02");
@@ -268,6 +272,7 @@ public static partial class BootScene
 				boss.skillBullet01 = Effects(Prefab<Boss02Skill01>("BossSkill04"), "prefabAlertRectEffect", "prefabCastEffect").gameObject;
 				BossFullBomb02 bomb = Effects(Prefab<BossFullBomb02>("BossBomb04"), "prefabBomb", "prefabExplodeEffect");
 				bomb.prefabBombSign = Prefab<Transform>("BombSign").gameObject;
+				bomb.explodeEffect = new AudioClip();
 				boss.fullBullet01 = bomb.gameObject;
 				break;
 			case 5:

@@ -112,10 +112,54 @@ public class BootAndMapTests
 		TestScene.Shown<MainUI>().SendMessage("EnterAction");
 		EngineLoop.Step();
 		Assert.Equal(new[] { "MapUI" }, Screens(ui));
-		// A level plays its own music.
-		TestScene.StartLevel(150001);
+		// A level plays its own music. Effects off: a level-up on a kill plays its sound, which the tank's
+		// explosion and a pickup after it leave playing.
+		GameUI game = TestScene.PlayLevel(150001);
 		Assert.Same(Sound.self.musicList[1], Sound.self.GetComponent<AudioSource>().clip);
+		Global.currentExp = Global.levelUpExp - 1;
+		NextTank().ChangeHealth(9999);
+		Pickup();
+		Assert.Equal(2, Global.currentLevel);
+		Assert.Same(game.levelUpEffect, Played());
+
+		// Switched on again on the main menu: the explosion and the pickup play their clips.
+		game.SendMessage("BackMap");
+		EngineLoop.Step();
+		TestScene.Shown<MapUI>().SendMessage("BackAction");
+		EngineLoop.Step();
+		TestScene.Shown<MainUI>().SendMessage("EffectAction");
+		TestScene.PlayLevel(150001);
+		HealthAI tank = NextTank();
+		tank.ChangeHealth(9999);
+		Assert.Same(tank.explodeEffect, Played());
+		Assert.Same(Pickup().goodsEffect, Played());
 		Assert.Empty(EngineLoop.errors);
+	}
+
+	// The next enemy tank of the level, once it has appeared.
+	static HealthAI NextTank()
+	{
+		EngineLoop.Step();
+		GameObject tank = TestScene.Await(() => GameObject.FindGameObjectWithTag("ENEMY"));
+		while (!tank.GetComponent<RoleData>().isCreate)
+			EngineLoop.Step();
+		return tank.GetComponent<HealthAI>();
+	}
+
+	// A pickup dropped at the player's feet, collected in the next frame.
+	static Goods Pickup()
+	{
+		Goods goods = TestScene.Drop(GameObject.FindGameObjectWithTag("CURPLAYER").transform.position);
+		EngineLoop.Step();
+		return goods;
+	}
+
+	// The clip NGUITools.PlaySound was last given; some clip has been.
+	static AudioClip Played()
+	{
+		GameObject go = GameObject.Find("NGUI Sound");
+		Assert.NotNull(go);
+		return go.GetComponent<AudioSource>().clip;
 	}
 
 	[Fact]

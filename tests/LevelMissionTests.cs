@@ -180,6 +180,12 @@ public class LevelMissionTests
 		return Hurt(() => { shot.SendMessage("OnTriggerEnter", Player().GetComponent<Collider>()); return true; });
 	}
 
+	// The angle between two directions, in degrees.
+	static float Degrees(Vector3 a, Vector3 b)
+	{
+		return (float)(Math.Acos(Math.Clamp(Vector3.Dot(a.normalized, b.normalized), -1, 1)) * 180 / Math.PI);
+	}
+
 	// A tank of that kind once it has appeared (its parts act from then on).
 	static GameObject Tank(int kind)
 	{
@@ -252,6 +258,20 @@ public class LevelMissionTests
 				Clone("TimeFireShell").SendMessage("OnTriggerEnter", tank.GetComponent<Collider>());
 				Assert.True(tank.GetComponent<HealthAI>().currentHealth < hp);
 				Assert.True(Shot("ScatterShell") > 0);		// kind 6's turning scatter gun
+				GameObject six = Tank(6);
+				six.GetComponent<MoveAI>().enabled = false;	// standing: only its top turns
+				Transform top = six.GetComponent<FireScatterAI>().towerTop.transform;
+				Vector3 before = top.forward, muzzle = six.transform.position + new Vector3(0, 1.2f, 0);
+				while (top.forward == before)
+					EngineLoop.Step();
+				Assert.Equal(45, Degrees(before, top.forward), 1);	// turned after a volley
+				Vector3 aim = top.forward;
+				while (top.forward == aim)
+					EngineLoop.Step();
+				Transform[] volley = TestScene.All("ScatterShell(Clone)").Select(go => go.transform)
+					.Where(t => Vector3.Distance(t.position, muzzle) < 0.5f).ToArray();
+				Assert.Equal(16, volley.Length);
+				Assert.Equal(75, volley.Max(t => Degrees(aim, t.forward)), 1);	// the next volley's fan is about the new aim
 				GameObject bomb = Tank(4);
 				bomb.transform.position = Player().transform.position + new Vector3(3, 0, 0);
 				Assert.True(Hurt(() => !bomb) > 0);

@@ -97,8 +97,8 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulers) { lr = lr * Quaternion.Euler(eulers); }
 		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
 
-		// Unity 4's obsolete form: turns by angle degrees about a world-space axis through the object's position.
-		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
+		// Unity 4's obsolete form: turns by angle radians about a world-space axis through the object's position.
+		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
