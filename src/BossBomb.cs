@@ -140,8 +140,7 @@ public class BossBomb : MonoBehaviour {
 		GameObject curPlayer = GameObject.FindGameObjectWithTag("CURPLAYER");
 		if(curPlayer)
 		{
-			// The hit radius here is fixed at 2.5; damageRange is not read.
-			if(Vector3.Distance(curPlayer.transform.position, lockTarget) < 2.5f)
+			if(Vector3.Distance(curPlayer.transform.position, lockTarget) < damageRange)
 			{
 				curPlayer.GetComponent<HealthAI>().ChangeHealth(damageValue);
 			}

@@ -198,9 +198,8 @@ public class BossFire : MonoBehaviour
 
 	/// <summary>
 	/// An attack whose attackSequence is true is already queued or firing, and its cooldown is
-	/// frozen; it is queued once only until its routine clears the flag. cooldownLapsedTime is
-	/// never reset here, so once an attack has passed its cooldown it is queued again on the first
-	/// frame after it finishes.
+	/// frozen; it is queued once only until its routine clears the flag. cooldownLapsedTime restarts
+	/// when the attack is queued, so after it finishes it waits out its full cooldown again.
 	/// </summary>
 	void AddAttackUnit()
 	{
@@ -217,6 +216,7 @@ public class BossFire : MonoBehaviour
 					bossAttackList.Add(i);
 
 					attackUnitList[i].attackSequence = true;
+					attackUnitList[i].cooldownLapsedTime = 0;
 				}
 			}
 		}
@@ -312,7 +312,7 @@ public class BossFire : MonoBehaviour
 			}
 
             // Indices above 2 fire nothing; the entry is dropped and its flag cleared, so it
-            // re-queues on the next frame, since its cooldown time is already past.
+            // re-queues once its cooldown time has passed again.
             default:
 			{
 				fireState = FIRE_STATE.FIRES_WAIT;
@@ -1041,13 +1041,9 @@ public class BossFire : MonoBehaviour
 							{
 								nearDist = Vector3.Magnitude(tempDist);
 								
-								// isHit is never reset when a nearer non-player hit replaces the
-								// player, so the player can take damage even when another tagged
-								// object is closer.
-								if (hit.collider.tag == "CURPLAYER")
-								{
-									isHit = true;
-								}
+								// A nearer tagged object replaces the player and blocks the bolt,
+								// so the player takes damage only while it is the nearest.
+								isHit = (hit.collider.tag == "CURPLAYER");
 								
 								lightingTarget = hit.collider.gameObject;
 							}

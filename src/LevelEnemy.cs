@@ -509,10 +509,10 @@ public class LevelEnemy : MonoBehaviour
 			{
 				closeUpMoveTarget = escortEndPoint.transform.position + closeUpOffset;
 			}
-			else
+			else if (closeUpTrack)
 			{
-				// closeUpTrack is set only by ReduceVIP, so failure endings of this kind expect it
-				// to have run first.
+				// closeUpTrack is set only by ReduceVIP; a convoy that settles short without it
+				// keeps the previous target.
 				closeUpMoveTarget = closeUpTrack.transform.position + closeUpOffset;
 			}
 		}
@@ -531,7 +531,7 @@ public class LevelEnemy : MonoBehaviour
 			{
 				closeUpMoveTarget = escortEndPoint.transform.position + closeUpOffset;
 			}
-			else
+			else if (closeUpTrack)
 			{
 				closeUpMoveTarget = closeUpTrack.transform.position + closeUpOffset;
 			}
@@ -575,7 +575,7 @@ public class LevelEnemy : MonoBehaviour
 			{
 				escortEndPoint.GetComponent<TweenPosition>().enabled = true;
 			}
-			else
+			else if (closeUpTrack)
 			{
 				closeUpTrack.GetComponent<HealthAI>().ExplodeEffect();
 			}
@@ -595,7 +595,7 @@ public class LevelEnemy : MonoBehaviour
 			{
 				escortEndPoint.GetComponent<TweenPosition>().enabled = true;
 			}
-			else
+			else if (closeUpTrack)
 			{
 				closeUpTrack.GetComponent<HealthAI>().ExplodeEffect();
 			}
@@ -1139,7 +1139,8 @@ public class LevelEnemy : MonoBehaviour
 				{
 					Global.missionComplete = true;
 				
-					Debug.Log(levelPortal.name);
+					if (levelPortal)
+						Debug.Log(levelPortal.name);
 
 					GlobalUI.self.ShowLevelSettlement();
 					Destroy(this.gameObject);
@@ -1185,7 +1186,8 @@ public class LevelEnemy : MonoBehaviour
 			{
 				Global.missionComplete = true;
 			
-				Debug.Log(levelPortal.name);
+				if (levelPortal)
+					Debug.Log(levelPortal.name);
 
 				GlobalUI.self.ShowLevelSettlement();
 				Destroy(this.gameObject);
@@ -1233,7 +1235,8 @@ public class LevelEnemy : MonoBehaviour
 			{
 				Global.missionComplete = true;
 
-				Debug.Log(levelPortal.name);
+				if (levelPortal)
+					Debug.Log(levelPortal.name);
 
 				GlobalUI.self.ShowLevelSettlement();
 				Destroy(this.gameObject);

@@ -24,7 +24,7 @@ public class RadarBomb : MonoBehaviour
 		
 		if (radarRotate)
 		{
-			radarRotate.transform.RotateAround(Vector3.up,Time.deltaTime*lapsedTime);
+			radarRotate.transform.RotateAround(Vector3.up,rotateSpeed*lapsedTime);
 		}
 	}
 	

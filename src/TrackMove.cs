@@ -116,8 +116,8 @@ public class TrackMove : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Exactly one of the two bookkeeping branches runs for each destroyed bomb, whichever way it
-	/// died.
+	/// A bomb of a living boss reports to it; a bomb without a boss is counted only once it has
+	/// exploded, so one removed unexploded (as when the scene unloads) or outliving its boss is not.
 	/// </summary>
 	void OnDestroy()
 	{
@@ -130,7 +130,7 @@ public class TrackMove : MonoBehaviour {
 		{
 			bossRoot.GetComponent<BossFire>().ReduceBoom();
 		}
-		else
+		else if(boomEffect && (object)bossRoot == null)
 		{
 			Global.sCurrentEnemyMax--;
 			Global.destoryEnemeyCount++;

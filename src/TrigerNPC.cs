@@ -71,6 +71,12 @@ public class TrigerNPC : MonoBehaviour
 		}
 	}
 	
+	// Whatever leaves frees the spot; a collider still inside blocks it again on its next stay.
+	void OnTriggerExit(Collider other)
+	{
+		aroundEmpty = true;
+	}
+	
 	public bool TrigerEmpty()
 	{
 		for(int i = 0; i < trigerEmptyList.Count; i++)

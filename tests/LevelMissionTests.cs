@@ -106,6 +106,15 @@ public class LevelMissionTests
 		Assert.True(Global.missionComplete);
 		Assert.True(game.clearRoot.activeSelf);
 		Assert.Empty(EngineLoop.errors);
+
+		// A car gone by an instant kill: the convoy settles short and fails after the ending shot.
+		TestScene.Boot();
+		game = Play(150007);
+		EngineLoop.Run(1.5f);
+		GameObject.FindGameObjectWithTag("VIP").GetComponent<HealthAI>().DestroyHurt();
+		EngineLoop.Run(6);
+		Assert.True(game.failRoot.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
@@ -113,6 +122,7 @@ public class LevelMissionTests
 	{
 		TestScene.Boot();
 		GameUI game = Play(150008);
+		GameObject.Find("PrefabLevelEnemy").GetComponent<LevelEnemy>().levelPortal = null;	// a level with no portal
 		HealthAI fence = Tagged<HealthAI>("FENCE");
 		Assert.Equal("[ffff00]建筑防御度：[ff0000]500", game.mission01State.text);
 		fence.ChangeHealth(1000);
@@ -133,7 +143,7 @@ public class LevelMissionTests
 		Assert.Equal(10, boss.fireDamage01);
 		int kills = Global.killBossTotalCount;
 		EngineLoop.Run(1.5f);
-		Assert.NotNull(GameObject.Find("BossShell(Clone)"));
+		Assert.Single(TestScene.All("BossShell(Clone)"));	// the plain shot waits out its 0.5 s cooldown again
 		Assert.True(game.bossAttackWarning.activeSelf);
 		Assert.Equal(Vector3.zero, game.bossAttackWarning.GetComponent<BossWarning>().moveRoot.transform.position);	// slid in
 		Assert.Equal("[ffff00]BOSS生命值：[ff0000]1000/1000", game.mission01State.text);

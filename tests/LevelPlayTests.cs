@@ -200,6 +200,9 @@ public class LevelPlayTests
 		game.MissionEnter();
 		EngineLoop.Run(1);
 		Assert.Empty(GameObject.FindGameObjectsWithTag("ENEMY"));
+		triger.SendMessage("OnTriggerExit", player.GetComponent<Collider>());	// the player drives off: a tank comes
+		EngineLoop.Step();
+		Assert.Single(GameObject.FindGameObjectsWithTag("ENEMY"));
 		triger.SendMessage("OnTriggerStay", GameObject.FindGameObjectWithTag("BOX").GetComponent<Collider>());
 		EngineLoop.Run(2.1f);
 		GameObject[] tanks = GameObject.FindGameObjectsWithTag("ENEMY");
