@@ -54,7 +54,7 @@ public class BulletSprite : MonoBehaviour
 			normals[2] = new Vector3(0, 1, 0);
 			normals[3] = new Vector3(0, 1, 0);			
 			
-			Rect rectCoord = new Rect ( spriteSprite.borderLeft, spriteSprite.borderRight, spriteSprite.borderTop, spriteSprite.borderBottom);
+			Rect rectCoord = NGUIMath.ConvertToTexCoords(new Rect(spriteSprite.x, spriteSprite.y, spriteSprite.width, spriteSprite.height), renderer.sharedMaterial.mainTexture.width, renderer.sharedMaterial.mainTexture.height);
 			// The converted rectangle is used only for its width-to-height ratio when scaling
 			// below.
 			Rect coordInPixels = NGUIMath.ConvertToPixels(rectCoord, renderer.sharedMaterial.mainTexture.width, renderer.sharedMaterial.mainTexture.height, true);

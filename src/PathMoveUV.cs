@@ -33,7 +33,7 @@ public class PathMoveUV : MonoBehaviour
 			if (t > 0.01)
 			{
 				// The step is scaled to 60 fps, so u = -0.002 scrolls -0.12 per second.
-				os = new Vector2(os.x + u * scale * Time.deltaTime * 60, os.y + v * scale * Time.deltaTime * 60);
+				os = new Vector2(os.x + u * scale * t * 60, os.y + v * scale * t * 60);
 				
 				moveMat.SetTextureOffset("_MainTex", os);
 				t = 0;

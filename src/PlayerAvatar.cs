@@ -28,11 +28,11 @@ public class PlayerAvatar : MonoBehaviour {
 		
 		SetAvatar();
 		
-		// SetAvatar must have produced all three parts; a missing prefab or fewer than five
-		// equipped items leaves a part null and this call throws.
-		avatarPart01.SetActive(false);
-		avatarPart02.SetActive(false);
-		avatarPart03.SetActive(false);
+		// A missing prefab or fewer than five equipped items leaves a part null; only the parts
+		// SetAvatar produced are hidden.
+		if (avatarPart01) avatarPart01.SetActive(false);
+		if (avatarPart02) avatarPart02.SetActive(false);
+		if (avatarPart03) avatarPart03.SetActive(false);
 		
 		if (prefabCreateEffect)
 		{
@@ -55,9 +55,9 @@ public class PlayerAvatar : MonoBehaviour {
 				// PlayerFire ignores input until isCreate is set, so the tank cannot fire while
 				// hidden.
 				GetComponent<RoleData>().isCreate = true;
-				avatarPart01.SetActive(true);
-				avatarPart02.SetActive(true);
-				avatarPart03.SetActive(true);
+				if (avatarPart01) avatarPart01.SetActive(true);
+				if (avatarPart02) avatarPart02.SetActive(true);
+				if (avatarPart03) avatarPart03.SetActive(true);
 			}
 		}
 		
@@ -76,9 +76,9 @@ public class PlayerAvatar : MonoBehaviour {
 					{
 						Destroy(avatarPart01.GetComponent<HighlightableObject>());
 					}
-					avatarPart01.AddComponent("CompoundObjectController");
-					avatarPart01.GetComponent<CompoundObjectController>().flashingStartColor = Color.green;
-					avatarPart01.GetComponent<CompoundObjectController>().flashingEndColor = Color.green;
+					CompoundObjectController controller = avatarPart01.AddComponent("CompoundObjectController") as CompoundObjectController;
+					controller.flashingStartColor = Color.green;
+					controller.flashingEndColor = Color.green;
 				}
 				
 				// Cleared only after the timeout, so HitFlash calls during a flash are ignored
@@ -286,11 +286,11 @@ public class PlayerAvatar : MonoBehaviour {
 			{
 				Destroy(avatarPart01.GetComponent<HighlightableObject>());
 			}
-			avatarPart01.AddComponent("CompoundObjectController");
+			CompoundObjectController controller = avatarPart01.AddComponent("CompoundObjectController") as CompoundObjectController;
 			// Zero delay makes the red flash start on the hit frame.
-			avatarPart01.GetComponent<CompoundObjectController>().flashingDelay = 0f;
-			avatarPart01.GetComponent<CompoundObjectController>().flashingStartColor = Color.red;
-			avatarPart01.GetComponent<CompoundObjectController>().flashingEndColor = Color.red;
+			controller.flashingDelay = 0f;
+			controller.flashingStartColor = Color.red;
+			controller.flashingEndColor = Color.red;
 		}
 		
 		flashLapsedTime = 0f;		

@@ -181,7 +181,7 @@ public class PlayerFire : MonoBehaviour {
 						return;
 					}
 					
-					if(Global.gameGuide)
+					if(Global.gameGuide && specialButton)
 					{
 						// In guide mode the button is released after one shot so a held press
 						// cannot fire repeatedly.
@@ -231,9 +231,13 @@ public class PlayerFire : MonoBehaviour {
 											//	攻撃を受けるかどうか
 											if(hit.collider.tag == "ENEMY")
 											{
-												// Becomes true once any closer ENEMY is found and is
-												// not reset by a later, nearer non-enemy.
+												// Follows the nearest tagged hit so far, so a later,
+												// nearer non-enemy resets it.
 												tmpIsAttack	= true;
+											}
+											else
+											{
+												tmpIsAttack	= false;
 											}
 											
 											tmpObj		= hit.collider.gameObject;

@@ -18,7 +18,7 @@ public class TextrueMove : MonoBehaviour {
 		if(t > 0.01)
 		{
 			//不停的重新 给uv赋值，形成动画效果
-			os = new Vector2(os.x+u*scale*Time.deltaTime*60,os.y+v*scale*Time.deltaTime*60);			
+			os = new Vector2(os.x+u*scale*t*60,os.y+v*scale*t*60);			
 			mat.SetTextureOffset("_MainTex",os);	
 			t = 0.0f;//计数器 清 ，重新 计时
 		}

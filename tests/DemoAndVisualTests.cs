@@ -260,6 +260,9 @@ public class DemoAndVisualTests
 		Assert.Equal("MySelf/Hit", track.shader.name);
 		EngineLoop.Step(0.1f);
 		Assert.Equal(shader, track.shader.name);
+		player.GetComponent<PlayerAvatar>().HitFlash();		// the body's outline flashes red
+		EngineLoop.Step(0.05f);
+		Assert.Equal(Color.red, player.GetComponent<PlayerMove>().moveObject.GetComponent<CompoundObjectController>().flashingStartColor);
 
 		Health box = GameObject.FindGameObjectWithTag("BOX").GetComponent<Health>();
 		box.ChangeHealth(1);

@@ -87,6 +87,20 @@ public static class NGUIMath
 		}
 		return new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
 	}
+
+	// Pixels of a width x height texture (origin top-left) to a UV rectangle (0..1, origin bottom-left).
+	public static Rect ConvertToTexCoords(Rect rect, int width, int height)
+	{
+		Rect final = rect;
+		if (width != 0 && height != 0)
+		{
+			final.x = rect.x / width;
+			final.y = 1f - (rect.y + rect.height) / height;
+			final.width = rect.width / width;
+			final.height = rect.height / height;
+		}
+		return final;
+	}
 }
 
 public static class RealTime

@@ -76,6 +76,11 @@ public class UIImageButton : MonoBehaviour
 public class UISpriteData
 {
 	public string name;
+	// The sprite's rectangle in pixels of the atlas texture (origin top-left).
+	public int x;
+	public int y;
+	public int width;
+	public int height;
 	public int borderLeft;
 	public int borderRight;
 	public int borderTop;
