@@ -105,8 +105,8 @@ public class FireAI : MonoBehaviour
 			fireBullet = true;
 		}
 		
-		// Needs both MoveAI and RoleData on the object; these lines call them without checks.
-		if (fireBullet && !GetComponent<MoveAI>().GetFreezeState() && !GetComponent<RoleData>().IsFrozen())
+		// A missing MoveAI or RoleData counts as not frozen.
+		if (fireBullet && !(GetComponent<MoveAI>() && GetComponent<MoveAI>().GetFreezeState()) && !(GetComponent<RoleData>() && GetComponent<RoleData>().IsFrozen()))
 		{
 			FireAction(fireAI);
 		}

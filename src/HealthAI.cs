@@ -72,6 +72,8 @@ public class HealthAI : MonoBehaviour
 	{
 		if(_bloodBar)
 			GameObject.Destroy(_bloodBar);
+		if(armorEffect)
+			GameObject.Destroy(armorEffect);
 	}
 
 	void Update ()
@@ -114,7 +116,8 @@ public class HealthAI : MonoBehaviour
 			Vector3 localOffset = new Vector3(0f, 0f, -0.1f);
 			// The armor effect is not parented, so it is moved here every frame to follow the
 			// unit.
-			armorEffect.transform.position = transform.position + transform.rotation * localOffset;
+			if(armorEffect != null)
+				armorEffect.transform.position = transform.position + transform.rotation * localOffset;
 			GlobalUI.self.SetArmorBuff(buffLapsedTime);
 			if(buffLapsedTime > Global.addArmorTime)
 			{

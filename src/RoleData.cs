@@ -50,6 +50,7 @@ public class RoleData : MonoBehaviour
             if (bulletBuff.frozenTime <= 0)
             {
                 bulletBuffArry[(int)Bullet.BULLET_TYPE.BULLETT_FROZEN] = false;
+                bulletBuff.frozenValue = 0;
                 if (frozenBuffEffect != null)
                     Destroy(frozenBuffEffect);
             }

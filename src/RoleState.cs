@@ -23,7 +23,8 @@ public class RoleState : MonoBehaviour {
 	
 	public void SetSign (float posX, float posY, bool isGreen, bool isShowSign) {
 		if (!isShowSign) {
-			signObject.SetActive(false);
+			if (signObject)
+				signObject.SetActive(false);
 			return;
 		}
 		tempPos = new Vector2 (posX, posY);

@@ -44,9 +44,9 @@ public class TowerFire : MonoBehaviour {
 		barrelOrigin = barrelObject.transform.localPosition;
 		// Recoil pulls the barrel back along local z by barrelMoveDistance from its rest position.
 		barrelTarget = new Vector3(barrelOrigin.x,barrelOrigin.y,barrelOrigin.z-barrelMoveDistance);
-		// Shell index follows tower level and is clamped to the last prefab; with towerLevel 1 and
-		// two prefabs this gives index 1.
-		shellPrefabIndex = towerLevel;
+		// Shell index follows tower level (from 1) and is clamped to the last prefab; with towerLevel 1
+		// this gives index 0.
+		shellPrefabIndex = towerLevel - 1;
 		if(shellPrefabIndex >= prefabShellList.Count)
 			shellPrefabIndex = prefabShellList.Count -1;
 	}
@@ -84,7 +84,7 @@ public class TowerFire : MonoBehaviour {
 	//设置炮台属性
 	public void SetTowerFireData(BulletData bulletData,float towerRange)
 	{
-		// Only the range is applied; the bulletData argument is not stored here.
+		fireBulletData = bulletData;
 		fireRange = towerRange;
 		if(rangeObject)
 			rangeObject.transform.localScale = new Vector3(fireRange*2,0,towerRange*2);

@@ -136,8 +136,8 @@ public class VIPMove : MonoBehaviour
 		
 		if (isMove && !moveOver)
 		{
-			// tmpMoveSpeed is computed but MoveSelf runs on elapsed time alone, so it does not
-			// change the step.
+			// tmpMoveSpeed is this frame's distance; MoveSelf advances by it over moveSpeed, so a
+			// freeze slows the step.
 			float tmpMoveSpeed = moveSpeed*Time.deltaTime*freezeSpeedValue;
 			
 			if (GetComponent<RoleData>() && GetComponent<RoleData>().IsFrozen())
@@ -145,7 +145,7 @@ public class VIPMove : MonoBehaviour
 				tmpMoveSpeed *= GetComponent<RoleData>().GetFrozenValue(); 
 			}
 			
-			if (MoveSelf())
+			if (MoveSelf(tmpMoveSpeed/moveSpeed))
 			{
 				// pathIndex equals the count only after the last segment has been set up, so this
 				// is the final point.
@@ -256,9 +256,9 @@ public class VIPMove : MonoBehaviour
 		}
 	}
 	
-	private bool MoveSelf()
+	private bool MoveSelf(float stepTime)
 	{
-		lapsedTime += Time.deltaTime;
+		lapsedTime += stepTime;
 		
 		if (lapsedTime >= moveTime)
 		{

@@ -99,6 +99,12 @@ public class LevelMissionTests
 		GameObject unit = GameObject.FindGameObjectWithTag("VIP");
 		Assert.Equal(100, unit.GetComponent<HealthAI>().currentHealth);
 		Assert.InRange(unit.transform.position.z, 0.1f, 2f);
+		RoleData ice = unit.AddComponent<RoleData>();
+		ice.isCreate = true;
+		ice.SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_FROZEN, new BulletData { frozenValue = 0.5f, frozenTime = 1 });
+		float z = unit.transform.position.z;
+		EngineLoop.Run(0.9f);
+		Assert.Equal(z + 0.45f, unit.transform.position.z, 1);	// frozen: half speed
 		EngineLoop.Run(4);
 		Assert.False(unit);
 		Assert.Equal(1, team.GetEscapeCount());
@@ -594,6 +600,9 @@ public class LevelMissionTests
 		Assert.Equal(towerBase.transform.position, tower.transform.position);
 		Assert.Equal(600, tower.GetComponent<HealthAI>().currentHealth);
 		Assert.Equal(Global.currentTowerList[0].saveID, towerBase.GetTowerSaveIDFromBase());
+		BulletData shells = new BulletData { frozenValue = 0.5f, frozenTime = 1 };
+		tower.GetComponent<TowerFire>().SetTowerFireData(shells, 20);
+		Assert.Same(shells, tower.GetComponent<TowerFire>().fireBulletData);
 
 		// A tank of the level's trigger within its range: a shell every 1.3 s, the tower turned to it.
 		GameObject tank = TestScene.Await(() => GameObject.FindGameObjectWithTag("ENEMY"));

@@ -222,6 +222,8 @@ public class LevelPlayTests
 		Assert.NotNull(GameObject.Find("Goods(Clone)"));
 		EngineLoop.Run(2.1f);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("ENEMY").Length);
+		Object.Destroy(tanks[1].GetComponent<MoveAI>());	// a gun on a body without MoveAI still runs
+		EngineLoop.Run(2);
 		Assert.Empty(EngineLoop.errors);
 	}
 
@@ -342,6 +344,9 @@ public class LevelPlayTests
 		Global.currentLevel = 3;
 		HealthAI hp = player.GetComponent<HealthAI>();
 		hp.currentHealth = hp.currentHealthMax / 4;
+		foreach (Transform bar in GlobalUI.self.labelRoot.transform)
+			if (bar.GetComponent<RoleState>())
+				bar.GetComponent<RoleState>().signObject = null;	// health bars without a sign
 		EngineLoop.Step();
 		Assert.Equal("0", game.lifeLabelUI.text);
 		Assert.Equal("123", game.goldLabelUI.text);
@@ -386,6 +391,7 @@ public class LevelPlayTests
 		GameObject player = Play();
 		HealthAI hp = player.GetComponent<HealthAI>();
 		player.GetComponent<PlayerMove>().AddSpeed(Global.addSpeedValue);
+		hp.prefabArmorEffect = null;		// armour without its effect
 		hp.AddArmor();
 		hp.AddMagnet();
 		int gold = Global.currentGold;
