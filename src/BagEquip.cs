@@ -38,6 +38,8 @@ public class BagEquip : MonoBehaviour {
 				}else{
 					lObj.SetActive(false);
 				}
+			}else{
+				lObj.SetActive(false);
 			}
 		}
         // Unlike lObj, this effect ignores quality and depends only on the same vertical band.

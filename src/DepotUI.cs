@@ -416,6 +416,7 @@ public class DepotUI : MonoBehaviour
             identifyCount = 0;
             int dwarf = 0;
             int isEquip = -1;
+            int selectUIIndex = -1;
             for (int i = 0; i < itemCount; i++)
             {
                 itemCounter = 0;
@@ -505,11 +506,13 @@ public class DepotUI : MonoBehaviour
                         // sits at column 2, row 1, which is (0, -20).
                         testItem.transform.localPosition = new Vector3(-160 + (i - dwarf) % 5 * 80, 60 - ((i - dwarf) / 5) * 80, 0);
                         itemList.Add(testItem);
+                        if (i == Global.currentSelectIndex)
+                            selectUIIndex = i - dwarf;
                     }
                 }
             }
             /////按照物品选择index 选择相应格子，高亮显示
-            SelectItemByIndex(Global.currentSelectIndex);
+            SelectItemByIndex(selectUIIndex);
             /////更新选择信息
             ChangeItemShowInfo();
         }
@@ -1141,7 +1144,7 @@ public class DepotUI : MonoBehaviour
             // Only these prop types can be used. The list must stay in step with the branches in
             // UseAction.
             if (propType == 3 || propType == 4 || propType == 7 || propType == 8 || propType == 10 || propType == 11 ||
-                propType == 12 || propType == 13 || propType == 14 || propType == 15 || propType == 16 || propType == 17 ||
+                propType == 14 || propType == 15 ||
                 propType == 18 || propType == 19 || propType == 20|| propType == 21 )
             {
                 if (!isEquip)
