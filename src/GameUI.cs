@@ -292,7 +292,7 @@ public class GameUI : MonoBehaviour {
 				}
 			}
 		}
-		else if((Global.onlineLapsedTime+Time.realtimeSinceStartup)>15*60)
+		if((Global.onlineLapsedTime+Time.realtimeSinceStartup)>15*60)
 		{
 			if(Global.onlineReceiveList.Count>1)
 			{
@@ -302,7 +302,7 @@ public class GameUI : MonoBehaviour {
 				}
 			}
 		}
-		else if((Global.onlineLapsedTime+Time.realtimeSinceStartup)>5*60)
+		if((Global.onlineLapsedTime+Time.realtimeSinceStartup)>5*60)
 		{
 			if(Global.onlineReceiveList.Count>0)
 			{
@@ -450,6 +450,7 @@ public class GameUI : MonoBehaviour {
 			{
 				if(Global.levelClearRewardList[levelClearRewardIndex].rewardType != 0)
 				{
+					isSaveRewardItem = false;
 					switch(Global.levelClearRewardList[levelClearRewardIndex].rewardType)
 					{
 						case 1:
@@ -463,6 +464,7 @@ public class GameUI : MonoBehaviour {
 							if(Global.levelClearRewardList[levelClearRewardIndex].rewardID == 100016)
 							{
 								Global.currentIdentify = Global.currentIdentify+Global.levelClearRewardList[levelClearRewardIndex].rewardCount;
+								isSaveRewardItem = true;
 							}
 							else
 							{
@@ -1347,7 +1349,7 @@ public class GameUI : MonoBehaviour {
 					break;
 				case GlobalUI.GAME_TIPS.GAMET_LEVELUP:
 				{
-					gameTips.GetComponent<UILabel>().color = new Color(255, 192 ,0);
+					gameTips.GetComponent<UILabel>().color = new Color(1f, 0.753f, 0f);
 					gameTips.GetComponent<TipsLabelMove>().RandomDirection();
 					
 					if(levelUpEffect)

@@ -74,7 +74,7 @@ public class GuideSets : MonoBehaviour
     private float posY;
 
     /// <summary>
-    /// Set by WaitCallback. Trigger type 7 advances only once this is true.
+    /// Set by WaitCallback. Trigger type 7 advances only once this is true, and clears it.
     /// </summary>
     private bool isActionCallback;
 
@@ -278,6 +278,7 @@ public class GuideSets : MonoBehaviour
                 {
                     if (isActionCallback)
                     {
+                        isActionCallback = false;
                         isAddStep = true;
                     }
                 }
@@ -601,6 +602,7 @@ public class GuideSets : MonoBehaviour
         lapsedTime += Time.deltaTime;
         if (lapsedTime >= waitTime)
         {
+            lapsedTime = 0;
             return true;
         }
         return false;

@@ -56,6 +56,10 @@ public class IndentAction : MonoBehaviour
 
 	void IndentFinished()
 	{
+		if(!indentButton)
+		{
+			return;
+		}
 		if(isShow)
 		{
 			indentButton.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, 0.0f);

@@ -32,7 +32,7 @@ public class PlayerData{
 	//心急回复时间
 	public float HeartTime = 10 * 60;
 	//签到天数
-	public int LoginCount = 7;
+	public int LoginCount = 0;
 	//签到状态
 	public bool[] BonusDay = {false,false,false,false,false,false,false};
 	//购买钻石奖励状态

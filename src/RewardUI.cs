@@ -49,11 +49,11 @@ public class RewardUI : MonoBehaviour {
 			if (Global.onlineReceiveList.Count > 2 && !Global.onlineReceiveList[2])
 				isReward = true;
 		}
-		else if ((Global.onlineLapsedTime + Time.realtimeSinceStartup) > 900) {
+		if ((Global.onlineLapsedTime + Time.realtimeSinceStartup) > 900) {
 			if (Global.onlineReceiveList.Count > 1 && !Global.onlineReceiveList[1])
 				isReward = true;
 		}
-		else if ((Global.onlineLapsedTime + Time.realtimeSinceStartup) > 300) {
+		if ((Global.onlineLapsedTime + Time.realtimeSinceStartup) > 300) {
 			if (Global.onlineReceiveList.Count > 0 && !Global.onlineReceiveList[0])
 				isReward = true;
 		}

@@ -67,9 +67,9 @@ public partial class Utility_Serialize
         }
         finalSize += res;
         startOffset += res;
-        // The count covers every entry in the list, including entries of a type with no branch
-        // below. Such an entry writes no bytes, so the count can exceed the entries that follow.
-        int value_map_count = temp_map.Count;
+        // The count covers only the entries of the five types with a branch below. An entry of any
+        // other type writes no bytes, so it is left out of the count as well.
+        int value_map_count = temp_map.FindAll(uni => uni.data.data_type >= EF_SYS_TYPES.EF_TYPE_INT && uni.data.data_type <= EF_SYS_TYPES.EF_TYPE_STRING).Count;
         res = Utility_Serialize.Serialize(ref value_map_count, ref buffer, startOffset);
         if (res == -1)
         {

@@ -27,6 +27,7 @@ public class DemoAndVisualTests
 		DataManager dm = new GameObject("DataManager").AddComponent<DataManager>();
 		EngineLoop.Step();		// Start -> LoadData: no file, the new PlayerData stays
 		Assert.Null(dm.gamePlayerData.GetPlayerRoleList());
+		Assert.Equal(1, dm.gamePlayerData.LoginCount);		// a new player's first sign-in
 		Assert.Null(dm.gamePlayerData.BuyRole("Avery"));	// the GUI's random names are not in the catalogue
 		Assert.Equal("Peter", dm.gamePlayerData.BuyRole("Peter").Name);
 		Assert.Null(dm.gamePlayerData.BuyRole("Peter"));	// owned roles are refused

@@ -544,10 +544,14 @@ public class RewardShopTests
 		Boot();
 		FAccess_Data guideData = null;
 		FAccess_Loader.Handle().GetAccessData("Guide", ref guideData);
-		EFProperty row = null;
-		guideData.GetProperty(201003, ref row);
-		row.SetValue("TriggerType", 3);
-		row.SetValue("WaitTime", 1f);
+		// Steps 3 and 4 wait a second each, steps 5 and 6 each wait for their own action callback.
+		EFProperty[] rows = new EFProperty[4];
+		for (int i = 0; i < 4; i++)
+		{
+			guideData.GetProperty(201003 + i, ref rows[i]);
+			rows[i].SetValue("TriggerType", i < 2 ? 3 : 7);
+			rows[i].SetValue("WaitTime", i < 2 ? 1f : 0f);
+		}
 		try
 		{
 			// A new player's first level: the mission's start button opens the tutorial.
@@ -571,6 +575,17 @@ public class RewardShopTests
 			EngineLoop.Run(0.2f);
 			Assert.Equal(201004, guide.currentStep);
 			Assert.False(stick.lockJoystick);
+			EngineLoop.Run(0.8f);
+			Assert.Equal(201004, guide.currentStep);
+			EngineLoop.Run(0.2f);
+			Assert.Equal(201005, guide.currentStep);
+			guide.WaitCallback();
+			EngineLoop.Step();
+			EngineLoop.Step();
+			Assert.Equal(201006, guide.currentStep);
+			guide.WaitCallback();
+			EngineLoop.Step();
+			Assert.Equal(201007, guide.currentStep);
 
 			for (int i = 0; i < 31 && guide; i++)
 				TestScene.Click();
@@ -587,8 +602,11 @@ public class RewardShopTests
 		}
 		finally
 		{
-			row.SetValue("TriggerType", 0);
-			row.SetValue("WaitTime", 0f);
+			foreach (EFProperty row in rows)
+			{
+				row.SetValue("TriggerType", 0);
+				row.SetValue("WaitTime", 0f);
+			}
 		}
 	}
 
