@@ -118,16 +118,16 @@ public class BossFullBomb02 : MonoBehaviour
 				return true;
 			}
 			
-			Vector3 tmpV = Vector3.Lerp(bombOrigin, bombTarget, lapsedTime/ moveTime);
-			float tmpTime = lapsedTime;
+			Vector3 groundPosition = Vector3.Lerp(bombOrigin, bombTarget, lapsedTime/ moveTime);
+			float arcTime = lapsedTime;
 			
 			if (lapsedTime > moveTime * 0.5f)
 			{
-				tmpTime = moveTime - lapsedTime;
+				arcTime = moveTime - lapsedTime;
 			}
 			
-			float upOff = upSpeed * tmpTime;
-			bomb.transform.position = tmpV + new Vector3(0, upOff, 0);
+			float upOff = upSpeed * arcTime;
+			bomb.transform.position = groundPosition + new Vector3(0, upOff, 0);
 			
 			return false;
 		}
@@ -145,8 +145,7 @@ public class BossFullBomb02 : MonoBehaviour
 			GameObject characterGo = GameObject.FindGameObjectWithTag("CURPLAYER");			
 			if (characterGo && Vector3.Distance(bombTarget, characterGo.transform.position) < explodeRange)
 			{
-				HealthAI health = (HealthAI)characterGo.GetComponent <HealthAI>();				
-				health.ChangeHealth(damageValue);
+				characterGo.GetComponent <HealthAI>().ChangeHealth(damageValue);
 			}
 		}
 	}

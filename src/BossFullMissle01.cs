@@ -139,8 +139,7 @@ public class BossFullMissle01 : MonoBehaviour
 			// The hit radius is only 1 unit, so the player must stay on the marker to be damaged.
 			if (characterGo && Vector3.Distance(missileTarget, characterGo.transform.position) < 1.0f)
 			{
-				HealthAI health = (HealthAI)characterGo.GetComponent <HealthAI>();				
-				health.ChangeHealth(damageValue);
+				characterGo.GetComponent <HealthAI>().ChangeHealth(damageValue);
 			}
 		}
 	}

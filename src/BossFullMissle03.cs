@@ -32,8 +32,7 @@ public class BossFullMissle03 : MonoBehaviour
 		GameObject characterGo = GameObject.FindGameObjectWithTag("CURPLAYER");
 		if (characterGo)
 		{
-			Vector3 tmpV = Vector3.Normalize(characterGo.transform.position - (transform.position + hightOffset));
-			transform.forward = tmpV;
+			transform.forward = Vector3.Normalize(characterGo.transform.position - (transform.position + hightOffset));
 		}
 	}
 	
@@ -46,8 +45,7 @@ public class BossFullMissle03 : MonoBehaviour
 		
 		if (playerTarget)
 		{
-			Vector3 tmpV = Vector3.Normalize(playerTarget.transform.position - (transform.position + hightOffset));
-			transform.forward = tmpV;
+			transform.forward = Vector3.Normalize(playerTarget.transform.position - (transform.position + hightOffset));
 		}		
 		
 		transform.position = transform.position + transform.forward * speed * Time.deltaTime;

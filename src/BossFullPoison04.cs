@@ -77,8 +77,7 @@ public class BossFullPoison04 : MonoBehaviour
 				{
 					if (Mathf.Abs(transform.position.z - characterGo.transform.position.z) < currentDistance)
 					{
-						HealthAI health = (HealthAI)characterGo.GetComponent <HealthAI>();	
-						health.ChangeHealth(damageValue);
+						characterGo.GetComponent <HealthAI>().ChangeHealth(damageValue);
 					}
 				}
 			}

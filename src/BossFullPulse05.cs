@@ -129,9 +129,8 @@ public class BossFullPulse05 : MonoBehaviour
 				if (distance < 12.0f)
 				{
 					// Linear falloff to zero at 12 units: damage 30 at distance 4 gives 20.
-					int tmpV = (int)(damageValue * (12.0f - distance)/ 12.0f);
-					HealthAI health = (HealthAI)characterGo.GetComponent <HealthAI>();				
-					health.ChangeHealth(tmpV);
+					int falloffDamage = (int)(damageValue * (12.0f - distance)/ 12.0f);
+					characterGo.GetComponent <HealthAI>().ChangeHealth(falloffDamage);
 				}
 			}
 		}
