@@ -27,7 +27,7 @@ public class BulletBlaze : MonoBehaviour
 	float stepTime = 0.5f;						//每次蓝子爆炸作用间隔
 	BulletData bulletData = new BulletData();
 	Rect rectRange = new Rect();
-	bool  isInit = true;
+	bool  needRectInit = true;
 	// Use this for initialization
 	void Start ()
 	{
@@ -87,37 +87,37 @@ public class BulletBlaze : MonoBehaviour
 	
 	void SetDamageBuff()
 	{
-		GameObject[] gameObjArry = GameObject.FindGameObjectsWithTag("ENEMY");
-		float  aa = 0.0f;
-		foreach (GameObject mGameObject in gameObjArry)
+		GameObject[] targets = GameObject.FindGameObjectsWithTag("ENEMY");
+		float  distance = 0.0f;
+		foreach (GameObject target in targets)
 		{				
-			Vector3 dir = mGameObject.transform.position - transform.position;
-			aa = Vector3.Magnitude(dir);
-			// Targets whose bulletBuffArry[5] flag is already set are skipped, so the buff and
+			Vector3 dir = target.transform.position - transform.position;
+			distance = Vector3.Magnitude(dir);
+			// Targets whose BULLETT_TRANSMIT flag is already set are skipped, so the buff and
 			// damage are not applied again while it stays set.
-			if (aa < blazeRange && (mGameObject) && (mGameObject).GetComponent<RoleData>() && !mGameObject.GetComponent<RoleData>().bulletBuffArry[5])
+			if (distance < blazeRange && target && target.GetComponent<RoleData>() && !target.GetComponent<RoleData>().bulletBuffArry[(int)Bullet.BULLET_TYPE.BULLETT_TRANSMIT])
 			{
-				mGameObject.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
-				if ((mGameObject).GetComponent<HealthAI>())
+				target.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
+				if (target.GetComponent<HealthAI>())
 				{
-					(mGameObject).GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
+					target.GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
 				}
 			}
 		}
 		
 		// Bosses use the same radius and buff rule as ordinary enemies.
-		gameObjArry = GameObject.FindGameObjectsWithTag("BOSS");
-		foreach (GameObject mGameObject in gameObjArry)
+		targets = GameObject.FindGameObjectsWithTag("BOSS");
+		foreach (GameObject target in targets)
 		{				
-			Vector3 dir = mGameObject.transform.position - transform.position;
-			aa = Vector3.Magnitude(dir);
-			Vector2 tempVec = new Vector2(mGameObject.transform.position.x,mGameObject.transform.position.z);
-			if (aa < blazeRange && (mGameObject) && (mGameObject).GetComponent<RoleData>() && !mGameObject.GetComponent<RoleData>().bulletBuffArry[5])
+			Vector3 dir = target.transform.position - transform.position;
+			distance = Vector3.Magnitude(dir);
+			Vector2 groundPosition = new Vector2(target.transform.position.x,target.transform.position.z);
+			if (distance < blazeRange && target && target.GetComponent<RoleData>() && !target.GetComponent<RoleData>().bulletBuffArry[(int)Bullet.BULLET_TYPE.BULLETT_TRANSMIT])
 			{
-				mGameObject.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
-				if ((mGameObject).GetComponent<HealthAI>())
+				target.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
+				if (target.GetComponent<HealthAI>())
 				{
-					(mGameObject).GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
+					target.GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
 				}
 			}
 		}				
@@ -131,43 +131,43 @@ public class BulletBlaze : MonoBehaviour
 	{
 		// The square is fixed at the first call's position and not updated if this object moves
 		// afterward.
-		if (isInit)
+		if (needRectInit)
 		{
 			rectRange.xMin = transform.position.x - 1.25f*blazeRange;
 			rectRange.xMax = transform.position.x + 1.25f*blazeRange;
 			rectRange.yMin = transform.position.z - 1.25f*blazeRange;
 			rectRange.yMax = transform.position.z + 1.25f*blazeRange;
-			isInit = false;
+			needRectInit = false;
 		}
-		GameObject[] gameObjArry = GameObject.FindGameObjectsWithTag("ENEMY");
-		float  aa = 0.0f;
-		foreach (GameObject mGameObject in gameObjArry)
+		GameObject[] targets = GameObject.FindGameObjectsWithTag("ENEMY");
+		float  distance = 0.0f;
+		foreach (GameObject target in targets)
 		{				
-			Vector3 dir = mGameObject.transform.position - transform.position;
-			aa = dir.magnitude;
-			Vector2 tempVec = new Vector2(mGameObject.transform.position.x,mGameObject.transform.position.z);
-			if (rectRange.Contains(tempVec) && (mGameObject) && (mGameObject).GetComponent<RoleData>() && !mGameObject.GetComponent<RoleData>().bulletBuffArry[5])
+			Vector3 dir = target.transform.position - transform.position;
+			distance = dir.magnitude;
+			Vector2 groundPosition = new Vector2(target.transform.position.x,target.transform.position.z);
+			if (rectRange.Contains(groundPosition) && target && target.GetComponent<RoleData>() && !target.GetComponent<RoleData>().bulletBuffArry[(int)Bullet.BULLET_TYPE.BULLETT_TRANSMIT])
 			{
-				mGameObject.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
-				if ((mGameObject).GetComponent<HealthAI>())
+				target.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
+				if (target.GetComponent<HealthAI>())
 				{
-					(mGameObject).GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
+					target.GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
 				}
 			}
 		}
 		
-		gameObjArry = GameObject.FindGameObjectsWithTag("BOSS");
-		foreach (GameObject mGameObject in gameObjArry)
+		targets = GameObject.FindGameObjectsWithTag("BOSS");
+		foreach (GameObject target in targets)
 		{				
-			Vector3 dir = mGameObject.transform.position - transform.position;
-			aa = dir.magnitude;
-			Vector2 tempVec = new Vector2(mGameObject.transform.position.x,mGameObject.transform.position.z);
-			if (rectRange.Contains(tempVec) && (mGameObject) && (mGameObject).GetComponent<RoleData>() && !mGameObject.GetComponent<RoleData>().bulletBuffArry[5])
+			Vector3 dir = target.transform.position - transform.position;
+			distance = dir.magnitude;
+			Vector2 groundPosition = new Vector2(target.transform.position.x,target.transform.position.z);
+			if (rectRange.Contains(groundPosition) && target && target.GetComponent<RoleData>() && !target.GetComponent<RoleData>().bulletBuffArry[(int)Bullet.BULLET_TYPE.BULLETT_TRANSMIT])
 			{
-				mGameObject.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
-				if ((mGameObject).GetComponent<HealthAI>())
+				target.GetComponent<RoleData>().SetBulletBuff(Bullet.BULLET_TYPE.BULLETT_TRANSMIT, bulletData, buffDamageValue);
+				if (target.GetComponent<HealthAI>())
 				{
-					(mGameObject).GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
+					target.GetComponent<HealthAI>().ChangeHealth(buffDamageValue);
 				}
 			}
 		}
