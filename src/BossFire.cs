@@ -858,11 +858,11 @@ public class BossFire : MonoBehaviour
 
                 GameObject player = GameObject.FindGameObjectWithTag("CURPLAYER");
 				// If no player is found, the shot aims at the world origin.
-				Vector3 dueDir = new Vector3(0.0f, 0.0f, 0.0f);
+				Vector3 duePosition = new Vector3(0.0f, 0.0f, 0.0f);
 				if (player)
-					dueDir = player.transform.position;
+					duePosition = player.transform.position;
 				
-                bullet.GetComponent<Boss02Skill01>().SetDuePosition(dueDir);
+                bullet.GetComponent<Boss02Skill01>().SetDuePosition(duePosition);
                 bullet.GetComponent<Boss02Skill01>().SetDamageValue(fireDamage01);
             }
 
@@ -889,22 +889,22 @@ public class BossFire : MonoBehaviour
 
             if (fullBullet01)
             {
-                GameObject fullMissle = Instantiate(fullBullet01, firePostion01.position, Quaternion.identity) as GameObject;
+                GameObject bullet = Instantiate(fullBullet01, firePostion01.position, Quaternion.identity) as GameObject;
 
-                fullMissle.GetComponent<BossFullBomb02>().SetDamageValue(fireDamage01);
+                bullet.GetComponent<BossFullBomb02>().SetDamageValue(fireDamage01);
 
 
                 GameObject player = GameObject.FindGameObjectWithTag("CURPLAYER");
-                Vector3 dueDir = new Vector3(0.0f, 0.0f, 0.0f);
+                Vector3 duePosition = new Vector3(0.0f, 0.0f, 0.0f);
                 if (player)
-                    dueDir = player.transform.position;
+                    duePosition = player.transform.position;
 
-                fullMissle.GetComponent<BossFullBomb02>().SetDuePosition(dueDir);
+                bullet.GetComponent<BossFullBomb02>().SetDuePosition(duePosition);
 
 
 				// Moved after the setup calls, so the due position is set while the object is
 				// still at firePostion01.
-				fullMissle.transform.position = fullOriginRoot.transform.position;
+				bullet.transform.position = fullOriginRoot.transform.position;
 			}
 
             if (fireCounter >= attackUnitList[attackUnitIndex].fireCounter)
@@ -1021,7 +1021,7 @@ public class BossFire : MonoBehaviour
 				hits = Physics.RaycastAll(originPos, transform.forward, 60.0f);
 
 				float nearDist = 60.0f;
-				bool isHit = false;
+				bool isPlayerHit = false;
 				GameObject lightingTarget = null;
 
 				if (hits.Length > 0)
@@ -1035,15 +1035,15 @@ public class BossFire : MonoBehaviour
 							// Distance is measured to the collider's transform position, not to
 							// the hit point, so a large object may rank differently than where the
 							// ray struck it.
-							Vector3 tempDist = hit.collider.transform.position - originPos;
+							Vector3 offset = hit.collider.transform.position - originPos;
 							
-							if (Vector3.Magnitude(tempDist) < nearDist)
+							if (Vector3.Magnitude(offset) < nearDist)
 							{
-								nearDist = Vector3.Magnitude(tempDist);
+								nearDist = Vector3.Magnitude(offset);
 								
 								// A nearer tagged object replaces the player and blocks the bolt,
 								// so the player takes damage only while it is the nearest.
-								isHit = (hit.collider.tag == "CURPLAYER");
+								isPlayerHit = (hit.collider.tag == "CURPLAYER");
 								
 								lightingTarget = hit.collider.gameObject;
 							}
@@ -1051,7 +1051,7 @@ public class BossFire : MonoBehaviour
 					}
 				}
 
-				if (isHit)
+				if (isPlayerHit)
 				{
 					// 1.2 times the damage, truncated: 1 gives 1, 5 gives 6.
 					lightingTarget.GetComponent<HealthAI>().ChangeHealth((int)(fireDamage01 * 1.2f));
