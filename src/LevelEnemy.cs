@@ -689,26 +689,26 @@ public class LevelEnemy : MonoBehaviour
 				enemyLevelMin = accessRef.GetAccessPropValue<int>(levelID, "EnemyLevelMin");
 				enemyLevelMax = accessRef.GetAccessPropValue<int>(levelID, "EnemyLevelMax");
 				
-				int nNumber = 0;
-				int nMin = 1;
-				int nMax = 1;
+				int tankCount = 0;
+				int starMin = 1;
+				int starMax = 1;
 				
 				for(int i=0; i<6; ++i)
 				{
-					nNumber = 0;
-					nMin = 1;
-					nMax = 1;
+					tankCount = 0;
+					starMin = 1;
+					starMax = 1;
 					
-					nNumber	= accessRef.GetAccessPropValue<int>(levelID, "Tank0" + (i+1).ToString());
-					nMin	= accessRef.GetAccessPropValue<int>(levelID, "StarMin0" + (i+1).ToString());
-					nMax 	= accessRef.GetAccessPropValue<int>(levelID, "StarMax0" + (i+1).ToString());
+					tankCount	= accessRef.GetAccessPropValue<int>(levelID, "Tank0" + (i+1).ToString());
+					starMin	= accessRef.GetAccessPropValue<int>(levelID, "StarMin0" + (i+1).ToString());
+					starMax 	= accessRef.GetAccessPropValue<int>(levelID, "StarMax0" + (i+1).ToString());
 					
-					for(int j=0; j<nNumber; ++j)
+					for(int j=0; j<tankCount; ++j)
 					{
 						// Random.Range with int bounds excludes the upper bound, so this picks a
-						// star from nMin to nMax inclusive, stored 0-based. Example: StarMin 2 and
+						// star from starMin to starMax inclusive, stored 0-based. Example: StarMin 2 and
 						// StarMax 4 give 1, 2 or 3.
-						int indexStar = Random.Range(nMin-1, nMax);
+						int indexStar = Random.Range(starMin-1, starMax);
 						// Encodes the tank kind (table column i, 0..5) and the star rank into one
 						// index into listPrefabNPC. Example: kind 2 with star 3 from the table
 						// becomes 2*6+2 = 14.
@@ -755,22 +755,22 @@ public class LevelEnemy : MonoBehaviour
 
 		Global.tempCurrentClearMax 		= listNPC.Count;
 
-		GameObject[] enemys2 = GameObject.FindGameObjectsWithTag("ENEMY");
-		if (enemys2.Length > 0)
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("ENEMY");
+		if (enemies.Length > 0)
 		{
-			Debug.LogError(enemys2[0]);
+			Debug.LogError(enemies[0]);
 		}
 
-		Vector3 levelPos2 = new Vector3(0,0,0);
+		Vector3 portalPos = new Vector3(0,0,0);
 
 		if (levelPortalPos)
-		  levelPos2 = levelPortalPos.transform.position;
+		  portalPos = levelPortalPos.transform.position;
 
 		//创建副本传送门
 
 		if (prefabLevelPortal)
 		{
-			levelPortal = Instantiate(prefabLevelPortal, levelPos2, Quaternion.identity) as GameObject;
+			levelPortal = Instantiate(prefabLevelPortal, portalPos, Quaternion.identity) as GameObject;
 			levelPortal.SetActive(false);
 		}
 	}
@@ -809,9 +809,9 @@ public class LevelEnemy : MonoBehaviour
 				// list even if later columns hold values.
 				for(int i=0; i<4; ++i)
 				{
-					string teamLeve = "Team" + (i+1).ToString().PadLeft(2, '0');
+					string teamColumn = "Team" + (i+1).ToString().PadLeft(2, '0');
 					
-					int teamID = missionAccess.GetAccessPropValue<int>(missionID, teamLeve);
+					int teamID = missionAccess.GetAccessPropValue<int>(missionID, teamColumn);
 					
 					if (teamID == 0)
 					{
@@ -1065,10 +1065,10 @@ public class LevelEnemy : MonoBehaviour
 				SetPlayerIron();
 			}
 
-			int tempValue = Global.tempCurrentClearMax - Global.destoryEnemeyCount;
-			if (tempValue < 0)
-				tempValue = 0;
-			SetLevelStateInfo("[ffff00]敌人数量:[ff0000]" + tempValue.ToString(), string.Empty, string.Empty, string.Empty);
+			int enemyCount = Global.tempCurrentClearMax - Global.destoryEnemeyCount;
+			if (enemyCount < 0)
+				enemyCount = 0;
+			SetLevelStateInfo("[ffff00]敌人数量:[ff0000]" + enemyCount.ToString(), string.Empty, string.Empty, string.Empty);
 			break;
 		case LEVEL_TYPE.LEVELT_DEFENCE:
 			//规定数量全部清理出去，任务完成
@@ -1196,27 +1196,27 @@ public class LevelEnemy : MonoBehaviour
 				SetPlayerIron();
 			}
 
-			int tempTime = Mathf.CeilToInt(missionTime - Global.levelTime);
-			if (tempTime < 0)
-				tempTime = 0;
+			int leftTime = Mathf.CeilToInt(missionTime - Global.levelTime);
+			if (leftTime < 0)
+				leftTime = 0;
 
 			// This is checked every frame, so the tip is shown on every frame while the rounded-up
 			// remainder equals 15.
-			if (tempTime == 15)
+			if (leftTime == 15)
 			{
 				GlobalUI.self.ShowGameStateTips("游戏时间只剩15秒了");
 			}
 
 			string timeInfo = string.Empty;
-			if (tempTime <= 15)
+			if (leftTime <= 15)
 			{
 				timeInfo = "[ff0000]";
 			}
 
 			// Formatted as m:ss. Example: 75 s gives "1:15".
-			timeInfo += (tempTime/60).ToString() + ":" + (tempTime%60).ToString().PadLeft(2,'0');
+			timeInfo += (leftTime/60).ToString() + ":" + (leftTime%60).ToString().PadLeft(2,'0');
 
-			SetLevelStateInfo("[00ff00]剩余时间: [ff0000]" + tempTime.ToString(), 
+			SetLevelStateInfo("[00ff00]剩余时间: [ff0000]" + leftTime.ToString(), 
 			                  string.Empty, 
 			                  string.Empty,
 			                  timeInfo);
@@ -1246,26 +1246,26 @@ public class LevelEnemy : MonoBehaviour
 
 			}
 
-			int tempTime2 = Mathf.CeilToInt(missionTime - Global.levelTime);
-			if (tempTime2 < 0)
-				tempTime2 = 0;
+			int leftTime2 = Mathf.CeilToInt(missionTime - Global.levelTime);
+			if (leftTime2 < 0)
+				leftTime2 = 0;
 			int leftEnemy = Global.tempCurrentClearMax-Global.destoryEnemeyCount;
 			if (leftEnemy < 0) leftEnemy = 0;
 			
-			if (tempTime2 == 15)
+			if (leftTime2 == 15)
 			{
 				GlobalUI.self.ShowGameStateTips("游戏时间只剩15秒了");
 			}
 			
 			string timeInfo2 = string.Empty;
-			if (tempTime2 <= 15)
+			if (leftTime2 <= 15)
 			{
 				timeInfo2 = "[ff0000]";
 			}
 			
-			timeInfo2 += (tempTime2/60).ToString() + ":" + (tempTime2%60).ToString().PadLeft(2,'0');
+			timeInfo2 += (leftTime2/60).ToString() + ":" + (leftTime2%60).ToString().PadLeft(2,'0');
 			
-			SetLevelStateInfo("[ffff00]时间：[ff0000]" + tempTime2.ToString() + "[ffff00]s  敌人：[ff0000]" + leftEnemy.ToString(), 
+			SetLevelStateInfo("[ffff00]时间：[ff0000]" + leftTime2.ToString() + "[ffff00]s  敌人：[ff0000]" + leftEnemy.ToString(), 
 			                  string.Empty, 
 			                  string.Empty,
 			                  timeInfo2);
@@ -1310,17 +1310,17 @@ public class LevelEnemy : MonoBehaviour
 
 			string strInfo2 = string.Empty;
 			
-			int tempTime3 = Mathf.CeilToInt(missionTime - Global.levelTime);
-			if (tempTime3 < 0)
-				tempTime3 = 0;
+			int leftTime3 = Mathf.CeilToInt(missionTime - Global.levelTime);
+			if (leftTime3 < 0)
+				leftTime3 = 0;
 			
 			
-			if (tempTime3 == 15)
+			if (leftTime3 == 15)
 			{
 				GlobalUI.self.ShowGameStateTips("游戏时间只剩15秒了");
 			}
 			
-			strInfo2 = "[ffff00]时间：[ff0000]" + tempTime3.ToString() + "[ffff00]s ";
+			strInfo2 = "[ffff00]时间：[ff0000]" + leftTime3.ToString() + "[ffff00]s ";
 			
 			//任意一个基地被摧毁，任务失败
 			for(int i=0; i<headquarterList.Count; ++i)
@@ -1445,20 +1445,20 @@ public class LevelEnemy : MonoBehaviour
 			{
 				rankPow = 0.4f*(rank-1);
 			}
-			float rankpow2 = 1.0f + rank*0.1f;
+			float expRankPow = 1.0f + rank*0.1f;
 
 			// Enemy HP scales with the level number and rank. Example: roleHP 10, levelID 3, rank
 			// 1 (rankPow 0.2), difficulty 1.0 gives 10*(3*0.2+3)*1.0*1.5 = 54.
 			int hpResult = (int)(roleHP*((levelID*rankPow)+levelID)*levelDifficult*1.5f);
 			// Experience adds 10% per rank and 10% per level, plus a random -10..10. Example:
 			// roleExp 10, rank 2, levelID 3 gives 10*(1.2+0.3) = 15, plus the jitter.
-			int expResult = (int)(roleExp*(rankpow2 + (0.1f*levelID))) + Random.Range(-10, 11);
+			int expResult = (int)(roleExp*(expRankPow + (0.1f*levelID))) + Random.Range(-10, 11);
 			// Attack uses the same level and rank curve as HP, with a 0.5 factor instead of 1.5,
 			// so at equal base values attack is one third of HP.
 			int attResult = (int)(roleAttack*((levelID*rankPow)+levelID)*levelDifficult*0.5f);
 
 
-			enemy.GetComponent<HealthAI>().oilValue = (int)(attResult*2);
+			enemy.GetComponent<HealthAI>().oilValue = attResult*2;
 			enemy.GetComponent<HealthAI>().poisonVlaue = (int)(attResult*1.5f);
 
 			//提升角色血量
@@ -1525,7 +1525,7 @@ public class LevelEnemy : MonoBehaviour
 		// Bosses are created at the world origin, not at a trigger.
 		if (prefabBossList[bossIndex])
 		{
-			GameObject bossobj = Instantiate(prefabBossList[bossIndex], Vector3.zero, Quaternion.identity) as GameObject;
+			Instantiate(prefabBossList[bossIndex], Vector3.zero, Quaternion.identity);
 		}
 	}
 
