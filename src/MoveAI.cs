@@ -121,9 +121,9 @@ public class MoveAI : MonoBehaviour {
 			// the freeze icon 25 UI units above the unit.
 			if(freezeSign && GameUI.cameraUI)
 			{
-				Vector3 strPos = Camera.main.WorldToScreenPoint(transform.position);
-				Vector3 temptPos = GameUI.cameraUI.ScreenToWorldPoint(strPos);
-				freezeSign.transform.position = new Vector3(temptPos.x, temptPos.y, 1f);
+				Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+				Vector3 uiPos = GameUI.cameraUI.ScreenToWorldPoint(screenPos);
+				freezeSign.transform.position = new Vector3(uiPos.x, uiPos.y, 1f);
 				freezeSign.transform.localPosition += new Vector3(0f, 25f, 0f);
 			}
 		} else {
@@ -147,10 +147,10 @@ public class MoveAI : MonoBehaviour {
 		}
 		moveLapsedTime += Time.deltaTime;
 		// Toggles between 0 and 1 every 0.1 seconds, giving a small vertical bob of 0.05.
-		int doMove = (int)(moveLapsedTime * 10f) % 2;
+		int bobStep = (int)(moveLapsedTime * 10f) % 2;
 		if(moveObject)
 		{
-			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0f, doMove * 0.05f, 0f);
+			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0f, bobStep * 0.05f, 0f);
 		}
 	}
 	//==============================================
@@ -164,9 +164,9 @@ public class MoveAI : MonoBehaviour {
 			texturUVObject.renderer.material.SetTextureOffset("_MainTex", new Vector2(UVLapsedTime, 0f));
 		}
 		moveLapsedTime += Time.deltaTime;
-		int doMove = (int)(moveLapsedTime * 10f) % 2;
+		int bobStep = (int)(moveLapsedTime * 10f) % 2;
 		if(moveObject) {
-			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0f, doMove * 0.05f, 0f);
+			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0f, bobStep * 0.05f, 0f);
 		}
 	}
 	//==================================================
@@ -181,9 +181,9 @@ public class MoveAI : MonoBehaviour {
 			freezeSign = NGUITools.AddChild(GlobalUI.self.labelRoot, prefabFreezeSign);
 			if(freezeSign && GameUI.cameraUI)
 			{
-				Vector3 strPos = Camera.main.WorldToScreenPoint(transform.position);
-				Vector3 temptPos = GameUI.cameraUI.ScreenToWorldPoint(strPos);
-				freezeSign.transform.position = new Vector3(temptPos.x, temptPos.y, 1f);
+				Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+				Vector3 uiPos = GameUI.cameraUI.ScreenToWorldPoint(screenPos);
+				freezeSign.transform.position = new Vector3(uiPos.x, uiPos.y, 1f);
 				freezeSign.transform.localPosition += new Vector3(0f, 25f, 0f);
 			}
 		}
@@ -205,40 +205,40 @@ public class MoveAI : MonoBehaviour {
 		// A target is accepted only when it is closer than both warningRange and 30, so the 30
 		// BOSS range behaves like 30 and nothing beyond.
 		float minDis = 30f;
-		float fValue = 30f;
+		float distance = 30f;
 	 	GameObject[] curTragets = GameObject.FindGameObjectsWithTag("VIP");
 		foreach(GameObject curTraget in curTragets) {
 			trackTragetList.Add(curTraget);
-			fValue = Vector3.Distance(curTraget.transform.position, transform.position);
-			if(fValue < warningRange) {
-				if(fValue < minDis) {
-					minDis = fValue;
+			distance = Vector3.Distance(curTraget.transform.position, transform.position);
+			if(distance < warningRange) {
+				if(distance < minDis) {
+					minDis = distance;
 					trageter = curTraget;
 				}
 			}
 		}
 		GameObject hqTraget = GameObject.FindGameObjectWithTag("HEADQUARTER");
 		if(hqTraget) {
-			fValue = Vector3.Distance(hqTraget.transform.position, transform.position);
-			if(fValue < warningRange) {
-				if(fValue < minDis) {
-					minDis = fValue;
+			distance = Vector3.Distance(hqTraget.transform.position, transform.position);
+			if(distance < warningRange) {
+				if(distance < minDis) {
+					minDis = distance;
 					trageter = hqTraget;
 				}
 			}
 		}
-		GameObject players = GameObject.FindGameObjectWithTag("CURPLAYER");
-		if(players) {
+		GameObject player = GameObject.FindGameObjectWithTag("CURPLAYER");
+		if(player) {
 			// A player within warningRange always wins over closer VIP or headquarters targets.
-			if(Vector3.Distance(players.transform.position, transform.position) < warningRange) {
-				trageter = players;
+			if(Vector3.Distance(player.transform.position, transform.position) < warningRange) {
+				trageter = player;
 			}
 			else
 			{
-				fValue = Vector3.Distance(players.transform.position, transform.position);
-				if(fValue < warningRange) {
-					if(fValue < minDis) {
-						minDis = fValue;
+				distance = Vector3.Distance(player.transform.position, transform.position);
+				if(distance < warningRange) {
+					if(distance < minDis) {
+						minDis = distance;
 						trageter = hqTraget;
 					}
 				}
@@ -394,9 +394,9 @@ public class MoveAI : MonoBehaviour {
 		}
 		// The rays start 0.9 above the unit's position and test the four axis directions, in the
 		// order left, right, forward, back; the first ray that hits the target sets the facing.
-		Vector3 tDir = transform.position + new Vector3(0f, 0.9f, 0f);
+		Vector3 pos = transform.position + new Vector3(0f, 0.9f, 0f);
 		//LEFT
-		if(Physics.Raycast(tDir, Vector3.left, out attackCheck, 10f))
+		if(Physics.Raycast(pos, Vector3.left, out attackCheck, 10f))
 		{
 			if(attackCheck.collider.gameObject == trageter) {
 				transform.forward = Vector3.left;
@@ -405,7 +405,7 @@ public class MoveAI : MonoBehaviour {
 		}
 		if(!canFire) {
 			//RIGHT
-			if(Physics.Raycast(tDir, Vector3.right, out attackCheck, 10f))
+			if(Physics.Raycast(pos, Vector3.right, out attackCheck, 10f))
 			{
 				if(attackCheck.collider.gameObject == trageter) {
 					transform.forward = Vector3.right;
@@ -415,7 +415,7 @@ public class MoveAI : MonoBehaviour {
 		}
 		if(!canFire) {
 			//UP
-			if(Physics.Raycast(tDir, Vector3.forward, out attackCheck, 10f))
+			if(Physics.Raycast(pos, Vector3.forward, out attackCheck, 10f))
 			{
 				if(attackCheck.collider.gameObject == trageter) {
 					transform.forward = Vector3.forward;
@@ -425,7 +425,7 @@ public class MoveAI : MonoBehaviour {
 		}
 		if(!canFire) {
 			//DOWN
-			if(Physics.Raycast(tDir, Vector3.back, out attackCheck, 10f))
+			if(Physics.Raycast(pos, Vector3.back, out attackCheck, 10f))
 			{
             	if(attackCheck.collider.gameObject == trageter) { 
 					transform.forward = Vector3.back;
@@ -453,19 +453,19 @@ public class MoveAI : MonoBehaviour {
 		lapsedTime = 0f;
 		//去掉第一个出发点
 		if (pathArray != null && pathArray.Count > 1) {
-			Vector3 node1 = ((Node)pathArray[0]).position;
-			Vector3 node2 = ((Node)pathArray[1]).position;
+			Vector3 first = ((Node)pathArray[0]).position;
+			Vector3 second = ((Node)pathArray[1]).position;
 	
 			//强制分纵向和横向，不然会对移动限制不明显
-			if(Mathf.Abs(node1.x - node2.x) < 0.1f) {
-				node1.z = transform.position.z + 50f;
+			if(Mathf.Abs(first.x - second.x) < 0.1f) {
+				first.z = transform.position.z + 50f;
 			} 
-			if(Mathf.Abs(node1.z - node2.z) < 0.1f) {
-				node1.x = transform.position.x + 50f;
+			if(Mathf.Abs(first.z - second.z) < 0.1f) {
+				first.x = transform.position.x + 50f;
 			} 
-			Node fNode = new Node();
-			fNode.position = node1;
-			pathArray[0] = fNode;
+			Node firstNode = new Node();
+			firstNode.position = first;
+			pathArray[0] = firstNode;
 			return true;
 		}
 		return false;

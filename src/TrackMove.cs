@@ -180,8 +180,8 @@ public class TrackMove : MonoBehaviour {
 		{
 			if(prefabExplodeEffect)
 			{
-				GameObject note = Instantiate(prefabExplodeEffect, transform.position, Quaternion.identity) as GameObject;
-				Destroy(note, 10.0f);
+				GameObject explodeEffect = Instantiate(prefabExplodeEffect, transform.position, Quaternion.identity) as GameObject;
+				Destroy(explodeEffect, 10.0f);
 			}
 			
 			
@@ -218,8 +218,8 @@ public class TrackMove : MonoBehaviour {
 			if(freezeSign && GameUI.cameraUI)
 			{
 				Vector3 screenPos=Camera.main.WorldToScreenPoint(transform.position);
-				Vector3 mouseDownPos=GameUI.cameraUI.ScreenToWorldPoint(screenPos);
-				freezeSign.transform.position = new Vector3(mouseDownPos.x,mouseDownPos.y, 1);
+				Vector3 uiPos=GameUI.cameraUI.ScreenToWorldPoint(screenPos);
+				freezeSign.transform.position = new Vector3(uiPos.x,uiPos.y, 1);
 				freezeSign.transform.localPosition += new Vector3(0,25,0);
 			}
 		}
@@ -251,8 +251,8 @@ public class TrackMove : MonoBehaviour {
 		{
 			if(prefabExplodeEffect)
 			{
-				GameObject note = Instantiate(prefabExplodeEffect, transform.position, Quaternion.identity) as GameObject;
-				Destroy(note, 10.0f);
+				GameObject explodeEffect = Instantiate(prefabExplodeEffect, transform.position, Quaternion.identity) as GameObject;
+				Destroy(explodeEffect, 10.0f);
 			}
 			
 			ChangeHealth();
@@ -316,10 +316,10 @@ public class TrackMove : MonoBehaviour {
 
 		moveLapsedTime += Time.deltaTime;
 		// Toggles 0/1 every 0.1 s, giving a 0.05-unit bob.
-		int number = (int)(moveLapsedTime*10) %2;
+		int bobStep = (int)(moveLapsedTime*10) %2;
 		if(moveObject)
 		{
-			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0, number*0.05f, 0);
+			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0, bobStep*0.05f, 0);
 		}
 	} 
 	
@@ -341,8 +341,8 @@ public class TrackMove : MonoBehaviour {
 				if(freezeSign && GameUI.cameraUI)
 				{
 					Vector3 screenPos=Camera.main.WorldToScreenPoint(transform.position);
-					Vector3 mouseDownPos=GameUI.cameraUI.ScreenToWorldPoint(screenPos);
-					freezeSign.transform.position = new Vector3(mouseDownPos.x,mouseDownPos.y, 1);
+					Vector3 uiPos=GameUI.cameraUI.ScreenToWorldPoint(screenPos);
+					freezeSign.transform.position = new Vector3(uiPos.x,uiPos.y, 1);
 					freezeSign.transform.localPosition += new Vector3(0,25,0);
 				}
 			}
@@ -395,7 +395,7 @@ public class TrackMove : MonoBehaviour {
 			return false;
 		}
 		
-		bool isBlock = false;
+		bool canMove = false;
 		leftColor = false;
 		rightColor = false;
 		middleColor = false;
@@ -430,12 +430,12 @@ public class TrackMove : MonoBehaviour {
 		}
 		else
 		{
-			isBlock = true;
+			canMove = true;
 		}
 
 		// Movement proceeds only when no probe hit anything; any hit stalls this step and returns
 		// false.
-		if(isBlock == false)
+		if(canMove == false)
 		{
 			return false;
 		}
@@ -666,9 +666,9 @@ public class TrackMove : MonoBehaviour {
 				first.x = transform.position.x + 50.0f;
 			}
 			
-			Node temp = new Node();
-			temp.position = first;
-			pathArray[0] = temp;
+			Node firstNode = new Node();
+			firstNode.position = first;
+			pathArray[0] = firstNode;
 			return true;
 		}
 		return false;

@@ -95,16 +95,16 @@ public class VIPMove : MonoBehaviour
 			// local units.
 			if (freezeSign && GameUI.cameraUI)
 			{
-				Vector3 pos2d = Camera.main.WorldToScreenPoint(transform.position);
-				Vector3 pos3d =  GameUI.cameraUI.ScreenToWorldPoint(pos2d);
-				freezeSign.transform.position = new Vector3 (pos3d.x,pos3d.y,1); 
+				Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+				Vector3 uiPos =  GameUI.cameraUI.ScreenToWorldPoint(screenPos);
+				freezeSign.transform.position = new Vector3 (uiPos.x,uiPos.y,1); 
 				freezeSign.transform.localPosition += new Vector3(0,25,0);
 			}
 			// While slowed the unit holds still: no ray checks, no path movement.
 			return;
 		}
 		
-		bool isMove = false;
+		bool canMove = false;
 		
 		leftColor	= false;
 		rightColor	= false;
@@ -131,21 +131,21 @@ public class VIPMove : MonoBehaviour
 		}
 		else
 		{
-			isMove = true;
+			canMove = true;
 		}
 		
-		if (isMove && !moveOver)
+		if (canMove && !moveOver)
 		{
-			// tmpMoveSpeed is this frame's distance; MoveSelf advances by it over moveSpeed, so a
+			// frameDistance is this frame's distance; MoveSelf advances by it over moveSpeed, so a
 			// freeze slows the step.
-			float tmpMoveSpeed = moveSpeed*Time.deltaTime*freezeSpeedValue;
+			float frameDistance = moveSpeed*Time.deltaTime*freezeSpeedValue;
 			
 			if (GetComponent<RoleData>() && GetComponent<RoleData>().IsFrozen())
 			{
-				tmpMoveSpeed *= GetComponent<RoleData>().GetFrozenValue(); 
+				frameDistance *= GetComponent<RoleData>().GetFrozenValue(); 
 			}
 			
-			if (MoveSelf(tmpMoveSpeed/moveSpeed))
+			if (MoveSelf(frameDistance/moveSpeed))
 			{
 				// pathIndex equals the count only after the last segment has been set up, so this
 				// is the final point.
@@ -192,10 +192,10 @@ public class VIPMove : MonoBehaviour
 		
 		moveLapsedTime += Time.deltaTime;
 		// Toggles between 0 and 1 every 0.1 s, giving a 0.05 bob of the moved object.
-		int moveN = (int)(moveLapsedTime*10)%2;
+		int bobStep = (int)(moveLapsedTime*10)%2;
 		if (moveObject)
 		{
-			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0,moveN*0.05f, 0);
+			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0,bobStep*0.05f, 0);
 		}
 	}
 	
@@ -218,9 +218,9 @@ public class VIPMove : MonoBehaviour
 
 				if (freezeSign && GameUI.cameraUI)
 				{
-					Vector3 pos2d = Camera.main.WorldToScreenPoint(transform.position);
-					Vector3 pos3d =  GameUI.cameraUI.ScreenToWorldPoint(pos2d);
-					freezeSign.transform.position = new Vector3 (pos3d.x,pos3d.y,1); 
+					Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+					Vector3 uiPos =  GameUI.cameraUI.ScreenToWorldPoint(screenPos);
+					freezeSign.transform.position = new Vector3 (uiPos.x,uiPos.y,1); 
 					freezeSign.transform.localPosition += new Vector3(0,25,0);
 				}
 			}
