@@ -54,10 +54,10 @@ public class Health : MonoBehaviour {
 		{
 			// Renderers gathered in Start may be gone by now, hence the null check; reading
 			// material gives each renderer its own copy to tint.
-			foreach(MeshRenderer mat in meshMat)
+			foreach(MeshRenderer meshRenderer in meshMat)
 			{
-				if(mat != null)
-					mat.material.color = Color.gray;
+				if(meshRenderer != null)
+					meshRenderer.material.color = Color.gray;
 			}
 		}
 	}
@@ -66,14 +66,14 @@ public class Health : MonoBehaviour {
 	{
 		if(explodeEffect01)
 		{
-			GameObject obj = Instantiate(explodeEffect01, transform.position + new Vector3(0, 1.5f, 0), Quaternion.identity) as GameObject;
-			Destroy(obj, 0.5f);
+			GameObject effect = Instantiate(explodeEffect01, transform.position + new Vector3(0, 1.5f, 0), Quaternion.identity) as GameObject;
+			Destroy(effect, 0.5f);
 		}
 		
 		if(explodeEffect02)
 		{	
-			GameObject obj = Instantiate(explodeEffect02, transform.position + new Vector3(0, 1.5f, 0), Quaternion.identity) as GameObject;
-			Destroy(obj, 0.5f);
+			GameObject effect = Instantiate(explodeEffect02, transform.position + new Vector3(0, 1.5f, 0), Quaternion.identity) as GameObject;
+			Destroy(effect, 0.5f);
 		}
 
 		// Only props tagged DESTROY leave a crater, scaled uniformly by craterScale.
@@ -81,8 +81,8 @@ public class Health : MonoBehaviour {
 		{
 			if(prefabCrater)
 			{
-				GameObject obj = Instantiate(prefabCrater, transform.position, Quaternion.identity) as GameObject;
-				obj.transform.localScale = new Vector3(1, 1, 1) * craterScale;
+				GameObject crater = Instantiate(prefabCrater, transform.position, Quaternion.identity) as GameObject;
+				crater.transform.localScale = new Vector3(1, 1, 1) * craterScale;
 			}
 		}
 	}
@@ -100,18 +100,18 @@ public class Health : MonoBehaviour {
 				{
 					for(int i = 0; i < dropList.Count; i++)
 					{
-						GameObject obj = Instantiate(prefabGoods, transform.position + new Vector3(Random.Range(-0.1f, 0.1f), 0, Random.Range(-0.1f, 0.1f)), Quaternion.identity) as GameObject;
-						obj.GetComponent<Goods>().SetEquipID(dropList[i], 0, false);
+						GameObject goods = Instantiate(prefabGoods, transform.position + new Vector3(Random.Range(-0.1f, 0.1f), 0, Random.Range(-0.1f, 0.1f)), Quaternion.identity) as GameObject;
+						goods.GetComponent<Goods>().SetEquipID(dropList[i], 0, false);
 						// Names are padded to two digits, e.g. the third drop becomes
 						// GuideGoods03.
-						obj.name = "GuideGoods" + (i + 1).ToString().PadLeft(2, '0');
+						goods.name = "GuideGoods" + (i + 1).ToString().PadLeft(2, '0');
 					}
 				}
 				else
 				{
-					GameObject obj = Instantiate(prefabGoods, transform.position + new Vector3(Random.Range(-0.1f, 0.1f), 0, Random.Range(-0.1f, 0.1f)), Quaternion.identity) as GameObject;
-					obj.GetComponent<Goods>().SetEquipID(110001 + Random.Range(0, 60), 0, false);
-					obj.name = "GuideGoods01";
+					GameObject goods = Instantiate(prefabGoods, transform.position + new Vector3(Random.Range(-0.1f, 0.1f), 0, Random.Range(-0.1f, 0.1f)), Quaternion.identity) as GameObject;
+					goods.GetComponent<Goods>().SetEquipID(110001 + Random.Range(0, 60), 0, false);
+					goods.name = "GuideGoods01";
 				}
 			}
 		}

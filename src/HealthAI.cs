@@ -23,7 +23,7 @@ public class HealthAI : MonoBehaviour
 	public GameObject chipObject;
 	public string originalShaderName = "Transparent/Diffuse";
 	private List<string> originalShanderList = new List<string>();
-	private MeshRenderer[] tempMat;
+	private MeshRenderer[] flashRenderers;
 	private float flashLapsedTime;
 	private bool isFlash = false;
 	private int shaderCount = 0;
@@ -90,14 +90,14 @@ public class HealthAI : MonoBehaviour
 			{
 				isFlash = false;
 				int index = 0;
-				foreach (MeshRenderer child in tempMat)
+				foreach (MeshRenderer child in flashRenderers)
 				{
 					if (child == null)
 						continue;
 					// If SetShader skipped "ShadowQuad" renderers, the saved list is shorter than
 					// the renderers and indexes would not line up, so every renderer falls back to
 					// "Transparent/Diffuse" instead.
-					if(tempMat.Length > originalShanderList.Count)
+					if(flashRenderers.Length > originalShanderList.Count)
 					{
 						child.material.shader = Shader.Find("Transparent/Diffuse");
 					}
@@ -192,22 +192,22 @@ public class HealthAI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Must be called before hits can flash: ChangeHealth only swaps shaders when tempMat is set,
+	/// Must be called before hits can flash: ChangeHealth only swaps shaders when flashRenderers is set,
 	/// and Update puts back the names saved here.
 	/// </summary>
 	public void SetShader()
 	{
 		if (shaderRoot != null)
 		{
-			tempMat = shaderRoot.GetComponentsInChildren<MeshRenderer>();
+			flashRenderers = shaderRoot.GetComponentsInChildren<MeshRenderer>();
 		}
 		else
 		{
-			tempMat = gameObject.GetComponentsInChildren<MeshRenderer>();
+			flashRenderers = gameObject.GetComponentsInChildren<MeshRenderer>();
 		}
 		originalShanderList.Clear();
-		shaderCount = tempMat.Length;
-		foreach (MeshRenderer child in tempMat)
+		shaderCount = flashRenderers.Length;
+		foreach (MeshRenderer child in flashRenderers)
 		{
 			if(child.name == "ShadowQuad")
 				continue;
@@ -296,8 +296,8 @@ public class HealthAI : MonoBehaviour
 
 		if (damage > 0 && GameUI.cameraUI != null)
 		{
-			Vector3 sx = Camera.main.WorldToScreenPoint(transform.position);
-			Vector3 hpPos = GameUI.cameraUI.ScreenToWorldPoint(sx);
+			Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+			Vector3 hpPos = GameUI.cameraUI.ScreenToWorldPoint(screenPos);
 			if (gameObject.tag == "CURPLAYER")
 			{
 				GlobalUI.self.AddTipsToGame(GlobalUI.GAME_TIPS.GAMET_HEALTH, "被攻击 -" + damage.ToString() + "血");
@@ -363,11 +363,11 @@ public class HealthAI : MonoBehaviour
 
 		// This also runs on the killing hit; if the object was destroyed above, the shader swap
 		// still applies this frame.
-		if(tempMat != null)
+		if(flashRenderers != null)
 		{
 			flashLapsedTime = 0f;
 			isFlash = true;
-			foreach (MeshRenderer child in tempMat)
+			foreach (MeshRenderer child in flashRenderers)
 			{
 				if (child == null)
 					continue;
@@ -439,8 +439,8 @@ public class HealthAI : MonoBehaviour
 	{
 		if (_bloodBar != null && GameUI.cameraUI != null)
 		{
-			Vector3 sx = Camera.main.WorldToScreenPoint(transform.position);
-			Vector3 hpPos = GameUI.cameraUI.ScreenToWorldPoint(sx);
+			Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
+			Vector3 hpPos = GameUI.cameraUI.ScreenToWorldPoint(screenPos);
 			_bloodBar.transform.position = new Vector3(hpPos.x, hpPos.y, 1);
 			// The offset is added in the bar's local space after it is placed at the unit's screen
 			// point.
@@ -494,7 +494,7 @@ public class HealthAI : MonoBehaviour
 				}
 				Vector3 pos = transform.position;
 				pos.y = 0f;
-				GameObject objectDrop = (GameObject)Instantiate(dropGoodsPrefab, pos, Quaternion.identity);
+				Instantiate(dropGoodsPrefab, pos, Quaternion.identity);
 			}
 		}
 	}
