@@ -157,14 +157,13 @@ public class EscortTeam : MonoBehaviour
 		
 		// Replaces any configured waves with a single wave. escortCount becomes its unit count.
 		waveList.Clear();
-		ESCORT_DATA d = new ESCORT_DATA();
-		d.teamList = new List<GameObject>();
+		ESCORT_DATA wave = new ESCORT_DATA();
+		wave.teamList = new List<GameObject>();
 		for (int i = 0; i < trackTeamTypeList.Count; ++i)
 		{
-			GameObject n = prefabTrackList[trackTeamTypeList[i] - 1];
-			d.teamList.Add(n);
+			wave.teamList.Add(prefabTrackList[trackTeamTypeList[i] - 1]);
 		}
-		waveList.Add(d);
+		waveList.Add(wave);
 		
 		escortCount = 0;
 		for (int i = 0; i < waveList.Count; i++)
@@ -263,28 +262,28 @@ public class EscortTeam : MonoBehaviour
 			// A null prefab entry spawns nothing but still uses up its slot and interval.
 			if (waveList[teamIndex].teamList[roleIndex])
 			{
-				GameObject g = (GameObject)Instantiate(waveList[teamIndex].teamList[roleIndex], startPoint.position, Quaternion.identity);
+				GameObject unit = (GameObject)Instantiate(waveList[teamIndex].teamList[roleIndex], startPoint.position, Quaternion.identity);
 				// pathPointList needs at least two points. The unit faces the second point.
-				g.transform.forward = pathPointList[1].transform.position - startPoint.position;
+				unit.transform.forward = pathPointList[1].transform.position - startPoint.position;
 				
-				if (g.GetComponent<MoveAI>())
+				if (unit.GetComponent<MoveAI>())
 				{
 					// The path mover drives the unit in place of its usual AI.
-					g.GetComponent<MoveAI>().enabled = false;
+					unit.GetComponent<MoveAI>().enabled = false;
 				}
 				
-				if (g.GetComponent<VIPMove>())
+				if (unit.GetComponent<VIPMove>())
 				{
-					g.GetComponent<VIPMove>().enabled = true;
-					g.GetComponent<VIPMove>().SetPathList(pathPointList, this.gameObject);
+					unit.GetComponent<VIPMove>().enabled = true;
+					unit.GetComponent<VIPMove>().SetPathList(pathPointList, this.gameObject);
 				}
 				
-				if (g.GetComponent<HealthAI>())
+				if (unit.GetComponent<HealthAI>())
 				{
-					g.GetComponent<HealthAI>().SetHealth(trackHealth, 0);
+					unit.GetComponent<HealthAI>().SetHealth(trackHealth, 0);
 				}
 				
-				teamList.Add(g);
+				teamList.Add(unit);
 			}
 			
 			roleIndex ++;
@@ -358,11 +357,11 @@ public class EscortTeam : MonoBehaviour
 			
 			if (prefabEscortTeam)
 			{
-				GameObject g = (GameObject)Instantiate(prefabEscortTeam, startPoint.position, Quaternion.identity);
-				g.transform.forward = pathPointList[1].transform.position- startPoint.position;
-				g.GetComponent<VIPMove>().SetPathList(pathPointList, this.gameObject);
-				g.GetComponent<HealthAI>().SetHealth(trackHealth, 0);
-				teamList.Add(g);
+				GameObject unit = (GameObject)Instantiate(prefabEscortTeam, startPoint.position, Quaternion.identity);
+				unit.transform.forward = pathPointList[1].transform.position- startPoint.position;
+				unit.GetComponent<VIPMove>().SetPathList(pathPointList, this.gameObject);
+				unit.GetComponent<HealthAI>().SetHealth(trackHealth, 0);
+				teamList.Add(unit);
 			}
 			
 			teamCount ++;
@@ -469,23 +468,23 @@ public class EscortTeam : MonoBehaviour
 			
 			if (prefabPathBegin)
 			{
-				GameObject g = (GameObject)Instantiate(prefabPathBegin, v3A, Quaternion.identity);
-				g.transform.forward = dir;
+				GameObject piece = (GameObject)Instantiate(prefabPathBegin, v3A, Quaternion.identity);
+				piece.transform.forward = dir;
 			}
 			
 			if (prefabPathMove)
 			{
-				GameObject g = (GameObject)Instantiate(prefabPathMove, mid, Quaternion.identity);
+				GameObject piece = (GameObject)Instantiate(prefabPathMove, mid, Quaternion.identity);
 				// A 35-unit segment gives a lengthScale of 10. This is set before the piece's
 				// Start reads it.
-				g.GetComponent<PathMoveUV>().lengthScale = (dis - 10) * 0.4f;
-				g.transform.forward = dir;
+				piece.GetComponent<PathMoveUV>().lengthScale = (dis - 10) * 0.4f;
+				piece.transform.forward = dir;
 			}
 			
 			if (prefabPathEnd)
 			{
-				GameObject g = (GameObject)Instantiate(prefabPathEnd, v3B, Quaternion.identity);
-				g.transform.forward = dir;
+				GameObject piece = (GameObject)Instantiate(prefabPathEnd, v3B, Quaternion.identity);
+				piece.transform.forward = dir;
 			}
 		}
 	}

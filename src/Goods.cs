@@ -43,7 +43,7 @@ public class Goods : MonoBehaviour
         GOODST_MAX,
     }
 
-    private GameObject goodsPrefab;
+    private GameObject goodsModel;
     private float lapsedTime;
     private GOODS_STATE state;
     private GOODS_TYPE goodsType = GOODS_TYPE.GOODST_SPEED;
@@ -122,10 +122,10 @@ public class Goods : MonoBehaviour
                 }
                 break;
             case GOODS_STATE.GOODSS_FLASH:
-                if (goodsPrefab)
+                if (goodsModel)
                 {
                     // Visible and hidden alternate every 0.25 seconds while flashing.
-                    goodsPrefab.SetActive(((int)(lapsedTime * 4)) % 2 == 0);
+                    goodsModel.SetActive(((int)(lapsedTime * 4)) % 2 == 0);
                 }
                 if (lapsedTime > Global.goodsHoldTime + Global.goodsFlashTime)
                 {
@@ -171,8 +171,8 @@ public class Goods : MonoBehaviour
         {
             if (access_data != null)
             {
-                int start_index = 0;
-                int goodsTypeDes = 0;
+                int rowID = 0;
+                int rowType = 0;
                 int dropValue = 0;
                 int totalValue = 0;
                 int goodsIDValue = 0;
@@ -180,20 +180,20 @@ public class Goods : MonoBehaviour
                 // 100 rows.
                 for (int i = 0; i < 100; ++i)
                 {
-                    start_index = 0;
-                    start_index = 130001 + i;
-                    if (!access_data.HasProperty(start_index))
+                    rowID = 0;
+                    rowID = 130001 + i;
+                    if (!access_data.HasProperty(rowID))
                     {
                         break;
                     }
-                    goodsTypeDes = 0;
-                    goodsTypeDes = access_data.GetAccessPropValue<int>(start_index, "Type");
-                    if (goodsTypeDes == goodsTypeValue)
+                    rowType = 0;
+                    rowType = access_data.GetAccessPropValue<int>(rowID, "Type");
+                    if (rowType == goodsTypeValue)
                     {
                         dropValue = 0;
-                        dropValue = access_data.GetAccessPropValue<int>(start_index, "DropValue");
+                        dropValue = access_data.GetAccessPropValue<int>(rowID, "DropValue");
                         PROBABILITY_DATA item = new PROBABILITY_DATA();
-                        item.dataValue = start_index;
+                        item.dataValue = rowID;
                         item.probabilityValue = dropValue;
                         goodsProbabilityList.Add(item);
                         totalValue += dropValue;
@@ -312,14 +312,14 @@ public class Goods : MonoBehaviour
                 {
                     return;
                 }
-                if (goodsPrefab)
+                if (goodsModel)
                 {
-                    Destroy(goodsPrefab);
+                    Destroy(goodsModel);
                 }
                 // The visual is parented to this object so it moves with it and is destroyed with
                 // it.
-                goodsPrefab = Instantiate(goodsPrefabObj, transform.position, transform.localRotation) as GameObject;
-                goodsPrefab.transform.parent = transform;
+                goodsModel = Instantiate(goodsPrefabObj, transform.position, transform.localRotation) as GameObject;
+                goodsModel.transform.parent = transform;
             }
         }
     }
@@ -331,30 +331,30 @@ public class Goods : MonoBehaviour
     public void ResetGoods()
     {
         int randomValue = UnityEngine.Random.Range(0, 100);
-        int start_index = 130001;
-        int ramdom_end = 0;
+        int goodsIDValue = 130001;
+        int rowOffset = 0;
         if (randomValue < 40)
         {
-            start_index = 130009 + UnityEngine.Random.Range(0, 3);
+            goodsIDValue = 130009 + UnityEngine.Random.Range(0, 3);
         }
         else
         {
-            ramdom_end = UnityEngine.Random.Range(0, 8);
-            start_index = ramdom_end + 130001;
+            rowOffset = UnityEngine.Random.Range(0, 8);
+            goodsIDValue = rowOffset + 130001;
         }
-        goodsType = (GOODS_TYPE)((start_index - 1)%100);
+        goodsType = (GOODS_TYPE)((goodsIDValue - 1)%100);
         if (Global.buffGuide)
         {
             if (goodsType == GOODS_TYPE.GOODST_ARMOR || goodsType == GOODS_TYPE.GOODST_TIME)
             {
                 goodsType = GOODS_TYPE.GOODST_SPEED;
-                start_index = 130003;
+                goodsIDValue = 130003;
             }
         }
         if (equipID > 130000)
         {
-            start_index = equipID;
-            switch (start_index)
+            goodsIDValue = equipID;
+            switch (goodsIDValue)
             {
                 case 130005:
                     goodsType = GOODS_TYPE.GOODST_BULLET;
@@ -366,7 +366,7 @@ public class Goods : MonoBehaviour
         }
         else if (equipID > 110000)
         {
-            start_index = 130007;
+            goodsIDValue = 130007;
             goodsType = GOODS_TYPE.GOODST_EQUIP;
         }
         FAccess_Data access_data = null;
@@ -374,20 +374,20 @@ public class Goods : MonoBehaviour
         {
             if (access_data != null)
             {
-                goodsName = access_data.GetAccessPropValue<string>(start_index, "Name");
-                string prefab_name = access_data.GetAccessPropValue<string>(start_index, "PrefabName");
+                goodsName = access_data.GetAccessPropValue<string>(goodsIDValue, "Name");
+                string prefab_name = access_data.GetAccessPropValue<string>(goodsIDValue, "PrefabName");
                 string prefab_path = "Prefab/Goods/" + prefab_name;
                 GameObject goodsPrefabObj = Resources.Load<GameObject>(prefab_path);
                 if (!goodsPrefabObj)
                 {
                     return;
                 }
-                if (goodsPrefab)
+                if (goodsModel)
                 {
-                    Destroy(goodsPrefab);
+                    Destroy(goodsModel);
                 }
-                goodsPrefab = Instantiate(goodsPrefabObj, transform.position, transform.localRotation) as GameObject;
-                goodsPrefab.transform.parent = transform;
+                goodsModel = Instantiate(goodsPrefabObj, transform.position, transform.localRotation) as GameObject;
+                goodsModel.transform.parent = transform;
             }
         }
     }
@@ -548,11 +548,11 @@ public class Goods : MonoBehaviour
     private void FreezeEnemy()
     {
         GameObject[] enemyGroup = GameObject.FindGameObjectsWithTag("ENEMY");
-        foreach (GameObject item in enemyGroup)
+        foreach (GameObject enemy in enemyGroup)
         {
-            if (item && item.GetComponent<MoveAI>())
+            if (enemy && enemy.GetComponent<MoveAI>())
             {
-                item.GetComponent<MoveAI>().FreezeSpeed(0);
+                enemy.GetComponent<MoveAI>().FreezeSpeed(0);
             }
         }
         // Resets the freeze timer, so picking up a second one restarts the full duration.

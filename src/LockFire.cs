@@ -141,13 +141,13 @@ public class LockFire : MonoBehaviour
 					return;
 				}
 			}
-			GameObject[] traget = GameObject.FindGameObjectsWithTag("VIP");
+			GameObject[] targets = GameObject.FindGameObjectsWithTag("VIP");
 			bool isFind = false;
-			foreach (GameObject child in traget)
+			foreach (GameObject target in targets)
 			{
-				if(Vector3.Distance (transform.position, child.transform.position) < warningRange)
+				if(Vector3.Distance (transform.position, target.transform.position) < warningRange)
 				{
-					lockedTraget = child;
+					lockedTraget = target;
 					isFind = true;
 					break;
 				}
@@ -181,13 +181,13 @@ public class LockFire : MonoBehaviour
 			else
 			{
 				lockedTraget = null;
-				GameObject[] traget = GameObject.FindGameObjectsWithTag("VIP");
+				GameObject[] targets = GameObject.FindGameObjectsWithTag("VIP");
 				bool isFind = false;
-				foreach (GameObject child in traget)
+				foreach (GameObject target in targets)
 				{
-					if(Vector3.Distance (transform.position, child.transform.position) < warningRange)
+					if(Vector3.Distance (transform.position, target.transform.position) < warningRange)
 					{
-						lockedTraget = child;
+						lockedTraget = target;
 						isFind = true;
 						break;
 					}
@@ -208,13 +208,13 @@ public class LockFire : MonoBehaviour
 		else
 		{
 			lockedTraget = null;
-			GameObject[] traget = GameObject.FindGameObjectsWithTag("VIP");
+			GameObject[] targets = GameObject.FindGameObjectsWithTag("VIP");
 			bool isFind = false;
-			foreach (GameObject child in traget)
+			foreach (GameObject target in targets)
 			{
-				if(Vector3.Distance (transform.position, child.transform.position) < warningRange)
+				if(Vector3.Distance (transform.position, target.transform.position) < warningRange)
 				{
-					lockedTraget = child;
+					lockedTraget = target;
 					isFind = true;
 					break;
 				}

@@ -188,8 +188,8 @@ public class TowerFire : MonoBehaviour {
 
 			if (gameObject.tag == "TOWER")
             {
-				GameObject[] enums = GameObject.FindGameObjectsWithTag ("ENEMY");
-				foreach (GameObject item in enums)
+				GameObject[] targets = GameObject.FindGameObjectsWithTag ("ENEMY");
+				foreach (GameObject item in targets)
                 {
 					if(Vector3.Distance(transform.position,item.transform.position) < fireRange)
                     {
@@ -199,9 +199,9 @@ public class TowerFire : MonoBehaviour {
 				}		
 			}else if (gameObject.tag == "BOSS")
             {
-				GameObject[] enums = GameObject.FindGameObjectsWithTag ("VIP");
+				GameObject[] targets = GameObject.FindGameObjectsWithTag ("VIP");
 				bool  isFindVip = false;
-				foreach (GameObject item in enums)
+				foreach (GameObject item in targets)
                 {
 					if(Vector3.Distance(transform.position,item.transform.position) < fireRange)
                     {
@@ -236,8 +236,8 @@ public class TowerFire : MonoBehaviour {
 			lockedTraget = null;
 			if (gameObject.tag == "TOWER")
 	        {
-				GameObject[] enums = GameObject.FindGameObjectsWithTag ("ENEMY");
-				foreach (GameObject item in enums)
+				GameObject[] targets = GameObject.FindGameObjectsWithTag ("ENEMY");
+				foreach (GameObject item in targets)
 	            {
 					if(Vector3.Distance(transform.position,item.transform.position) < fireRange)
 	                {
@@ -247,9 +247,9 @@ public class TowerFire : MonoBehaviour {
 				}		
 			}else if (gameObject.tag == "BOSS")
 	        {
-				GameObject[] enums = GameObject.FindGameObjectsWithTag ("VIP");
+				GameObject[] targets = GameObject.FindGameObjectsWithTag ("VIP");
 				bool  isFindVip = false;
-				foreach (GameObject item in enums)
+				foreach (GameObject item in targets)
 	            {
 					if(Vector3.Distance(transform.position,item.transform.position) < fireRange)
 	                {
