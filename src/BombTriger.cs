@@ -84,10 +84,10 @@ public class BombTriger : MonoBehaviour {
 			return;
 		
 		removeBullet = true;
-		GameObject[] arry = GameObject.FindGameObjectsWithTag("ENEMYBULLET");
-		for(int i = 0; i < arry.Length; i++)
+		GameObject[] bullets = GameObject.FindGameObjectsWithTag("ENEMYBULLET");
+		for(int i = 0; i < bullets.Length; i++)
 		{
-			Destroy(arry[i]);
+			Destroy(bullets[i]);
 		}
 	}
 	

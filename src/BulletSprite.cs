@@ -29,10 +29,10 @@ public class BulletSprite : MonoBehaviour
 	/// </summary>
 	void SetSpriteTextrue()
 	{
-		UISpriteData spriteSprite = null;
+		UISpriteData spriteData = null;
 		if (spriteAtlas!= null)
-			spriteSprite = spriteAtlas.GetSprite(spriteName);
-		if (spriteSprite != null)
+			spriteData = spriteAtlas.GetSprite(spriteName);
+		if (spriteData != null)
 		{
 
 			Mesh mesh = new Mesh();
@@ -54,7 +54,7 @@ public class BulletSprite : MonoBehaviour
 			normals[2] = new Vector3(0, 1, 0);
 			normals[3] = new Vector3(0, 1, 0);			
 			
-			Rect rectCoord = NGUIMath.ConvertToTexCoords(new Rect(spriteSprite.x, spriteSprite.y, spriteSprite.width, spriteSprite.height), renderer.sharedMaterial.mainTexture.width, renderer.sharedMaterial.mainTexture.height);
+			Rect rectCoord = NGUIMath.ConvertToTexCoords(new Rect(spriteData.x, spriteData.y, spriteData.width, spriteData.height), renderer.sharedMaterial.mainTexture.width, renderer.sharedMaterial.mainTexture.height);
 			// The converted rectangle is used only for its width-to-height ratio when scaling
 			// below.
 			Rect coordInPixels = NGUIMath.ConvertToPixels(rectCoord, renderer.sharedMaterial.mainTexture.width, renderer.sharedMaterial.mainTexture.height, true);

@@ -262,20 +262,20 @@ public class FireAI : MonoBehaviour
 		
 		if (bulletNormalPrefab)
 		{
-			GameObject tmpBullet = Instantiate(bulletNormalPrefab,transform.position + subcannonsOffset,Quaternion.identity) as GameObject;
-			tmpBullet.transform.forward = transform.forward;
+			GameObject bullet = Instantiate(bulletNormalPrefab,transform.position + subcannonsOffset,Quaternion.identity) as GameObject;
+			bullet.transform.forward = transform.forward;
 			
 			Vector3 v3Speed = transform.forward;
 			
 			// 设置伤害值和速度
-			tmpBullet.GetComponent<Bullet>().SetDamageValue(hurtValue);
+			bullet.GetComponent<Bullet>().SetDamageValue(hurtValue);
 			
 			// Bullet speed is the forward direction times 8.
-			tmpBullet.GetComponent<Bullet>().SetBulletData(v3Speed*8,fireBulletData);
+			bullet.GetComponent<Bullet>().SetBulletData(v3Speed*8,fireBulletData);
 			
 			if (bulletRoot)
 			{
-				tmpBullet.transform.parent = bulletRoot.transform;
+				bullet.transform.parent = bulletRoot.transform;
 			}
 		}
 		
@@ -307,18 +307,18 @@ public class FireAI : MonoBehaviour
 		
 			if (bulletNormalPrefab)
 			{
-				GameObject tmpBullet = Instantiate(bulletNormalPrefab,transform.position + subcannonsOffset,Quaternion.identity) as GameObject;
-				tmpBullet.transform.forward = transform.forward;
+				GameObject bullet = Instantiate(bulletNormalPrefab,transform.position + subcannonsOffset,Quaternion.identity) as GameObject;
+				bullet.transform.forward = transform.forward;
 				
 				Vector3 v3Speed = transform.forward;
 				
 				// 设置伤害值和速度
-				tmpBullet.GetComponent<Bullet>().SetDamageValue(hurtValue);
+				bullet.GetComponent<Bullet>().SetDamageValue(hurtValue);
 				
-				tmpBullet.GetComponent<Bullet>().SetBulletData(v3Speed*8,fireBulletData);
+				bullet.GetComponent<Bullet>().SetBulletData(v3Speed*8,fireBulletData);
 				if (bulletRoot)
 				{
-					tmpBullet.transform.parent = bulletRoot.transform;
+					bullet.transform.parent = bulletRoot.transform;
 				}
 			}
 		
@@ -351,19 +351,19 @@ public class FireAI : MonoBehaviour
 		
 		if (bulletNormalPrefab)
 		{
-			GameObject tmpBullet = Instantiate(bulletNormalPrefab,transform.position + subcannonsOffset,Quaternion.identity) as GameObject;
-			tmpBullet.transform.forward = transform.forward;
+			GameObject bullet = Instantiate(bulletNormalPrefab,transform.position + subcannonsOffset,Quaternion.identity) as GameObject;
+			bullet.transform.forward = transform.forward;
 			
 			Vector3 v3Speed = transform.forward;
 			
 			// 设置伤害值和速度
-			tmpBullet.GetComponent<Bullet>().SetDamageValue(hurtValue);
+			bullet.GetComponent<Bullet>().SetDamageValue(hurtValue);
 
-			tmpBullet.GetComponent<Bullet>().SetBulletData(v3Speed*8,fireBulletData);
+			bullet.GetComponent<Bullet>().SetBulletData(v3Speed*8,fireBulletData);
 			
 			if (bulletRoot)
 			{
-				tmpBullet.transform.parent = bulletRoot.transform;
+				bullet.transform.parent = bulletRoot.transform;
 			}
 		}
 		

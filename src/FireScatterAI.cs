@@ -56,7 +56,7 @@ public class FireScatterAI : MonoBehaviour
 			{
 				for(int i = 0; i < shootNum; i ++)
 				{					
-					GameObject tmpBullet = Instantiate(prefabBullet,
+					GameObject bullet = Instantiate(prefabBullet,
 						transform.position + subcannonsOffset,
 						Quaternion.identity) as GameObject;
 					
@@ -68,20 +68,20 @@ public class FireScatterAI : MonoBehaviour
 					{
 						// In rotating mode the fan follows towerTop, which turns rotateAngel
 						// radians (0.785, about 45°) after each volley.
-						tmpBullet.transform.forward = localQuaternion*towerTop.transform.forward;
+						bullet.transform.forward = localQuaternion*towerTop.transform.forward;
 					}
 					else
 					{
-						tmpBullet.transform.forward = localQuaternion*transform.forward;
+						bullet.transform.forward = localQuaternion*transform.forward;
 					}
 					
 					
 					
 					// Spread bullets live 2 s and travel at speed 8, so they reach about 16 units.
-					tmpBullet.GetComponent<Bullet>().removSelfTime = 2;
-					tmpBullet.GetComponent<Bullet>().SetDamageValue(damageValue);
-					tmpBullet.GetComponent<Bullet>().SetBulletData(tmpBullet.transform.forward*8,fireBulletData);
-					tmpBullet.GetComponent<Bullet>().SetBulletLength(20);
+					bullet.GetComponent<Bullet>().removSelfTime = 2;
+					bullet.GetComponent<Bullet>().SetDamageValue(damageValue);
+					bullet.GetComponent<Bullet>().SetBulletData(bullet.transform.forward*8,fireBulletData);
+					bullet.GetComponent<Bullet>().SetBulletLength(20);
 				}
 				
 				if (isRoate && towerTop)

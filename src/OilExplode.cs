@@ -42,9 +42,9 @@ public class OilExplode : MonoBehaviour
 		if (damageValue > 0)
 		{
 			GameObject[] enemyArry = GameObject.FindGameObjectsWithTag("ENEMY");
-			foreach (GameObject mGameObject in enemyArry)
+			foreach (GameObject enemy in enemyArry)
 			{
-				lengthRange = explodeRange - Vector3.Distance(mGameObject.transform.position, transform.position);
+				lengthRange = explodeRange - Vector3.Distance(enemy.transform.position, transform.position);
 				if (lengthRange > 0)
 				{
 					// Damage falls linearly with distance; with damageValue 100 at distance 15,
@@ -55,14 +55,14 @@ public class OilExplode : MonoBehaviour
 						damageFinalValue = 1;
 					}		
 					// Assumes every ENEMY-tagged object carries a HealthAI component.
-					mGameObject.GetComponent<HealthAI>().ChangeHealth(damageFinalValue);
+					enemy.GetComponent<HealthAI>().ChangeHealth(damageFinalValue);
 				}	
 			}
 			
 			GameObject[] vipArry = GameObject.FindGameObjectsWithTag("VIP");
-			foreach (GameObject mGameObject in vipArry)
+			foreach (GameObject vip in vipArry)
 			{
-				lengthRange = explodeRange - Vector3.Distance(mGameObject.transform.position, transform.position);
+				lengthRange = explodeRange - Vector3.Distance(vip.transform.position, transform.position);
 				if (lengthRange > 0)
 				{
 					damageFinalValue = (int)(damageValue*lengthRange/explodeRange);	
@@ -70,7 +70,7 @@ public class OilExplode : MonoBehaviour
 					{
 						damageFinalValue = 1;
 					}		
-					mGameObject.GetComponent<HealthAI>().ChangeHealth(damageFinalValue);
+					vip.GetComponent<HealthAI>().ChangeHealth(damageFinalValue);
 				}	
 			}
 			

@@ -36,8 +36,8 @@ public class PlayerAvatar : MonoBehaviour {
 		
 		if (prefabCreateEffect)
 		{
-			GameObject tempObject = Instantiate(prefabCreateEffect, this.transform.position, Quaternion.identity) as GameObject;
-			Destroy(tempObject,this.effectExistTime);
+			GameObject effect = Instantiate(prefabCreateEffect, this.transform.position, Quaternion.identity) as GameObject;
+			Destroy(effect,this.effectExistTime);
 		}
 	}
 	
@@ -132,23 +132,23 @@ public class PlayerAvatar : MonoBehaviour {
 		
 		// Prefabs are loaded from Resources under the "Prefab/" folder; a miss logs a warning and
 		// keeps the previous part.
-		string prefabNameR = "Prefab/"+prefabName;
+		string prefabPath = "Prefab/"+prefabName;
 		
-		GameObject prefabTemp = Resources.Load<GameObject>(prefabNameR);		
+		GameObject prefab = Resources.Load<GameObject>(prefabPath);		
 	
-		if (!prefabTemp)
+		if (!prefab)
 		{
 			Debug.Log(Global.prefabWarning);
 			return;
 		}
 		
-		GameObject robState = Instantiate(prefabTemp, this.transform.position, this.transform.localRotation) as GameObject;		
-		robState.transform.parent = avatarRoot;
+		GameObject part = Instantiate(prefab, this.transform.position, this.transform.localRotation) as GameObject;		
+		part.transform.parent = avatarRoot;
 		
 		// The old part is destroyed only after the new one loads, so a failed load never leaves
 		// the slot empty.
 		if (avatarPart01) Destroy (avatarPart01);
-		avatarPart01 = robState;
+		avatarPart01 = part;
 		
 		avatarPart01.AddComponent("CompoundObjectController");
 		
@@ -189,21 +189,21 @@ public class PlayerAvatar : MonoBehaviour {
 	}
 	
 	public void ReplacePart02(string prefabName){
-		string prefabNameR = "Prefab/"+prefabName;
+		string prefabPath = "Prefab/"+prefabName;
 		
-		GameObject prefabTemp = Resources.Load<GameObject>(prefabNameR);		
+		GameObject prefab = Resources.Load<GameObject>(prefabPath);		
 	
-		if (!prefabTemp)
+		if (!prefab)
 		{
 			Debug.Log(Global.prefabWarning);
 			return;
 		}
 		
-		GameObject robState = Instantiate(prefabTemp, this.transform.position, this.transform.localRotation) as GameObject;		
-		robState.transform.parent = avatarRoot;
+		GameObject part = Instantiate(prefab, this.transform.position, this.transform.localRotation) as GameObject;		
+		part.transform.parent = avatarRoot;
 		
 		if (avatarPart02) Destroy (avatarPart02);
-		avatarPart02 = robState;
+		avatarPart02 = part;
 		
 		avatarPart02.AddComponent("CompoundObjectController");
 		
@@ -220,21 +220,21 @@ public class PlayerAvatar : MonoBehaviour {
 	}
 	
 	public void ReplacePart03(string prefabName){
-		string prefabNameR = "Prefab/"+prefabName;
+		string prefabPath = "Prefab/"+prefabName;
 		
-		GameObject prefabTemp = Resources.Load<GameObject>(prefabNameR);		
+		GameObject prefab = Resources.Load<GameObject>(prefabPath);		
 	
-		if (!prefabTemp)
+		if (!prefab)
 		{
 			Debug.Log(Global.prefabWarning);
 			return;
 		}
 		
-		GameObject robState = Instantiate(prefabTemp, this.transform.position, this.transform.localRotation) as GameObject;		
-		robState.transform.parent = avatarRoot;
+		GameObject part = Instantiate(prefab, this.transform.position, this.transform.localRotation) as GameObject;		
+		part.transform.parent = avatarRoot;
 		
 		if (avatarPart03) Destroy (avatarPart03);
-		avatarPart03 = robState;
+		avatarPart03 = part;
 		
 		avatarPart03.AddComponent("CompoundObjectController");
 		
@@ -246,7 +246,7 @@ public class PlayerAvatar : MonoBehaviour {
 		if(GetComponent<PlayerMove>()){
 			
 			List<GameObject> tireObjectList = new List<GameObject>();
-			List<GameObject> TrackObjectList = new List<GameObject>();
+			List<GameObject> trackObjectList = new List<GameObject>();
 			
 			// Only direct children are scanned; every child gets layer 9 whether or not it is a
 			// tire or track.
@@ -257,14 +257,14 @@ public class PlayerAvatar : MonoBehaviour {
 				}
 				else if (child.name == "Track")
 				{
-					TrackObjectList.Add(child.gameObject);
+					trackObjectList.Add(child.gameObject);
 				}
 				
 				child.gameObject.layer = 9;
 			}
 			
 			GetComponent<PlayerMove>().AddTireObject(tireObjectList);
-			GetComponent<PlayerMove>().AddTrackObject(TrackObjectList);
+			GetComponent<PlayerMove>().AddTrackObject(trackObjectList);
 		}
 		
 		avatarPart03.layer = 9;

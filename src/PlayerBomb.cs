@@ -65,7 +65,7 @@ public class PlayerBomb : MonoBehaviour {
 			Global.currentBomb -= 1;
 			
 			Global.bombing = true;
-			GameObject tempObject = Instantiate(prefabBombManager, new Vector3(0f,0f,0f), Quaternion.identity) as GameObject;	
+			GameObject bombManager = Instantiate(prefabBombManager, new Vector3(0f,0f,0f), Quaternion.identity) as GameObject;	
 		}
 		else
 		{

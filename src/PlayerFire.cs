@@ -16,7 +16,7 @@ public class PlayerFire : MonoBehaviour {
 	public 	Vector3 subcannonsOffset = new Vector3(0f,0.5f,0f); 
 	
 	public 	int normalFireSpeed = 1;
-	float 	noramlLapsedTime = 0.0f;
+	float 	normalLapsedTime = 0.0f;
 	float 	normalCoolTime = 0.5f;
 	List<BulletDataValue> normalBulletList = new List<BulletDataValue>();
 	
@@ -35,7 +35,7 @@ public class PlayerFire : MonoBehaviour {
 	/// <summary>
 	/// Spawn offset above the barrel for every shot.
 	/// </summary>
-	Vector3 tempPos = new Vector3(0f,1.25f,0f);
+	Vector3 fireOffset = new Vector3(0f,1.25f,0f);
 	public GameObject barrelObject;
 	float barrelLapsedTime = 0f;
 	
@@ -103,14 +103,14 @@ public class PlayerFire : MonoBehaviour {
 			mainFireInPc = false;
 		}
 		
-		if (noramlLapsedTime <= normalCoolTime)
+		if (normalLapsedTime <= normalCoolTime)
 		{
-			noramlLapsedTime += Time.deltaTime;			
+			normalLapsedTime += Time.deltaTime;			
 		}
 		
 		// A strict comparison means a shot needs the timer to pass the cooldown, not just reach
 		// it.
-		if (noramlLapsedTime > normalCoolTime)
+		if (normalLapsedTime > normalCoolTime)
 		{		
 			if (fireButton == null)
 			{
@@ -124,25 +124,25 @@ public class PlayerFire : MonoBehaviour {
 					// An out-of-range FireID fires nothing, but the cooldown and recoil still run.
 					if(subIndex < prefabSubList.Count)
 					{
-						GameObject robState = Instantiate(prefabSubList[subIndex], subcannonsOjbect.position + tempPos, Quaternion.identity) as GameObject;
+						GameObject bullet = Instantiate(prefabSubList[subIndex], subcannonsOjbect.position + fireOffset, Quaternion.identity) as GameObject;
 						
-						robState.transform.forward = this.transform.forward;
+						bullet.transform.forward = this.transform.forward;
 						
-						robState.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useSub);
-						robState.layer = LayerMask.NameToLayer("PlayerBullet");
+						bullet.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useSub);
+						bullet.layer = LayerMask.NameToLayer("PlayerBullet");
 								
 						
 						Vector3  outSpeed = new Vector3();
 						// 11 + 5.5 gives 16.5 units per second; guided shots use 11.
 						outSpeed = this.transform.forward * (11f + 5.5f);
 						
-						robState.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
-						robState.GetComponent<Bullet>().SetBulletLength(17.5f);
+						bullet.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
+						bullet.GetComponent<Bullet>().SetBulletLength(17.5f);
 					}
 					
 					// Subtracting the cooldown keeps the leftover time, so fire rate does not
 					// drift with frame length; for example 0.52 - 0.5 leaves 0.02.
-					noramlLapsedTime = noramlLapsedTime - normalCoolTime;				
+					normalLapsedTime = normalLapsedTime - normalCoolTime;				
 					
 					fireBullet = true;
 					
@@ -192,30 +192,30 @@ public class PlayerFire : MonoBehaviour {
 					
 					if(mainIndex < prefabMainList.Count)
 					{
-						GameObject robState = Instantiate(prefabMainList[mainIndex], subcannonsOjbect.position + tempPos, Quaternion.identity) as GameObject;
+						GameObject bullet = Instantiate(prefabMainList[mainIndex], subcannonsOjbect.position + fireOffset, Quaternion.identity) as GameObject;
 						
-						robState.transform.forward = this.transform.forward;
+						bullet.transform.forward = this.transform.forward;
 						
-						robState.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useMain);
-						robState.layer = LayerMask.NameToLayer("PlayerBullet");
+						bullet.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useMain);
+						bullet.layer = LayerMask.NameToLayer("PlayerBullet");
 								
 						Vector3 outSpeed = new Vector3();
 						outSpeed = this.transform.forward * (11f + 5.5f);
 						
-						robState.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
-						robState.GetComponent<Bullet>().SetBulletLength(25f);
+						bullet.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
+						bullet.GetComponent<Bullet>().SetBulletLength(25f);
 						
-						if(robState.GetComponent<Bullet>().bulletType == Bullet.BULLET_TYPE.BULLETT_CHAIN)
+						if(bullet.GetComponent<Bullet>().bulletType == Bullet.BULLET_TYPE.BULLETT_CHAIN)
 						{
 							RaycastHit[]	hits;
-							Vector3			pos				= this.transform.position + tempPos;
+							Vector3			pos				= this.transform.position + fireOffset;
 							// Chain lightning aims at the nearest tagged collider within 60 units
 							// measured from its transform, not the hit point; if any untagged hits
 							// are skipped, the full 60 range is kept.
 							hits							= Physics.RaycastAll(pos, this.transform.forward, 60.0f);
-							float			tmpDistance		= 60.0f;
-							bool			tmpIsAttack		= false;
-							GameObject	 	tmpObj			= null;
+							float			hitDistance		= 60.0f;
+							bool			isAttack		= false;
+							GameObject	 	hitObject			= null;
 							
 							if (hits.Length > 0)
 							{
@@ -224,23 +224,23 @@ public class PlayerFire : MonoBehaviour {
 									if(hit.collider.tag != "Untagged")
 									{
 										Vector3	diff	= hit.collider.transform.position - pos;
-										if (diff.magnitude < tmpDistance)
+										if (diff.magnitude < hitDistance)
 										{
-											tmpDistance	= diff.magnitude;
+											hitDistance	= diff.magnitude;
 							
 											//	攻撃を受けるかどうか
 											if(hit.collider.tag == "ENEMY")
 											{
 												// Follows the nearest tagged hit so far, so a later,
 												// nearer non-enemy resets it.
-												tmpIsAttack	= true;
+												isAttack	= true;
 											}
 											else
 											{
-												tmpIsAttack	= false;
+												isAttack	= false;
 											}
 											
-											tmpObj		= hit.collider.gameObject;
+											hitObject		= hit.collider.gameObject;
 										}
 									}
 								}
@@ -248,19 +248,19 @@ public class PlayerFire : MonoBehaviour {
 							
 							// Tagged non-enemies such as obstacles are damaged directly, except
 							// the headquarters and VIP; enemies are left to the bullet itself.
-							if(tmpObj!=null && tmpIsAttack == false && tmpObj.tag!= "HEADQUARTER" && tmpObj.tag!= "VIP")
+							if(hitObject!=null && isAttack == false && hitObject.tag!= "HEADQUARTER" && hitObject.tag!= "VIP")
 							{
-								if(tmpObj.GetComponent<HealthAI>())
+								if(hitObject.GetComponent<HealthAI>())
 								{
-									tmpObj.GetComponent<HealthAI>().ChangeHealth(Global.useEquipData.useMain);
+									hitObject.GetComponent<HealthAI>().ChangeHealth(Global.useEquipData.useMain);
 								}
-								else if(tmpObj.GetComponent<Health>())
+								else if(hitObject.GetComponent<Health>())
 								{
-									tmpObj.GetComponent<Health>().ChangeHealth(Global.useEquipData.useMain);
+									hitObject.GetComponent<Health>().ChangeHealth(Global.useEquipData.useMain);
 								}
 							}
 							
-							robState.GetComponent<Bullet>().SetLightingBullet(tmpDistance,tmpObj,tmpIsAttack);
+							bullet.GetComponent<Bullet>().SetLightingBullet(hitDistance,hitObject,isAttack);
 						}
 						
 					}
@@ -326,19 +326,19 @@ public class PlayerFire : MonoBehaviour {
 		
 		if(subIndex < prefabSubList.Count)
 		{
-			GameObject robState = Instantiate(prefabSubList[subIndex], subcannonsOjbect.position + tempPos, Quaternion.identity) as GameObject;
+			GameObject bullet = Instantiate(prefabSubList[subIndex], subcannonsOjbect.position + fireOffset, Quaternion.identity) as GameObject;
 			
-			robState.transform.forward = this.transform.forward;
+			bullet.transform.forward = this.transform.forward;
 			
-			robState.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useSub);
-			robState.layer = LayerMask.NameToLayer("PlayerBullet");
+			bullet.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useSub);
+			bullet.layer = LayerMask.NameToLayer("PlayerBullet");
 					
 			
 			Vector3  outSpeed = new Vector3();
 			outSpeed = this.transform.forward * 11f;
 			
-			robState.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
-			robState.GetComponent<Bullet>().SetBulletLength(17.5f);
+			bullet.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
+			bullet.GetComponent<Bullet>().SetBulletLength(17.5f);
 		}
 	}
 	
@@ -352,18 +352,18 @@ public class PlayerFire : MonoBehaviour {
 		
 		if(mainIndex < prefabMainList.Count)
 		{
-			GameObject robState = Instantiate(prefabMainList[mainIndex], subcannonsOjbect.position + tempPos, Quaternion.identity) as GameObject;
+			GameObject bullet = Instantiate(prefabMainList[mainIndex], subcannonsOjbect.position + fireOffset, Quaternion.identity) as GameObject;
 			
-			robState.transform.forward = this.transform.forward;
+			bullet.transform.forward = this.transform.forward;
 			
-			robState.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useMain);
-			robState.layer = LayerMask.NameToLayer("PlayerBullet");
+			bullet.GetComponent<Bullet>().SetDamageValue(Global.useEquipData.useMain);
+			bullet.layer = LayerMask.NameToLayer("PlayerBullet");
 					
 			Vector3 outSpeed = new Vector3();
 			outSpeed = this.transform.forward * 11f;
 			
-			robState.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
-			robState.GetComponent<Bullet>().SetBulletLength(25f);
+			bullet.GetComponent<Bullet>().SetBulletData(outSpeed, fireBulletData);
+			bullet.GetComponent<Bullet>().SetBulletLength(25f);
 		}
 	}
 	

@@ -59,8 +59,8 @@ public class RadarBomb : MonoBehaviour
 				}
 				
 				// The bomber always spawns at the world origin, whatever the radar's position.
-				GameObject tmpBomber = Instantiate(prefabEnemyBomber,Vector3.zero,Quaternion.identity) as GameObject;
-				tmpBomber.GetComponent<EnemyBomber>().SetBomberInfo(targetPos,bombDamageValue,bombRange);
+				GameObject bomber = Instantiate(prefabEnemyBomber,Vector3.zero,Quaternion.identity) as GameObject;
+				bomber.GetComponent<EnemyBomber>().SetBomberInfo(targetPos,bombDamageValue,bombRange);
 			}
 		}
 	}
