@@ -36,11 +36,11 @@ public class AnimateUV : MonoBehaviour
         {
             lineRender.SetPosition(0, originPos);
             lineRender.SetPosition(1, targetPos);
-            foreach (var t in lineRender.materials)
+            foreach (var material in lineRender.materials)
             {
                 // Horizontal scale is length/60. A 120-long beam gives a scale of 2, so the
                 // texture repeats twice along it.
-                t.SetTextureScale("_MainTex", new Vector2(lightLenght / 60, 0.2f));
+                material.SetTextureScale("_MainTex", new Vector2(lightLenght / 60, 0.2f));
             }
         }
     }
@@ -60,14 +60,14 @@ public class AnimateUV : MonoBehaviour
             if (lapsedTime > stepTime)
             {
                 lapsedTime -= stepTime;
-                foreach (var t in lineRender.materials)
+                foreach (var material in lineRender.materials)
                 {
                     // stepIndex increments once per material, so each material gets a different
                     // row when there are several.
                     stepIndex++;
                     // Rows are 0.2 apart. With tilesY 5, the offsets cycle 0, 0.2, 0.4, 0.6, 0.8.
                     curOffset = 0.2f * (stepIndex % tilesY);
-                    t.SetTextureOffset("_MainTex", new Vector2(tempOfff, curOffset));
+                    material.SetTextureOffset("_MainTex", new Vector2(tempOfff, curOffset));
                 }
             }
         }
@@ -77,9 +77,9 @@ public class AnimateUV : MonoBehaviour
     {
         if (lineRender)
         {
-            foreach (var t in lineRender.materials)
+            foreach (var material in lineRender.materials)
             {
-                t.SetTextureScale("_MainTex", new Vector2(scaleX, scaleY));
+                material.SetTextureScale("_MainTex", new Vector2(scaleX, scaleY));
             }
         }
     }
@@ -95,9 +95,9 @@ public class AnimateUV : MonoBehaviour
         {
             lineRender.SetPosition(0, originPos);
             lineRender.SetPosition(1, targetPos);
-            foreach (var t in lineRender.materials)
+            foreach (var material in lineRender.materials)
             {
-                t.SetTextureScale("_MainTex", new Vector2(lightLenght / 60, 0.2f));
+                material.SetTextureScale("_MainTex", new Vector2(lightLenght / 60, 0.2f));
             }
         }
     }

@@ -29,7 +29,7 @@ public class AreaTrigger : MonoBehaviour {
 	/// Starting equal to cycleTime makes the first spawn happen on the first running frame after
 	/// entry.
 	/// </summary>
-	private float lasssTime = 3.0f;
+	private float lapsedTime = 3.0f;
 
 	void Start ()
 	{
@@ -49,11 +49,11 @@ public class AreaTrigger : MonoBehaviour {
 		if (!isAreaEnter)
 			return;
 
-		lasssTime += Time.deltaTime;
+		lapsedTime += Time.deltaTime;
 		// Subtracting the cycle keeps the 3 s spawn cadence without drift.
-		if(lasssTime >= cycleTime)
+		if(lapsedTime >= cycleTime)
 		{
-			lasssTime -= cycleTime;
+			lapsedTime -= cycleTime;
 			if(prefabNPC)
 			{
 				// Always spawns at the first point, which must exist in enemyPoint.

@@ -21,7 +21,7 @@ public class PathMoveUV : MonoBehaviour
 	public float v = -0.005f;
 	public float scale = 1;
 	private Material moveMat;
-	private Vector2 os = new Vector2(0, 0);
+	private Vector2 textureOffset = new Vector2(0, 0);
 	public float lengthScale = 1;
 	// Update is called once per frame
 	void Update()
@@ -33,9 +33,9 @@ public class PathMoveUV : MonoBehaviour
 			if (t > 0.01)
 			{
 				// The step is scaled to 60 fps, so u = -0.002 scrolls -0.12 per second.
-				os = new Vector2(os.x + u * scale * t * 60, os.y + v * scale * t * 60);
+				textureOffset = new Vector2(textureOffset.x + u * scale * t * 60, textureOffset.y + v * scale * t * 60);
 				
-				moveMat.SetTextureOffset("_MainTex", os);
+				moveMat.SetTextureOffset("_MainTex", textureOffset);
 				t = 0;
 			}
 		}

@@ -196,7 +196,7 @@ public class PlayerAutoMove : MonoBehaviour {
 	}
 	bool MoveTraget()
 	{
-		bool rayFlag = false;
+		bool isClear = false;
 		leftColor = false;
 		rightColor = false;
 		middleColor = false;
@@ -222,9 +222,9 @@ public class PlayerAutoMove : MonoBehaviour {
 		}
 		else
 		{
-			rayFlag = true;
+			isClear = true;
 		}
-		if (!rayFlag)
+		if (!isClear)
 		{
 			return false;
 		}
@@ -323,10 +323,10 @@ public class PlayerAutoMove : MonoBehaviour {
 	}
 	bool AStarFireTraget()
 	{
-		bool findTraget = false;
+		bool targetSeen = false;
 		if (null == trageter)
 		{
-			findTraget = false;
+			targetSeen = false;
 		}
 		Vector3 orignRay = transform.position + new Vector3(0, 0.90f, 0);
 		// Rays are cast in the four axis directions only, 0.9 above the feet and up to 10 units
@@ -334,40 +334,40 @@ public class PlayerAutoMove : MonoBehaviour {
 		if (Physics.Raycast(orignRay, Vector3.left, out attackCheck, 10f) && attackCheck.collider.gameObject == trageter)
 		{
 			transform.forward = Vector3.left;
-			findTraget = true;
+			targetSeen = true;
 		}
-		if (!findTraget && Physics.Raycast(orignRay, Vector3.right, out attackCheck, 10f) && attackCheck.collider.gameObject == trageter)
+		if (!targetSeen && Physics.Raycast(orignRay, Vector3.right, out attackCheck, 10f) && attackCheck.collider.gameObject == trageter)
 		{
 			transform.forward = Vector3.right;
-			findTraget = true;
+			targetSeen = true;
 		}
-		if (!findTraget && Physics.Raycast(orignRay, Vector3.forward, out attackCheck, 10f) && attackCheck.collider.gameObject == trageter)
+		if (!targetSeen && Physics.Raycast(orignRay, Vector3.forward, out attackCheck, 10f) && attackCheck.collider.gameObject == trageter)
 		{
 			transform.forward = Vector3.forward;
-			findTraget = true;
+			targetSeen = true;
 		}
-		if (!findTraget && Physics.Raycast(orignRay, Vector3.back, out attackCheck, 10f) && attackCheck.collider.gameObject == trageter)
+		if (!targetSeen && Physics.Raycast(orignRay, Vector3.back, out attackCheck, 10f) && attackCheck.collider.gameObject == trageter)
 		{
 			transform.forward = Vector3.back;
-			findTraget = true;
+			targetSeen = true;
 		}
-		return findTraget;
+		return targetSeen;
 	}
 	bool AStarFindPath()
 	{
-		Vector3 navigationDir = new Vector3(0, 0, 0);
+		Vector3 goalPos = new Vector3(0, 0, 0);
 		if (null == trageter)
 		{
             return false;
 		}
 		else
 		{
-			navigationDir = trageter.transform.position;
+			goalPos = trageter.transform.position;
 		}
 		// The grid is indexed with positions moved by +50 on x and z; path points are moved back
 		// by -50 when used.
 		startNode = new Node(GridManager.instance.GetGridCellCenter(GridManager.instance.GetGridIndex(transform.position + new Vector3(50, 0, 50))));
-		goalNode = new Node(GridManager.instance.GetGridCellCenter(GridManager.instance.GetGridIndex(navigationDir + new Vector3(50, 0, 50))));
+		goalNode = new Node(GridManager.instance.GetGridCellCenter(GridManager.instance.GetGridIndex(goalPos + new Vector3(50, 0, 50))));
 		pathArray = AStar.FindPath(startNode, goalNode);
 		aStarPathIndex = 0;
 		lapsedTime = 0f;

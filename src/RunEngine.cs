@@ -37,20 +37,20 @@ public class RunEngine : MonoBehaviour
 	{
 		moveLapsedTime += Time.deltaTime;
      
-		// Truncation makes y only 0 or 1, so the part jumps rather than glides; at speed 10 it
+		// Truncation makes bob01 only 0 or 1, so the part jumps rather than glides; at speed 10 it
 		// toggles every 0.1 s.
-		int y = (int)(moveLapsedTime * moveSpeed01) % 2;
+		int bob01 = (int)(moveLapsedTime * moveSpeed01) % 2;
 
         if(moveObject01)
         {
-		    moveObject01.transform.localPosition = moveLocalOrigin01 + new Vector3(0, y * amplitudes01, 0);      
+		    moveObject01.transform.localPosition = moveLocalOrigin01 + new Vector3(0, bob01 * amplitudes01, 0);      
         }
 
-		int z = (int)(moveLapsedTime * moveSpeed02) % 2;
+		int bob02 = (int)(moveLapsedTime * moveSpeed02) % 2;
 		
 		if(moveObject02)
 		{
-			moveObject02.transform.localPosition = moveLocalOrigin02 + new Vector3(0, z * amplitudes02, 0);
+			moveObject02.transform.localPosition = moveLocalOrigin02 + new Vector3(0, bob02 * amplitudes02, 0);
 		}
 	}
 }

@@ -22,13 +22,13 @@ public class TempAnim : MonoBehaviour {
         if (lapsedTime >= 0.2f)
         {
             lapsedTime -= 0.2f;
-            foreach (var t in tempMat.materials)
+            foreach (var material in tempMat.materials)
             {
                 index++;
                 // The offset alternates 0, 0.5 per material step, so this assumes a two-row
                 // texture.
                 offset = 0.5f * (index % 2);
-                t.SetTextureOffset("_MainTex", new Vector2(0.5f, offset));
+                material.SetTextureOffset("_MainTex", new Vector2(0.5f, offset));
             }
         }
 	}

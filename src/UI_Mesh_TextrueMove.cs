@@ -23,7 +23,7 @@ public class UI_Mesh_TextrueMove : MonoBehaviour
     public AnimationCurve animationCurve = AnimationCurve.Linear(0, 1, 1, 1);
     private Material mat;
     private Color color;
-    private Vector2 os = new Vector2(0, 0);
+    private Vector2 textureOffset = new Vector2(0, 0);
     float tU = 0;
     float tV = 0;
     float speedU = 0;
@@ -93,8 +93,8 @@ public class UI_Mesh_TextrueMove : MonoBehaviour
             if (speedU != 0) { alpha = animationCurve.Evaluate(Mathf.Abs(tU / CurveOverTime)); }
             if (speedV != 0) { alpha = animationCurve.Evaluate(Mathf.Abs(tV / CurveOverTime));  } 
         }
-        os = new Vector2(tU + Offset.x, tV + Offset.y);
-        mat.mainTextureOffset = os;
+        textureOffset = new Vector2(tU + Offset.x, tV + Offset.y);
+        mat.mainTextureOffset = textureOffset;
         
         alpha = alpha * alphaMaxVal;
         mat.SetColor(colorName, new Color(color.r, color.g, color.b, alpha));
