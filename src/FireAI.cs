@@ -86,7 +86,7 @@ public class FireAI : MonoBehaviour
 		if (GetComponent<RoleData>())
 		{
 			// Stops firing until the role is created, or while the second bullet buff flag is set.
-			if (!GetComponent<RoleData>().isCreate || GetComponent<RoleData>().bulletBuffArry[1])
+			if (!GetComponent<RoleData>().isCreate || GetComponent<RoleData>().bulletBuffArry[(int)Bullet.BULLET_TYPE.BULLETT_FROZEN])
 			{
 				return;
 			}

@@ -40,7 +40,7 @@ public class FireScatterAI : MonoBehaviour
 		
 		if (GetComponent<RoleData>())
 		{
-			if (!GetComponent<RoleData>().isCreate || GetComponent<RoleData>().bulletBuffArry[1])
+			if (!GetComponent<RoleData>().isCreate || GetComponent<RoleData>().bulletBuffArry[(int)Bullet.BULLET_TYPE.BULLETT_FROZEN])
 			{
 				return;
 			}
