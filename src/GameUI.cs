@@ -240,8 +240,7 @@ public class GameUI : MonoBehaviour {
 			SetHealthLabel(curPlayer.GetComponent<HealthAI>().currentHealth, curPlayer.GetComponent<HealthAI>().currentHealthMax);
 		}
 		
-		float exp = (float)Global.currentExp*1.0f/(float)Global.levelUpExp;
-		SetExpBar(exp);
+		SetExpBar((float)Global.currentExp*1.0f/(float)Global.levelUpExp);
 		SetLevelLabel(Global.currentLevel);
 		
 		SetGoldLabel(Global.currentGold);
@@ -585,10 +584,10 @@ public class GameUI : MonoBehaviour {
 		{
 			Global.levelStarData[currentLevel-1] = starCount;
 
-			GameObject gameRoot = GameObject.Find("GlobalData");
-			if(gameRoot && gameRoot.GetComponent<Global>())
+			GameObject globalData = GameObject.Find("GlobalData");
+			if(globalData && globalData.GetComponent<Global>())
 			{
-				gameRoot.GetComponent<Global>().SaveData();
+				globalData.GetComponent<Global>().SaveData();
 			}
 		}
 
@@ -615,10 +614,10 @@ public class GameUI : MonoBehaviour {
 			missionRoot.SetActive(true);
 			Global.isRun = false;
 
-			FAccess_Data tmpData = null;
-			if(FAccess_Loader.Handle().GetAccessData("Mission", ref tmpData))
+			FAccess_Data missionData = null;
+			if(FAccess_Loader.Handle().GetAccessData("Mission", ref missionData))
 			{
-				if(tmpData != null)
+				if(missionData != null)
 				{
 					int missionID = Global.currentSelectLevelID;
 					
@@ -626,12 +625,12 @@ public class GameUI : MonoBehaviour {
 
 					if(missionName)
 					{
-						missionName.text = tmpData.GetAccessPropValue<string>(missionID, "Name");
+						missionName.text = missionData.GetAccessPropValue<string>(missionID, "Name");
 					}
 					
 					if(missionBG01)
 					{
-						targetStr = tmpData.GetAccessPropValue<string>(missionID, "Mission01");
+						targetStr = missionData.GetAccessPropValue<string>(missionID, "Mission01");
 						missionInfo01.text = "任务目标1:[7669f7]"+targetStr;
 					}
 					if(missionTitle01)
@@ -646,7 +645,7 @@ public class GameUI : MonoBehaviour {
 					if(missionInfo02 && missionBG02 && missionTitle02)
 					{
 						targetStr = string.Empty;
-						targetStr = tmpData.GetAccessPropValue<string>(missionID, "Mission02");
+						targetStr = missionData.GetAccessPropValue<string>(missionID, "Mission02");
 						if(targetStr == "null")
 						{
 							missionBG02.SetActive(false);
@@ -667,7 +666,7 @@ public class GameUI : MonoBehaviour {
 					if(missionInfo03 && missionBG03 && missionTitle03)
 					{
 						targetStr = string.Empty;
-						targetStr = tmpData.GetAccessPropValue<string>(missionID, "Mission03");
+						targetStr = missionData.GetAccessPropValue<string>(missionID, "Mission03");
 						if(targetStr == "null")
 						{
 							missionBG03.SetActive(false);
@@ -680,7 +679,7 @@ public class GameUI : MonoBehaviour {
 						}
 					}
 
-					currentMissionType = tmpData.GetAccessPropValue<int>(missionID, "Type");
+					currentMissionType = missionData.GetAccessPropValue<int>(missionID, "Type");
 
 					if(levelCountLabel)
 					{
@@ -736,10 +735,10 @@ public class GameUI : MonoBehaviour {
 
 	void SetMissionStateInfo()
 	{
-		FAccess_Data tmpData = null;
-		if(FAccess_Loader.Handle().GetAccessData("Mission", ref tmpData))
+		FAccess_Data missionData = null;
+		if(FAccess_Loader.Handle().GetAccessData("Mission", ref missionData))
 		{
-			if(tmpData != null)
+			if(missionData != null)
 			{
 				int missionID = Global.currentSelectLevelID;
 				
@@ -747,13 +746,13 @@ public class GameUI : MonoBehaviour {
 				
 				if(missionTitle01)
 				{
-					targetStr = tmpData.GetAccessPropValue<string>(missionID, "Mission01");
+					targetStr = missionData.GetAccessPropValue<string>(missionID, "Mission01");
 					missionTitle01.GetComponent<UILabel>().text = targetStr;
 				}
 				if(missionTitle02)
 				{
 					targetStr = string.Empty;
-					targetStr = tmpData.GetAccessPropValue<string>(missionID, "Mission02");
+					targetStr = missionData.GetAccessPropValue<string>(missionID, "Mission02");
 					if(targetStr == "null")
 					{
 						missionTitle02.SetActive(false);
@@ -766,7 +765,7 @@ public class GameUI : MonoBehaviour {
 				if(missionTitle03)
 				{
 					targetStr = string.Empty;
-					targetStr = tmpData.GetAccessPropValue<string>(missionID, "Mission03");
+					targetStr = missionData.GetAccessPropValue<string>(missionID, "Mission03");
 					if(targetStr == "null")
 					{
 						missionTitle03.SetActive(false);
@@ -779,7 +778,7 @@ public class GameUI : MonoBehaviour {
 
 				if(levelCountLabel)
 				{
-					levelCountLabel.text = tmpData.GetAccessPropValue<string>(missionID, "Name");
+					levelCountLabel.text = missionData.GetAccessPropValue<string>(missionID, "Name");
 				}
 
 				//通关奖励
@@ -791,33 +790,33 @@ public class GameUI : MonoBehaviour {
 					string prefixCountStr = "RewardCount"+(rewardIndex+1).ToString().PadLeft(2, '0');
 					string prefixResStr = "RewardRes"+(rewardIndex+1).ToString().PadLeft(2, '0');
 					
-					int resultType = tmpData.GetAccessPropValue<int>(missionID, prefixTypeStr);
+					int resultType = missionData.GetAccessPropValue<int>(missionID, prefixTypeStr);
 					if(resultType == 0)
 					{
 						continue;
 					}
 
-					Global.LEVELCLEAR_REWARD _item;
-					_item = new Global.LEVELCLEAR_REWARD();
+					Global.LEVELCLEAR_REWARD clearReward;
+					clearReward = new Global.LEVELCLEAR_REWARD();
 					
-					_item.rewardType = tmpData.GetAccessPropValue<int>(missionID, prefixTypeStr);
-					_item.rewardID = tmpData.GetAccessPropValue<int>(missionID, prefixIDStr);
-					_item.rewardCount = tmpData.GetAccessPropValue<int>(missionID, prefixCountStr);
-					_item.rewardRes = tmpData.GetAccessPropValue<string>(missionID, prefixResStr);
+					clearReward.rewardType = missionData.GetAccessPropValue<int>(missionID, prefixTypeStr);
+					clearReward.rewardID = missionData.GetAccessPropValue<int>(missionID, prefixIDStr);
+					clearReward.rewardCount = missionData.GetAccessPropValue<int>(missionID, prefixCountStr);
+					clearReward.rewardRes = missionData.GetAccessPropValue<string>(missionID, prefixResStr);
 
-					Global.levelClearRewardList.Add(_item);
+					Global.levelClearRewardList.Add(clearReward);
 				}
 
 				Global.levelRewardDiamondValue = 100;
-				Global.levelRewardDiamondValue = tmpData.GetAccessPropValue<int>(missionID, "DiamondDrop");
-				Global.levelDiamondeMax = tmpData.GetAccessPropValue<int>(missionID, "DiamondCount");
+				Global.levelRewardDiamondValue = missionData.GetAccessPropValue<int>(missionID, "DiamondDrop");
+				Global.levelDiamondeMax = missionData.GetAccessPropValue<int>(missionID, "DiamondCount");
 
-				int missionType = tmpData.GetAccessPropValue<int>(missionID, "Type");
+				int missionType = missionData.GetAccessPropValue<int>(missionID, "Type");
 				if(gameCountDownLabel)
 				{
 					if(missionType == (int)Global.MissionType.MISSIONT_DODGELIMITTIME || missionType == (int)Global.MissionType.MISSIONT_DESTORYENEMYBYTIME)
 					{
-						int lapseCount = (int)tmpData.GetAccessPropValue<float>(missionID, "LimitTime");
+						int lapseCount = (int)missionData.GetAccessPropValue<float>(missionID, "LimitTime");
 						gameCountDownLabel.text = (lapseCount/60).ToString() +":"+ (lapseCount%60).ToString().PadLeft(2, '0');
 					}
 					else
