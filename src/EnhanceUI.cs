@@ -139,8 +139,7 @@ public class EnhanceUI : MonoBehaviour {
 			{
 				// enhanceItemCastList[i] is the premium price of the material in bag slot i, item
 				// 100006 + i.
-				int buy = sData.GetAccessPropValue<int>(140010 + i,"Buy");
-				enhanceItemCastList.Add(buy);
+				enhanceItemCastList.Add(sData.GetAccessPropValue<int>(140010 + i,"Buy"));
 			}
 			
 			goldCast = sData.GetAccessPropValue<int>(140014,"Buy");
@@ -485,24 +484,24 @@ public class EnhanceUI : MonoBehaviour {
 			return;
 		}
 		
-		int enoughCast = Global.currentGold - totalGoldCast;
-		if(enoughCast < 0)
+		int goldLeft = Global.currentGold - totalGoldCast;
+		if(goldLeft < 0)
 		{
 			// Missing gold is bought in whole packs, rounded up: 250 short with 100 per pack buys
 			// 3 packs costing 3 * goldCast.
-			int totalCast = (Mathf.Abs(enoughCast) / goldCount);
-			if(Mathf.Abs(enoughCast) % goldCount > 0)
+			int packCount = (Mathf.Abs(goldLeft) / goldCount);
+			if(Mathf.Abs(goldLeft) % goldCount > 0)
 			{
-				totalCast ++;
+				packCount ++;
 			}
 			
-			int diaCast = totalCast * goldCast;
+			int diaCast = packCount * goldCast;
 			
 			if(isAutoBuy && Global.currentDiamond >= diaCast)
 			{
 				Global.currentDiamond -= diaCast;
 				
-				Global.currentGold += (goldCount * totalCast);
+				Global.currentGold += (goldCount * packCount);
 				AchievementTips.self.AchievementComplete(AchievementTips.COMPLETE_TYPE.COMPLETET_GOLD);
 			}
 			else
@@ -581,8 +580,7 @@ public class EnhanceUI : MonoBehaviour {
 		
 		bool isSuccess = false;
 		// Random.Range(0,100) gives 0-99, so a rate of 100 always succeeds and 0 never does.
-		int successRandom = Random.Range(0,100);
-		if(successRandom < totalSuccessRate)
+		if(Random.Range(0,100) < totalSuccessRate)
 		{
 			enhanceLevel ++;
 			isSuccess = true;
@@ -618,9 +616,7 @@ public class EnhanceUI : MonoBehaviour {
 			}
 		}
 		
-		GameObject effect = NGUITools.AddChild(enchanceRoot,prefabEnchanceEffect);
-		
-		effect.GetComponent<EnhanceEffect>().SetEnhanceInfo(isSuccess,equipType,enhanceAddValue,gameObject);
+		NGUITools.AddChild(enchanceRoot,prefabEnchanceEffect).GetComponent<EnhanceEffect>().SetEnhanceInfo(isSuccess,equipType,enhanceAddValue,gameObject);
 		
 		// Blocks further actions until EnhanceEffectOver clears this.
 		isPlayEffect = true;
@@ -737,7 +733,7 @@ public class EnhanceUI : MonoBehaviour {
 			if(itemData.count <= 0)
 			{
 				//在保护材料列表看是不是同样的材料  如果同样材料中有则替换
-				bool enhanceIsExist = true;
+				bool noStackLeft = true;
 				for(int j = 0;j < Global.currentItemList.Count;j ++)
 				{
 					if(Global.currentItemList[j].itemID == itemData.itemID)
@@ -745,12 +741,12 @@ public class EnhanceUI : MonoBehaviour {
 						if(Global.currentItemList[j].count > 0)
 						{
 							Global.enhanceIndexList[i] = j;
-							enhanceIsExist = false;
+							noStackLeft = false;
 						}
 					}
 				}
 				
-				if(enhanceIsExist)
+				if(noStackLeft)
 				{
 					Global.enhanceIndexList[i] = -1;
 				}
@@ -760,27 +756,26 @@ public class EnhanceUI : MonoBehaviour {
 		//剔除为空的强化项
 		int enClearCount = Global.enhanceIndexList.Count;
 		
-		int j1 = 0;
+		int entryIndex = 0;
 		
-		// Removes -1 entries in place: j1 stays put after a removal, since the next entry slides
-		// into j1.
+		// Removes -1 entries in place: entryIndex stays put after a removal, since the next entry
+		// slides into entryIndex.
 		for(int i = 0;i < enClearCount;i ++)
 		{
-			if(Global.enhanceIndexList[j1] == -1)
+			if(Global.enhanceIndexList[entryIndex] == -1)
 			{
-				Global.enhanceIndexList.RemoveAt(j1);
+				Global.enhanceIndexList.RemoveAt(entryIndex);
 			}
 			else
 			{
-				j1 ++;
+				entryIndex ++;
 			}
 		}
 		
 		//强化物品
 		
 		bool isSuccess = false;
-		int successRandom = Random.Range(0,100);
-		if(successRandom < totalSuccessRate)
+		if(Random.Range(0,100) < totalSuccessRate)
 		{
 			enhanceLevel ++;
 			isSuccess = true;
@@ -815,8 +810,7 @@ public class EnhanceUI : MonoBehaviour {
 			}
 		}
 		
-		GameObject effect = NGUITools.AddChild(enchanceRoot, prefabEnchanceEffect);
-		effect.GetComponent<EnhanceEffect>().SetEnhanceInfo(isSuccess,equipType,enhanceAddValue, gameObject);
+		NGUITools.AddChild(enchanceRoot, prefabEnchanceEffect).GetComponent<EnhanceEffect>().SetEnhanceInfo(isSuccess,equipType,enhanceAddValue, gameObject);
 		
 		isPlayEffect = true;
 		
@@ -971,11 +965,9 @@ public class EnhanceUI : MonoBehaviour {
 			int totalBuyCast = 0;
 			for(int i = 0;i < 4;i ++)
 			{
-				int index = Global.GetItemIndexByBag(100006 + i);
-				if(index == -1)
+				if(Global.GetItemIndexByBag(100006 + i) == -1)
 				{
-					int buyCast = enhanceItemCastList[i];
-					totalBuyCast += buyCast;
+					totalBuyCast += enhanceItemCastList[i];
 				}
 			}
 			
@@ -997,12 +989,9 @@ public class EnhanceUI : MonoBehaviour {
 			{
 				for(int i = 0;i < 4;i ++)
 				{
-					int curIndex = Global.GetItemIndexByBag(100006 + i);
-					
-					if(curIndex == -1)
+					if(Global.GetItemIndexByBag(100006 + i) == -1)
 					{
-						int buyCast = enhanceItemCastList[i];
-						Global.currentDiamond -= buyCast;
+						Global.currentDiamond -= enhanceItemCastList[i];
 						Global.AddItemToBag(new Global.SAVE_ITEM(){itemID = 100006 + i,count = 1});
 					}
 				}
