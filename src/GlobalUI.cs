@@ -169,69 +169,69 @@ public class GlobalUI : MonoBehaviour {
 		}
 		if (prefabGuideSets) {
 
-			bool createbleInstance	=	false;
-			GuideSets.GUIDE_TYPE tempType = GuideSets.GUIDE_TYPE.GUIDET_GAME;
+			bool shouldCreate	=	false;
+			GuideSets.GUIDE_TYPE guideType = GuideSets.GUIDE_TYPE.GUIDET_GAME;
 			switch (type) {
 			case GuideSets.GUIDE_TYPE.GUIDET_GAME:
 					if ( Global.gameGuide && Global.currentSelectLevelID	== 150001){
-						tempType 			=	GuideSets.GUIDE_TYPE.GUIDET_GAME;
-						createbleInstance	=	true;
+						guideType 			=	GuideSets.GUIDE_TYPE.GUIDET_GAME;
+						shouldCreate	=	true;
 					}
 					// Checked after the game-guide test, so if both flags applied to the same
 					// level the mission guide would win; the two level IDs differ, so at most one
 					// matches.
 					if (Global.missionGuide && Global.currentSelectLevelID == 150002){
-						tempType 			=	GuideSets.GUIDE_TYPE.GUIDET_MISSION;
-						createbleInstance	=	true;
+						guideType 			=	GuideSets.GUIDE_TYPE.GUIDET_MISSION;
+						shouldCreate	=	true;
 					}
 
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_LEVELUP:
 				if (Global.levelUpGuide && Global.currentSelectLevelID == 150002 ){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_LEVELUP;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_LEVELUP;
+					shouldCreate		=	true;
 				}
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_BUFF:
 				if( Global.buffGuide && Global.currentSelectLevelID == 150002){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_BUFF;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_BUFF;
+					shouldCreate		=	true;
 				}
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_EQUIP:
 				if( Global.equipGuide){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_EQUIP;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_EQUIP;
+					shouldCreate		=	true;
 				}
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_EXCHANGE:
 				if( Global.exchangeGuide){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_EXCHANGE;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_EXCHANGE;
+					shouldCreate		=	true;
 				}
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_ACHIEVE:
 				if( Global.achieveGuide){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_ACHIEVE;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_ACHIEVE;
+					shouldCreate		=	true;
 				}
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_SHOP:
 				if( Global.shopGuide && Global.currentSelectLevelID == 150002){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_SHOP;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_SHOP;
+					shouldCreate		=	true;
 				}
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_ENHANCE:
 				if( Global.enhanceGuide  && Global.currentSelectLevelID == 150003){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_ENHANCE;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_ENHANCE;
+					shouldCreate		=	true;
 				}
 				break;
 			case GuideSets.GUIDE_TYPE.GUIDET_LIMITTIME:
 				if( Global.limitTimeGuide){
-					tempType				=	GuideSets.GUIDE_TYPE.GUIDET_LIMITTIME;
-					createbleInstance		=	true;
+					guideType				=	GuideSets.GUIDE_TYPE.GUIDET_LIMITTIME;
+					shouldCreate		=	true;
 				}
 				break;
 			default:
@@ -239,9 +239,9 @@ public class GlobalUI : MonoBehaviour {
 			}
 			// Nothing is created unless one of the cases above matched, so a guide type whose flag
 			// or level check fails is ignored without a message.
-			if (createbleInstance){
+			if (shouldCreate){
 				guideSets =	NGUITools.AddChild(viewPortRoot, prefabGuideSets);
-				guideSets.GetComponent<GuideSets>().SetGuideType(tempType);
+				guideSets.GetComponent<GuideSets>().SetGuideType(guideType);
 				guideSets.GetComponent<GuideSets>().ShowGuideRoot();
 				// Pauses the game loop while a guide is shown; isGuideExist then blocks any
 				// further guide until something else clears it.
@@ -291,14 +291,14 @@ public class GlobalUI : MonoBehaviour {
 
 	public void ShowMainUI() {
 		if (prefabMainUI) {
-			GameObject tempObj 				= (GameObject)Instantiate(prefabMainUI,
+			GameObject newUI 				= (GameObject)Instantiate(prefabMainUI,
 															new Vector3(0, 0,0), Quaternion.identity);
-			tempObj.transform.parent 		= rootUI.transform;
-			tempObj.transform.localScale	=	new Vector3(1,1,1);
+			newUI.transform.parent 		= rootUI.transform;
+			newUI.transform.localScale	=	new Vector3(1,1,1);
 
 			DestoryCurrentUI();
 			
-			SetCurrentUI(tempObj);
+			SetCurrentUI(newUI);
 			
 			lastUI							=	MainUIState.MainUIS_MainUI;
 			// Clears the camera reference held by GameUI and resets the kill counter whenever the
@@ -310,14 +310,14 @@ public class GlobalUI : MonoBehaviour {
     public void ShowMapUI()
     {
 		if (prefabMapUI) {
-			GameObject tempObj 				= (GameObject)Instantiate(prefabMapUI,
+			GameObject newUI 				= (GameObject)Instantiate(prefabMapUI,
                                                             new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent		=													rootUI.transform;
-			tempObj.transform.localScale	=													new Vector3(1, 1, 1);
+			newUI.transform.parent		=													rootUI.transform;
+			newUI.transform.localScale	=													new Vector3(1, 1, 1);
 			
 			DestoryCurrentUI();
 			
-			SetCurrentUI(tempObj);
+			SetCurrentUI(newUI);
 			
 			lastUI							=													MainUIState.MainUIS_MapUI;
 			GameUI.cameraUI					=													null;
@@ -326,18 +326,18 @@ public class GlobalUI : MonoBehaviour {
     }
 	public void ShowShopUI(bool isFail=false) {
 		if (prefabShopUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabShopUI,
+			GameObject newUI = (GameObject)Instantiate(prefabShopUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 			
 			DestoryCurrentUI();
 			
-			SetCurrentUI(tempObj);
+			SetCurrentUI(newUI);
 			// The shop receives the previous state before lastUI is overwritten, so its back
 			// button returns to the screen the shop was opened from; swapping these two lines
 			// would hand it MainUIS_ShopUI.
-			tempObj.GetComponent<ShopUI>()	.	SetLastUI (lastUI, isFail);
+			newUI.GetComponent<ShopUI>()	.	SetLastUI (lastUI, isFail);
 			lastUI							=													MainUIState.MainUIS_ShopUI	;
 		}
 	}
@@ -357,10 +357,10 @@ public class GlobalUI : MonoBehaviour {
     public void ShowLoadUI()
     {
 		if (prefabLoadUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabLoadUI,
+			GameObject newUI = (GameObject)Instantiate(prefabLoadUI,
                                                             new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale=													new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale=													new Vector3(1, 1, 1);
 			
 			DestoryCurrentUI();
 
@@ -373,15 +373,15 @@ public class GlobalUI : MonoBehaviour {
     public void ShowGameUI()
     {
 		if (prefabGameUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabGameUI,
+			GameObject newUI = (GameObject)Instantiate(prefabGameUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 
 			DestoryCurrentUI();
-			SetCurrentUI(tempObj);
+			SetCurrentUI(newUI);
 			// Same order as the shop: GameUI is given the old lastUI before it is replaced.
-			tempObj.GetComponent<GameUI>().SetLastUI (lastUI);
+			newUI.GetComponent<GameUI>().SetLastUI (lastUI);
 			lastUI=													MainUIState.MainUIS_GameUI	;
 		}
     }
@@ -431,13 +431,13 @@ public class GlobalUI : MonoBehaviour {
     public void ShowDepotUI()
     {
 		if (prefabDepotUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabDepotUI,
+			GameObject newUI = (GameObject)Instantiate(prefabDepotUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 			
 			DestoryCurrentUI();
-			SetCurrentUI(tempObj);	
+			SetCurrentUI(newUI);	
             lastUI=													MainUIState.MainUIS_DepotUI;
 		}
     }
@@ -468,14 +468,14 @@ public class GlobalUI : MonoBehaviour {
 	
 	public void ShowEnhanceUI() {
 		if (prefabEnhanceUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabEnhanceUI,
+			GameObject newUI = (GameObject)Instantiate(prefabEnhanceUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 			
 			DestoryCurrentUI();
 			
-			SetCurrentUI(tempObj);	
+			SetCurrentUI(newUI);	
             lastUI=													MainUIState.MainUIS_EnchanceUI;
 		}
 	}
@@ -515,29 +515,29 @@ public class GlobalUI : MonoBehaviour {
 
 	public void ShowAssembleUI() {
 		if (prefabAssembleUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabAssembleUI,
+			GameObject newUI = (GameObject)Instantiate(prefabAssembleUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 			
 			DestoryCurrentUI();
 			
 			// The assemble, reward and achievement screens leave lastUI unchanged, so IsMapUI and
 			// the other state checks still report the screen shown before them.
-			SetCurrentUI(tempObj);
+			SetCurrentUI(newUI);
 		}
 	}
 
     public void ShowExchangeUI() {
 		if (prefabExchangeUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabExchangeUI,
+			GameObject newUI = (GameObject)Instantiate(prefabExchangeUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 			
 			DestoryCurrentUI();
 			
-			SetCurrentUI(tempObj);	
+			SetCurrentUI(newUI);	
 			lastUI			=													MainUIState.MainUIS_ExchangeUI;
 		}
 	}
@@ -550,13 +550,13 @@ public class GlobalUI : MonoBehaviour {
     
 	public void ShowRewardUI() {
 		if (prefabRewardUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabRewardUI,
+			GameObject newUI = (GameObject)Instantiate(prefabRewardUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 			DestoryCurrentUI();
 			
-			SetCurrentUI(tempObj);
+			SetCurrentUI(newUI);
 		}
 	}
 
@@ -575,13 +575,13 @@ public class GlobalUI : MonoBehaviour {
     public void ShowAchievementUI()
     {
 		if (prefabAchievementUI) {
-			GameObject tempObj = (GameObject)Instantiate(prefabAchievementUI,
+			GameObject newUI = (GameObject)Instantiate(prefabAchievementUI,
                                                          new Vector3(0, 0, 0), Quaternion.identity);
-			tempObj.transform.parent = rootUI.transform;
-			tempObj.transform.localScale = new Vector3(1, 1, 1);
+			newUI.transform.parent = rootUI.transform;
+			newUI.transform.localScale = new Vector3(1, 1, 1);
 			DestoryCurrentUI();
 			
-			SetCurrentUI(tempObj);
+			SetCurrentUI(newUI);
 		}
     }
 
@@ -718,11 +718,11 @@ public class GlobalUI : MonoBehaviour {
 	/// Returns false when no game screen is shown.
 	/// </summary>
 	public bool IsRelifeState() {
-		bool tempValue	=	false;
+		bool isRelife	=	false;
 		if (currentUI && currentUI.GetComponent<GameUI> ()) {
-			tempValue = currentUI.GetComponent<GameUI>().IsRelifeState();
+			isRelife = currentUI.GetComponent<GameUI>().IsRelifeState();
 		}
-		return tempValue;
+		return isRelife;
 	}
 
 	/// <summary>
@@ -763,24 +763,24 @@ public class GlobalUI : MonoBehaviour {
         self.ClearPlayerBuff();
 
 		if (prefabPlayer) {
-			GameObject tempObj	=													(GameObject)Instantiate(
+			GameObject playerObj	=													(GameObject)Instantiate(
                                      prefabPlayer, pos, Quaternion.identity );
 			// Health comes from the equipped gear, set before the camera mounts the player.
-			tempObj.GetComponent<HealthAI>().SetPlayerHealth(Global.useEquipData.useLife);
+			playerObj.GetComponent<HealthAI>().SetPlayerHealth(Global.useEquipData.useLife);
 			if (Camera.main.GetComponent<CameraMove>()) {
-				Camera.main.GetComponent<CameraMove>().SetMount(tempObj);
+				Camera.main.GetComponent<CameraMove>().SetMount(playerObj);
 			}
 			// Speed, armor and magnet are added only when the caller asks, for example after a
 			// paid revive.
 			if (isAddBuff) {
-				if (tempObj.GetComponent<PlayerMove>())	{
-					tempObj.GetComponent<PlayerMove>().AddSpeed(Global.addSpeedValue);
+				if (playerObj.GetComponent<PlayerMove>())	{
+					playerObj.GetComponent<PlayerMove>().AddSpeed(Global.addSpeedValue);
 				}
-				if (tempObj && tempObj.GetComponent<HealthAI>()) {
-					tempObj.GetComponent<HealthAI>().AddArmor();
+				if (playerObj && playerObj.GetComponent<HealthAI>()) {
+					playerObj.GetComponent<HealthAI>().AddArmor();
 				}
-				if (tempObj && tempObj.GetComponent<HealthAI>()) {
-					tempObj.GetComponent<HealthAI>().AddMagnet();
+				if (playerObj && playerObj.GetComponent<HealthAI>()) {
+					playerObj.GetComponent<HealthAI>().AddMagnet();
 				}
 			}
 		}
@@ -891,8 +891,7 @@ public class GlobalUI : MonoBehaviour {
     public void ShowTortalTips()
     {
 		if (prefabTortalTips) {
-			GameObject tortalTips		=								NGUITools.AddChild(labelRoot, prefabTortalTips);
-			Destroy(tortalTips, 4.0f);
+			Destroy(NGUITools.AddChild(labelRoot, prefabTortalTips), 4.0f);
 		}
     }
 
@@ -906,12 +905,12 @@ public class GlobalUI : MonoBehaviour {
 		if (labelRoot) {
 			// The children are copied to a list first, so the loop over the transform is not
 			// walking the same hierarchy it removes from.
-			List<GameObject> vNodeArray = new List< GameObject >();
+			List<GameObject> children = new List< GameObject >();
 			foreach (Transform child in labelRoot.transform) {
-				vNodeArray.Add(child.gameObject);
+				children.Add(child.gameObject);
 			}
-			for(int i=0; i<vNodeArray.Count; i++) {
-				Destroy(vNodeArray[i]);
+			for(int i=0; i<children.Count; i++) {
+				Destroy(children[i]);
 			}
 		}
 	}
