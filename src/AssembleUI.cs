@@ -17,7 +17,7 @@ public class AssembleUI : MonoBehaviour
 	//页面切换部分
 	public float pageTime = 0.5f;
 	bool pageConvert = false;
-	PAGE_TYPE pageType = 0;
+	PAGE_TYPE pageType = PAGE_TYPE.PAGET_ASSEMBLE;
 	float pageLaspedTime = 0.0f;
 	private Vector3 pageStartPos = new Vector3(0.0f, 0.0f, 0.0f);
 	private Vector3 pageEndPos = new Vector3(0.0f, 0.0f, 0.0f);
@@ -213,8 +213,7 @@ public class AssembleUI : MonoBehaviour
 		Global.currentSelectTowerIndex = -1;
 		for(int i = 0; i < towerList.Count; i++) 
 		{
-			GameObject item = towerList[i];
-			NGUITools.Destroy(item);
+			NGUITools.Destroy(towerList[i]);
 		}
 
 		if(towerListRoot)
@@ -256,8 +255,7 @@ public class AssembleUI : MonoBehaviour
 	{
 		for(int i = 0; i < equipList.Count; i++) 
 		{
-			GameObject item = equipList[i];
-			NGUITools.Destroy(item);
+			NGUITools.Destroy(equipList[i]);
 		}
 		
 		if(equipListRoot)
@@ -271,7 +269,7 @@ public class AssembleUI : MonoBehaviour
 			
 			//过滤器
 			int itemType = -1;
-			int tmpUIIndex = 0;
+			int gridIndex = 0;
 			int towerID = 0;
             //110001-110075 装备
 			int equipTypeMin = 110001;
@@ -307,16 +305,16 @@ public class AssembleUI : MonoBehaviour
 				if(prefabEquip)
 				{
 					GameObject item = NGUITools.AddChild(equipListRoot, prefabEquip);
-					// i is the index in Global.currentItemList, and tmpUIIndex is the slot in the
+					// i is the index in Global.currentItemList, and gridIndex is the slot in the
 					// filtered grid. The selection callbacks depend on these two staying distinct.
-					item.GetComponent<BagEquip>().SetInfo(this.gameObject, i, tmpUIIndex, itemRes, itemQualityStr, false, 0, false);
+					item.GetComponent<BagEquip>().SetInfo(this.gameObject, i, gridIndex, itemRes, itemQualityStr, false, 0, false);
 					item.GetComponent<UIDragScrollView>().scrollView = equipListRoot.GetComponent<UIScrollView>();
 					// Five columns, 80 units apart, starting at x = -160. The seventh visible
-					// item, tmpUIIndex 6, lands at column 1, row 1, which is (-80, -20).
-					item.transform.localPosition = new Vector3(-160 + 80 * (tmpUIIndex%5), 60 - 80 * (tmpUIIndex/5), 0.0f);
+					// item, gridIndex 6, lands at column 1, row 1, which is (-80, -20).
+					item.transform.localPosition = new Vector3(-160 + 80 * (gridIndex%5), 60 - 80 * (gridIndex/5), 0.0f);
 					equipList.Add(item);
 				}
-				tmpUIIndex++;
+				gridIndex++;
 			}
 		}
 	}
@@ -420,7 +418,7 @@ public class AssembleUI : MonoBehaviour
 		{
 			//塔升级的金币
 			int nextCast = towerAccessData.GetAccessPropValue<int>(itemID, "BaseMoney");
-			int firstCast = towerAccessData.GetAccessPropValue<int>(itemID, "FBaseMoney");
+			int perLevelCast = towerAccessData.GetAccessPropValue<int>(itemID, "FBaseMoney");
 			int levelMax = towerAccessData.GetAccessPropValue<int>(itemID, "LevelMax");
 			//达到最大等级则不能再升级
 			if(curLevel >= levelMax)
@@ -428,7 +426,7 @@ public class AssembleUI : MonoBehaviour
 				return;
 			}
 			//升级到下一等级的花费金币计算方法
-            nextCast += firstCast * curLevel;
+            nextCast += perLevelCast * curLevel;
 
 			//金币不足则不能升级
 			if(Global.currentGold < nextCast)
@@ -440,17 +438,16 @@ public class AssembleUI : MonoBehaviour
 			RefrushFortune();
 
 			//升级之后重新赋值血量
-			GameObject[] towerArray = GameObject.FindGameObjectsWithTag("TOWER");
-			foreach(GameObject item in towerArray)
+			foreach(GameObject item in GameObject.FindGameObjectsWithTag("TOWER"))
 			{
 				if(item.GetComponent<HealthAI>().GetSaveID() == Global.currentTowerList[towerListSelectIndex].saveID)
 				{
 					//获取下一级血量
 					int nextHealth = towerAccessData.GetAccessPropValue<int>(itemID, "Health");
-					int firstHealth = towerAccessData.GetAccessPropValue<int>(itemID, "FHealth");
+					int perLevelHealth = towerAccessData.GetAccessPropValue<int>(itemID, "FHealth");
                     // Health is rebuilt for the new level, curLevel + 1, and applied as both
                     // current and maximum, so upgrading also fully heals the live tower.
-                    nextHealth += firstHealth * (curLevel + 1);
+                    nextHealth += perLevelHealth * (curLevel + 1);
 					item.GetComponent<HealthAI>().SetTowerHealth(nextHealth, nextHealth);
 					break;
 				}
@@ -470,13 +467,12 @@ public class AssembleUI : MonoBehaviour
 		{
 			//塔出售的金币
 			int sellCast = towerAccessData.GetAccessPropValue<int>(itemID, "Sell");
-			int firstSell = towerAccessData.GetAccessPropValue<int>(itemID, "FSell");
+			int perLevelSell = towerAccessData.GetAccessPropValue<int>(itemID, "FSell");
             // Refund is Sell plus FSell times the current level. With Sell 50, FSell 10 and level
             // 2, the player gets 70.
-            sellCast += firstSell * curLevel;
+            sellCast += perLevelSell * curLevel;
 			//删除该塔
-			GameObject[] towerArray = GameObject.FindGameObjectsWithTag("TOWER");
-			foreach(GameObject item in towerArray)
+			foreach(GameObject item in GameObject.FindGameObjectsWithTag("TOWER"))
 			{
 				// The saveID is read before RemoveTowerByIndex runs below, because after removal
 				// the same index may point to another tower or go out of range.
@@ -606,8 +602,7 @@ public class AssembleUI : MonoBehaviour
 
 		if(index >= 0 && index < Global.currentTowerList.Count)
 		{
-			int openID = Global.currentTowerList[index].itemID;
-			SetTowerPreview(openID);
+			SetTowerPreview(Global.currentTowerList[index].itemID);
 		}	
 		ResetAssembleUI();
 	}
@@ -629,24 +624,24 @@ public class AssembleUI : MonoBehaviour
 		{
 			int maxLevel = towerAccessData.GetAccessPropValue<int>(towerID, "LevelMax");
 			int curAttack = towerAccessData.GetAccessPropValue<int>(towerID, "Hurt");
-			int firstAttack = towerAccessData.GetAccessPropValue<int>(towerID, "FHurt");
+			int perLevelAttack = towerAccessData.GetAccessPropValue<int>(towerID, "FHurt");
 			// The next-level value is computed from the unscaled base before curAttack is
 			// overwritten with the current-level value. Swapping these two lines would add the
 			// per-level step twice.
-			int nextAttack = curAttack + (curLevel + 1) * firstAttack;
-			curAttack = curAttack + curLevel * firstAttack;
+			int nextAttack = curAttack + (curLevel + 1) * perLevelAttack;
+			curAttack = curAttack + curLevel * perLevelAttack;
 			int curHealth = towerAccessData.GetAccessPropValue<int>(towerID, "Health");
-			int firstHealth = towerAccessData.GetAccessPropValue<int>(towerID, "FHealth");
-			int nextHealth = curHealth + (curLevel + 1) * firstHealth;
-			curHealth = curHealth + curLevel * firstHealth;
+			int perLevelHealth = towerAccessData.GetAccessPropValue<int>(towerID, "FHealth");
+			int nextHealth = curHealth + (curLevel + 1) * perLevelHealth;
+			curHealth = curHealth + curLevel * perLevelHealth;
 			float curRange = towerAccessData.GetAccessPropValue<float>(towerID, "HurtRange");
-			float firstRange = towerAccessData.GetAccessPropValue<float>(towerID, "FHurtRange");
-			float nextRange = curRange + (curLevel + 1) * firstRange;
-			curRange = curRange + curLevel * firstRange;
+			float perLevelRange = towerAccessData.GetAccessPropValue<float>(towerID, "FHurtRange");
+			float nextRange = curRange + (curLevel + 1) * perLevelRange;
+			curRange = curRange + curLevel * perLevelRange;
 			int curCast = towerAccessData.GetAccessPropValue<int>(towerID, "BaseMoney");//具体应用时注意计算公式
-			int firstCast = towerAccessData.GetAccessPropValue<int>(towerID, "FBaseMoney");
-            int nextCast = curCast + (curLevel + 1) * firstCast;
-            curCast = curCast + curLevel * firstCast;
+			int perLevelCast = towerAccessData.GetAccessPropValue<int>(towerID, "FBaseMoney");
+            int nextCast = curCast + (curLevel + 1) * perLevelCast;
+            curCast = curCast + curLevel * perLevelCast;
 			int type = towerAccessData.GetAccessPropValue<int>(towerID, "Type");
 			string towerPropertyName = "TowerProperty" + type.ToString().PadLeft(2, '0');
 			if(towerProperty && towerProperty.GetComponent<UISprite>())
@@ -726,8 +721,8 @@ public class AssembleUI : MonoBehaviour
 			//重量
 			int totalWeight = 0;
 			int curWeight = equipAccessData.GetAccessPropValue<int>(itemID, "Weight");
-			int firstWeight = equipAccessData.GetAccessPropValue<int>(itemID, "FWeight");
-			totalWeight += curWeight + firstWeight * enchantlvl;
+			int perLevelWeight = equipAccessData.GetAccessPropValue<int>(itemID, "FWeight");
+			totalWeight += curWeight + perLevelWeight * enchantlvl;
 			if(equipWeight)
 			{
 				equipWeight.GetComponent<UILabel>().text = "重量:" + totalWeight.ToString();
@@ -735,8 +730,8 @@ public class AssembleUI : MonoBehaviour
 			//攻击
 			int totalAttack = 0;
 			int curAttack = equipAccessData.GetAccessPropValue<int>(itemID, "Hurt");
-			int firstAttack = equipAccessData.GetAccessPropValue<int>(itemID, "FHurt");
-			totalAttack += curAttack + firstAttack * enchantlvl;
+			int perLevelAttack = equipAccessData.GetAccessPropValue<int>(itemID, "FHurt");
+			totalAttack += curAttack + perLevelAttack * enchantlvl;
 			if(equipAttack)
 			{
 				equipAttack.GetComponent<UILabel>().text = "攻击:" + totalAttack.ToString();
@@ -746,8 +741,8 @@ public class AssembleUI : MonoBehaviour
 			//生命
 			int totalHealth = 0;
 			int curHealth = equipAccessData.GetAccessPropValue<int>(itemID, "Health");
-			int firstHealth = equipAccessData.GetAccessPropValue<int>(itemID, "FHealth");
-			totalHealth += curHealth + firstHealth * enchantlvl;
+			int perLevelHealth = equipAccessData.GetAccessPropValue<int>(itemID, "FHealth");
+			totalHealth += curHealth + perLevelHealth * enchantlvl;
 			if(equipHealth)
 			{
 				equipHealth.GetComponent<UILabel>().text = "生命:" + totalHealth.ToString();
