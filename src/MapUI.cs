@@ -94,8 +94,7 @@ public class MapUI : MonoBehaviour {
 		GlobalUI.self.ShowSnowCamera(false);
 		if (Application.loadedLevelName != "MapScene_Login")
 		{
-			AsyncOperation async = Application.LoadLevelAsync("MapScene_Login");
-			yield return async;
+			yield return Application.LoadLevelAsync("MapScene_Login");
 			isResetData = true;
 		}
 		GameObject mapGo = GameObject.Find("MapSceneNew");
@@ -148,8 +147,8 @@ public class MapUI : MonoBehaviour {
 		}
 		if (Global.unlockLevel%10 == 1)
 		{
-			int levelID = (Global.unlockLevel-1)/10+1;
-			GameObject clearSign = GameObject.Find("LeveStarPoint0"+levelID.ToString());
+			int chapterNumber = (Global.unlockLevel-1)/10+1;
+			GameObject clearSign = GameObject.Find("LeveStarPoint0"+chapterNumber.ToString());
 			if (clearSign && clearLevelSign)
 			{
 				clearLevelSign.transform.localPosition = clearSign.transform.localPosition+new Vector3(0.0f,0.0f,0.0f);
@@ -341,8 +340,7 @@ public class MapUI : MonoBehaviour {
 	            {
 	            	if (hit.collider.name == "MapLevel")
 					{
-						int id = hit.collider.gameObject.GetComponent<LevelItem>().GetLevelID();
-						SelectLevelAction(id,hit.collider.gameObject);
+						SelectLevelAction(hit.collider.gameObject.GetComponent<LevelItem>().GetLevelID(),hit.collider.gameObject);
 					}
 					Debuger.Log(hit.collider.name);
 	            }
@@ -431,8 +429,7 @@ public class MapUI : MonoBehaviour {
 		{
 			foreach (Transform child in sceneLevelRoot.transform)
 			{
-				string levelString = child.name.Substring(child.name.Length - 3);
-				int level = int.Parse(levelString)-1;
+				int level = int.Parse(child.name.Substring(child.name.Length - 3))-1;
 				if (sceneLevelRoot && prefabFreeLevel)
 				{
 					if (level == Global.unlockLevel-2)
@@ -583,18 +580,17 @@ public class MapUI : MonoBehaviour {
 	{
 		levelStarRoot.SetActive(true);
 		levelStarRoot.transform.localPosition = new Vector3(0,0,0);
-		Camera reunitionCamera = NGUITools.FindCameraForLayer(gameObject.layer);
+		Camera uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
 		for (int i = 0; i < 10; i++)
 		{
-			int correctIndex = currentPage*10+i;
-			if (correctIndex < levelSignList.Count && i < levelStarList.Count && reunitionCamera)
+			int levelIndex = currentPage*10+i;
+			if (levelIndex < levelSignList.Count && i < levelStarList.Count && uiCamera)
 			{
-				Vector3 v = Camera.main.WorldToScreenPoint(levelSignList[currentPage*10+i].position+new Vector3(0.0f,1.0f,0.0f));
-				Vector3 p = reunitionCamera.ScreenToWorldPoint(v);
-				levelStarList[i].transform.position = new Vector3(p.x, p.y, 1.0f);
-				if (correctIndex < Global.levelStarData.Count)
+				Vector3 uiPos = uiCamera.ScreenToWorldPoint(Camera.main.WorldToScreenPoint(levelSignList[currentPage*10+i].position+new Vector3(0.0f,1.0f,0.0f)));
+				levelStarList[i].transform.position = new Vector3(uiPos.x, uiPos.y, 1.0f);
+				if (levelIndex < Global.levelStarData.Count)
 				{
-					levelStarList[i].GetComponent<LevelStar>().SetStarLevel(Global.levelStarData[correctIndex]);
+					levelStarList[i].GetComponent<LevelStar>().SetStarLevel(Global.levelStarData[levelIndex]);
 				}
 				else
 				{
