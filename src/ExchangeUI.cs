@@ -251,8 +251,7 @@ public class ExchangeUI : MonoBehaviour {
 		// Entries from the previous tab are destroyed before rebuilding, so switching tabs never
 		// stacks entries.
 		for(int i = 0; i < exchangeItemList.Count; i++) {
-			GameObject itemObj = exchangeItemList[i];
-			NGUITools.Destroy(itemObj);
+			NGUITools.Destroy(exchangeItemList[i]);
 		}
 		exchangeItemList.Clear();
 		
@@ -285,11 +284,11 @@ public class ExchangeUI : MonoBehaviour {
 					}
 					int cost = exchangeAccessData.GetAccessPropValue<int>(exchangeID, "Buy");
 					
-					int val = exchangeAccessData.GetAccessPropValue<int>(exchangeID, "Count");
+					int itemAmount = exchangeAccessData.GetAccessPropValue<int>(exchangeID, "Count");
 					string itemCount = string.Empty;
 					// A count of 1 shows no multiplier.
-					if(val > 1) {
-						itemCount = "X" + val.ToString();
+					if(itemAmount > 1) {
+						itemCount = "X" + itemAmount.ToString();
 					}
 					GameObject itemObj = NGUITools.AddChild(exchangeListRoot, prefabExchangeItem);
 					itemObj.GetComponent<ExchangeItem>().SetInfo(this.gameObject, exchangeID, res, itemName, itemCount, qualityName, info1, info2, cost.ToString());
@@ -421,13 +420,13 @@ public class ExchangeUI : MonoBehaviour {
 		// Range is exclusive at the top, so 0..total-1 falls in exactly one weight band. Example
 		// with weights 5,3: 0-4 gives row 0 and 5-7 gives row 1.
 		int randomValue = Random.Range(0, totalRandomValue);
-		int randomIndex = 0;
+		int drawnExchangeID = 0;
 		int randomValueBegin = 0;
 		for(int i = 0; i < randomValueList.Count; i++) {
 			if(randomValueBegin <= randomValue && randomValue < (randomValueBegin + randomValueList[i])) {
-				// If no band matches, for example when every weight is 0, randomIndex stays 0, no
-				// row has that ID, and the table reads use ID 0.
-				randomIndex = EXCHANGE_BEGIN_ID + i;
+				// If no band matches, for example when every weight is 0, drawnExchangeID stays 0,
+				// no row has that ID, and the table reads use ID 0.
+				drawnExchangeID = EXCHANGE_BEGIN_ID + i;
 				break;
 			}
 			randomValueBegin += randomValueList[i];
@@ -435,10 +434,10 @@ public class ExchangeUI : MonoBehaviour {
 		
 		string itemName = string.Empty;
 		if(exchangeAccessData != null) {
-			int type = exchangeAccessData.GetAccessPropValue<int>(randomIndex, "Type");
-			int itemID = exchangeAccessData.GetAccessPropValue<int>(randomIndex, "ItemID");
-			int count = exchangeAccessData.GetAccessPropValue<int>(randomIndex, "Count");
-			itemName = exchangeAccessData.GetAccessPropValue<string>(randomIndex, "Name");
+			int type = exchangeAccessData.GetAccessPropValue<int>(drawnExchangeID, "Type");
+			int itemID = exchangeAccessData.GetAccessPropValue<int>(drawnExchangeID, "ItemID");
+			int count = exchangeAccessData.GetAccessPropValue<int>(drawnExchangeID, "Count");
+			itemName = exchangeAccessData.GetAccessPropValue<string>(drawnExchangeID, "Name");
 			itemName = itemName + "X" + count.ToString();
 			
 			switch(type) {
@@ -553,9 +552,7 @@ public class ExchangeUI : MonoBehaviour {
 			break;
 		}
 		
-		int rewardGold = Random.Range(1, range);
-		
-		return rewardGold;
+		return Random.Range(1, range);
 	}
 	
 	/// <summary>
@@ -587,9 +584,7 @@ public class ExchangeUI : MonoBehaviour {
 			break;
 		}
 		
-		int rewardDiamond = Random.Range(1, range);
-		
-		return rewardDiamond;		
+		return Random.Range(1, range);
 	}
 	
 	/// <summary>
