@@ -29,15 +29,15 @@ public class AchievementUI : MonoBehaviour
 	private System.Collections.Generic.List<GameObject> achievementItemList = new System.Collections.Generic.List<GameObject>();
 	
 	//levelup list
-	private System.Collections.Generic.List<int> typeList01 = new System.Collections.Generic.List<int>();
+	private System.Collections.Generic.List<int> levelUpList = new System.Collections.Generic.List<int>();
 	//fight list
-	private System.Collections.Generic.List<int> typeList02 = new System.Collections.Generic.List<int>();
+	private System.Collections.Generic.List<int> fightList = new System.Collections.Generic.List<int>();
 	//enhance list
-	private System.Collections.Generic.List<int> typeList03 = new System.Collections.Generic.List<int>();
+	private System.Collections.Generic.List<int> enhanceList = new System.Collections.Generic.List<int>();
 	//recharge list
-	private System.Collections.Generic.List<int> typeList04 = new System.Collections.Generic.List<int>();
+	private System.Collections.Generic.List<int> rechargeList = new System.Collections.Generic.List<int>();
 	//other list
-	private System.Collections.Generic.List<int> typeList05 = new System.Collections.Generic.List<int>();
+	private System.Collections.Generic.List<int> otherList = new System.Collections.Generic.List<int>();
 	
 	int achievementCountMax = 99;
 	
@@ -117,11 +117,11 @@ public class AchievementUI : MonoBehaviour
 	//split achievement info
 	void SplitAchievementList()
 	{
-		typeList01.Clear();
-		typeList02.Clear();
-		typeList03.Clear();
-		typeList04.Clear();
-		typeList05.Clear();
+		levelUpList.Clear();
+		fightList.Clear();
+		enhanceList.Clear();
+		rechargeList.Clear();
+		otherList.Clear();
 		
 		if(achievementAccessData != null)
 		{
@@ -138,23 +138,23 @@ public class AchievementUI : MonoBehaviour
 				achievementTpe = achievementAccessData.GetAccessPropValue<int>(achievementID, "Type");
 				if(achievementTpe == 1)
 				{
-					typeList01.Add(achievementID);
+					levelUpList.Add(achievementID);
 				}
 				if(achievementTpe == 2)
 				{
-					typeList02.Add(achievementID);
+					fightList.Add(achievementID);
 				}
 				if(achievementTpe == 3)
 				{
-					typeList03.Add(achievementID);
+					enhanceList.Add(achievementID);
 				}
 				if(achievementTpe == 4)
 				{
-					typeList04.Add(achievementID);
+					rechargeList.Add(achievementID);
 				}
 				if(achievementTpe == 5)
 				{
-					typeList05.Add(achievementID);
+					otherList.Add(achievementID);
 				}
 			}
 		}
@@ -168,28 +168,28 @@ public class AchievementUI : MonoBehaviour
 			pageRootList[i].SetActive(false);
 		}
 		
-		int ageIndex = (int)achievementType;
-		if(ageIndex < pageRootList.Count)
+		int pageIndex = (int)achievementType;
+		if(pageIndex < pageRootList.Count)
 		{
-			pageRootList[ageIndex].SetActive(true);
+			pageRootList[pageIndex].SetActive(true);
 		}
 		
 		switch(achievementType)
 		{
 		case ACHIEVEMENT_TYPE.ACHIEVEMENT_LEVELUP:
-			SetAchievementList(typeList01);
+			SetAchievementList(levelUpList);
 			break;
 		case ACHIEVEMENT_TYPE.ACHIEVEMENT_FIGHT:
-			SetAchievementList(typeList02);
+			SetAchievementList(fightList);
 			break;
 		case ACHIEVEMENT_TYPE.ACHIEVEMENT_ENHANCE:
-			SetAchievementList(typeList03);
+			SetAchievementList(enhanceList);
 			break;
 		case ACHIEVEMENT_TYPE.ACHIEVEMENT_RECHARGE:
-			SetAchievementList(typeList04);
+			SetAchievementList(rechargeList);
 			break;
 		case ACHIEVEMENT_TYPE.ACHIEVEMENT_OTHER:
-			SetAchievementList(typeList05);
+			SetAchievementList(otherList);
 			break;
 		}
 		
@@ -229,9 +229,9 @@ public class AchievementUI : MonoBehaviour
 	void SetAchievementList(System.Collections.Generic.List<int> achievementList)
 	{
 		//clear achievement reward list
-		foreach(GameObject oo in achievementItemList)
+		foreach(GameObject achievementItem in achievementItemList)
 		{
-			NGUITools.Destroy(oo);
+			NGUITools.Destroy(achievementItem);
 		}
 		achievementItemList.Clear();
 		
@@ -249,7 +249,7 @@ public class AchievementUI : MonoBehaviour
 				if(prefabAchievementReward && achievementRewardRoot)
 				{
 					string iconName = achievementAccessData.GetAccessPropValue<string>(achievementID, "Res");
-					string iconSourceName = achievementAccessData.GetAccessPropValue<string>(achievementID, "Res02");
+					string nameSpriteName = achievementAccessData.GetAccessPropValue<string>(achievementID, "Res02");
 					string achievementName = achievementAccessData.GetAccessPropValue<string>(achievementID, "Name");
 					string achievementInfo = achievementAccessData.GetAccessPropValue<string>(achievementID, "Info");
 					int rewardType = achievementAccessData.GetAccessPropValue<int>(achievementID, "RewardType");
@@ -262,7 +262,7 @@ public class AchievementUI : MonoBehaviour
 					//set position
 			    	go.transform.localPosition = new Vector3(-225 + (i%3)*225, 55 -(i/3)*155, 0f);
 				
-					go.GetComponent<AchievementItem>().SetItemInfo(gameObject, achievementID, isRecieved, rewardCount, progress, "AchievementRewarIcon0" + rewardType, iconName, iconSourceName, achievementName, achievementInfo);
+					go.GetComponent<AchievementItem>().SetItemInfo(gameObject, achievementID, isRecieved, rewardCount, progress, "AchievementRewarIcon0" + rewardType, iconName, nameSpriteName, achievementName, achievementInfo);
 					
 					if(go.GetComponent<UIDragScrollView>())
 					{

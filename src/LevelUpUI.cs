@@ -54,9 +54,9 @@ public class LevelUpUI : MonoBehaviour {
 		Global.currentGold += gold;
 		Global.currentDiamond += diamond;
 		AchievementTips.self.AchievementComplete(AchievementTips.COMPLETE_TYPE.COMPLETET_GOLD);
-		GameObject Obj = GameObject.Find("GlobalData");
-		if (Obj && Obj.GetComponent<Global>()) {
-			Obj.GetComponent<Global>().SaveData();
+		GameObject globalData = GameObject.Find("GlobalData");
+		if (globalData && globalData.GetComponent<Global>()) {
+			globalData.GetComponent<Global>().SaveData();
 		}
 		ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_RECIEVE, "金币X" + gold.ToString(), "钻石X" + diamond.ToString());
 		SetLevelUpReward();

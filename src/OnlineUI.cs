@@ -25,9 +25,9 @@ public class OnlineUI : MonoBehaviour {
 			Global.onlineReceiveList.Add(false);
 			Global.onlineReceiveList.Add(false);
 			Global.onlineLapsedTime = 0f;     	   		 
-			GameObject Obj = GameObject.Find ("GlobalData");
-			if (Obj && Obj.GetComponent<Global> ())
-				Obj.GetComponent<Global> ().SaveData ();	
+			GameObject globalData = GameObject.Find ("GlobalData");
+			if (globalData && globalData.GetComponent<Global> ())
+				globalData.GetComponent<Global> ().SaveData ();	
 		}
 		SetOnlineReward ();
 	}
@@ -107,9 +107,9 @@ public class OnlineUI : MonoBehaviour {
 		if (Global.onlineReceiveList.Count > 0 && (Global.onlineLapsedTime + Time.realtimeSinceStartup) > 300) {
 			Global.currentGold += 1000;
 			Global.onlineReceiveList[0] = true;
-			GameObject Obj = GameObject.Find ("GlobalData");
-			if (Obj && Obj.GetComponent<Global> ())
-				Obj.GetComponent<Global> ().SaveData ();
+			GameObject globalData = GameObject.Find ("GlobalData");
+			if (globalData && globalData.GetComponent<Global> ())
+				globalData.GetComponent<Global> ().SaveData ();
 			AchievementTips.self.AchievementComplete(AchievementTips.COMPLETE_TYPE.COMPLETET_GOLD);
 			ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_RECIEVE, new string[]{"金币X1000"});
 			SetOnlineReward();
@@ -127,9 +127,9 @@ public class OnlineUI : MonoBehaviour {
 			Global.currentDiamond += 10;
 			Global.currentPoints += 100;
 			Global.onlineReceiveList[1] = true;
-			GameObject Obj = GameObject.Find ("GlobalData");
-			if (Obj && Obj.GetComponent<Global> ())
-				Obj.GetComponent<Global> ().SaveData ();
+			GameObject globalData = GameObject.Find ("GlobalData");
+			if (globalData && globalData.GetComponent<Global> ())
+				globalData.GetComponent<Global> ().SaveData ();
 			ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_RECIEVE, new string[]{"钻石X10", "积分X100"});
 			SetOnlineReward();
 		}
@@ -147,9 +147,9 @@ public class OnlineUI : MonoBehaviour {
 			Global.currentGold += 1000;
 			Global.currentPoints += 100;
 			Global.onlineReceiveList[2] = true;
-			GameObject Obj = GameObject.Find ("GlobalData");
-			if (Obj && Obj.GetComponent<Global> ())
-				Obj.GetComponent<Global> ().SaveData ();
+			GameObject globalData = GameObject.Find ("GlobalData");
+			if (globalData && globalData.GetComponent<Global> ())
+				globalData.GetComponent<Global> ().SaveData ();
 			AchievementTips.self.AchievementComplete(AchievementTips.COMPLETE_TYPE.COMPLETET_GOLD);
 			ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_RECIEVE, new string[]{"钻石X50", "金币X1000", "积分X100"});
 			SetOnlineReward();
