@@ -24,7 +24,7 @@ public class BagEquip : MonoBehaviour {
 	
 	Transform		thisTrans;
 
-	private float t = 0f;
+	private float blinkLapsedTime = 0f;
 	
 	void Start () {
 		thisTrans = transform;
@@ -55,18 +55,18 @@ public class BagEquip : MonoBehaviour {
             }
         }
 		
-		// Blink runs only while selectSprite[0] is enabled; t keeps its value while deselected, so
+		// Blink runs only while selectSprite[0] is enabled; blinkLapsedTime keeps its value while deselected, so
 		// the first toggle after reselecting can come early.
 		if (selectSprite.Length > 0)
         {
             if (selectSprite[0].enabled)
             {
-                t += Time.deltaTime;
+                blinkLapsedTime += Time.deltaTime;
                 // Every 0.5 s both TweenAlpha entries toggle together, so selectSpriteA needs at
                 // least two entries whenever selectSprite is non-empty.
-                if (t > 0.5)
+                if (blinkLapsedTime > 0.5)
                 {
-                    t = 0;
+                    blinkLapsedTime = 0;
                     selectSpriteA[0].Toggle();
                     selectSpriteA[1].Toggle();
                 }

@@ -27,8 +27,8 @@ public class Button : MonoBehaviour
 		}
 	}
 	
-	private float a = 0.5f;
-	private float wh;
+	private float pulseAlpha = 0.5f;
+	private float pulseHeight;
 	/// <summary>
 	/// Alpha falls from 0.5 at 0.8/s while height grows at 0.08/s. Both reset after 0.625 s, when
 	/// height reaches 0.05. Width is always 0.6 of height.
@@ -37,17 +37,17 @@ public class Button : MonoBehaviour
 	{
 		scaleGui.enabled = true;
 		
-		a -= Time.deltaTime * 0.8f;
-		wh += Time.deltaTime * 0.1f * 0.8f;
+		pulseAlpha -= Time.deltaTime * 0.8f;
+		pulseHeight += Time.deltaTime * 0.1f * 0.8f;
 		
-		if (a <= 0)
+		if (pulseAlpha <= 0)
 		{
-			a = 0.5f;
-			wh = 0;
+			pulseAlpha = 0.5f;
+			pulseHeight = 0;
 		}
-		scaleGui.color = new Color(1f, 1f, 1f, a);
+		scaleGui.color = new Color(1f, 1f, 1f, pulseAlpha);
 		
-		scaleGuiTans.localScale = new Vector3(wh * 0.6f, wh, 1);
+		scaleGuiTans.localScale = new Vector3(pulseHeight * 0.6f, pulseHeight, 1);
 	}
 	
 	void Update ()

@@ -28,10 +28,10 @@ public class ClearLevelSign : MonoBehaviour
 		
 		// Alternates between 0 and 1 every 0.1 s, so the sign hops 0.05 up and down five times a
 		// second.
-		int t = (int)(lapsedTime * 10) % 2;
+		int hop = (int)(lapsedTime * 10) % 2;
 		
 		if (moveObject)
-			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0, t * 0.05f, 0);
+			moveObject.transform.localPosition = moveLocalOrigin + new Vector3(0, hop * 0.05f, 0);
 		if (trackMove)
 		{
 			// The offset counts down and wraps to stay between 0 and 1. It scrolls one texture

@@ -25,7 +25,7 @@ public class EnhanceEffect : MonoBehaviour
 	/// Plays the result animation. On failure only the fail object is shown and the stat icon and
 	/// digits stay hidden; FinishCallback later reports back to the caller.
 	/// </summary>
-	public void SetEnhanceInfo(bool isSusse,int type,int value,GameObject callback)
+	public void SetEnhanceInfo(bool isSuccess,int type,int value,GameObject callback)
 	{
 		callbackObject = callback;
 		
@@ -33,7 +33,7 @@ public class EnhanceEffect : MonoBehaviour
 		// below still returns early.
 		if(enhanceSuss && enhanceFail)
 		{
-			if(isSusse)
+			if(isSuccess)
 			{
 				enhanceSuss.SetActive(true);
 			}
@@ -44,7 +44,7 @@ public class EnhanceEffect : MonoBehaviour
 			}
 		}
 		
-		if(!isSusse)
+		if(!isSuccess)
 		{
 			return;
 		}
@@ -64,8 +64,8 @@ public class EnhanceEffect : MonoBehaviour
 		{
 			if(i < valueList.Count && valueList[i].GetComponent<UISprite>())
 			{
-				string iconName = valStr.Substring(i,1);
-				valueList[i].GetComponent<UISprite>().spriteName = "EnhanceNum" + iconName;
+				string digit = valStr.Substring(i,1);
+				valueList[i].GetComponent<UISprite>().spriteName = "EnhanceNum" + digit;
 				valueList[i].SetActive(true);
 			}
 		}

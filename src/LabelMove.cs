@@ -20,9 +20,9 @@ public class LabelMove : MonoBehaviour
 	void Update () 
 	{
 		if(!Global.isRun) return;
-		Vector3 temp = transform.position;
-		temp += direct * Time.deltaTime;
-		transform.position = temp;
+		Vector3 position = transform.position;
+		position += direct * Time.deltaTime;
+		transform.position = position;
 
 		moveLapsedTime += Time.deltaTime;
 		if(moveLapsedTime >= duration)

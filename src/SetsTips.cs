@@ -23,9 +23,9 @@ public class SetsTips : MonoBehaviour {
 		FAccess_Data roleItemAccess = null;
 		if (FAccess_Loader.Handle().GetAccessData("Item", ref roleItemAccess) && roleItemAccess != null)
 		{
-			string Res = roleItemAccess.GetAccessPropValue<string>(itemID, "Res");
+			string itemRes = roleItemAccess.GetAccessPropValue<string>(itemID, "Res");
 			if (equipIcon) {
-				equipIcon.spriteName = Res;
+				equipIcon.spriteName = itemRes;
 			}
 			int itemQuality = roleItemAccess.GetAccessPropValue<int>(itemID, "Quality");
 			if (quality) {

@@ -12,13 +12,13 @@ public class UseEquip : MonoBehaviour {
 	
 	private GameObject viewRootPage;
 	private int useIndex;
-	private float t = 0f;
+	private float blinkLapsedTime = 0f;
 	
 	void Update() {
 		if (selectSprite && selectSprite.enabled && selectSpriteA) {
-			t += Time.deltaTime;
-			if (t > 0.5f) {
-				t = 0;
+			blinkLapsedTime += Time.deltaTime;
+			if (blinkLapsedTime > 0.5f) {
+				blinkLapsedTime = 0;
 				selectSpriteA.Toggle();
 			}
 		}
