@@ -124,7 +124,7 @@ public class LoadUI : MonoBehaviour
 		Global.getExpCount = 0;
 		Global.getGoldCount = 0;
 		Global.isStillTime = false;
-		Sound.self.PlaySoundByIndex(1, true);
+		Sound.self.PlaySoundByIndex((int)Sound.SOUND_MUSIC.SOUNDM_GAME, true);
 		// 重置强化塔信息
 		Global.ResetTowerList();
 		Global.isLoadLevel = false;
