@@ -61,10 +61,10 @@ public class DataManager : MonoBehaviour
 
 		if (GUI.Button(new Rect(20, 220, 200, 50), "Find Data"))
 		{
-			List<RoleInfo> temp = gamePlayerData.GetPlayerRoleList();
-			if (temp != null)
+			List<RoleInfo> roleList = gamePlayerData.GetPlayerRoleList();
+			if (roleList != null)
 			{
-				LabelInfo = "PlayerRoleList is :" + temp.Count;
+				LabelInfo = "PlayerRoleList is :" + roleList.Count;
 			}
 			else
 			{
@@ -88,15 +88,15 @@ public class DataManager : MonoBehaviour
 		String XmlizedString = SerializeObject(gamePlayerData);
 
 		StreamWriter sw;
-		FileInfo t = new FileInfo(Application.persistentDataPath + "\\saveData.xml");
-		if (!t.Exists)
+		FileInfo saveFile = new FileInfo(Application.persistentDataPath + "\\saveData.xml");
+		if (!saveFile.Exists)
 		{
-			sw = t.CreateText();
+			sw = saveFile.CreateText();
 		}
 		else
 		{
-			t.Delete();
-			sw = t.CreateText();
+			saveFile.Delete();
+			sw = saveFile.CreateText();
 		}
 
 		sw.Write(XmlizedString);
@@ -122,11 +122,11 @@ public class DataManager : MonoBehaviour
 
 	private void ParsingSaveData(out PlayerData data, String fileName)
 	{
-		StreamReader r = File.OpenText(fileName);
-		string _info = r.ReadToEnd();
-		r.Close();
+		StreamReader reader = File.OpenText(fileName);
+		string xml = reader.ReadToEnd();
+		reader.Close();
 
-		data = (PlayerData)DeserializeObject(_info);
+		data = (PlayerData)DeserializeObject(xml);
 	}
 
 	// ---------------------------------下面两个方法用于xml文档和string互换，使用UTF8编码格式-------------------------
@@ -158,8 +158,7 @@ public class DataManager : MonoBehaviour
 		{
 			Debug.Log("file is bad,you must delete file and create new empty save file!");
 			
-			PlayerData temp = new PlayerData();
-			return temp;
+			return new PlayerData();
 		}
 	}
 
@@ -167,15 +166,13 @@ public class DataManager : MonoBehaviour
 	private string UTF8ByteArrayToString(byte[] characters)
 	{
 		System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-		string constructedString = encoding.GetString(characters);
-		return (constructedString);
+		return encoding.GetString(characters);
 	}
 
 	//字符串转换byte[]自己函数
 	private byte[] StringToUTF8ByteArray(string pXmlString)
 	{
 		System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-		byte[] byteArray = encoding.GetBytes(pXmlString);
-		return byteArray;
+		return encoding.GetBytes(pXmlString);
 	}
 }
