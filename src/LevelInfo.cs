@@ -92,8 +92,7 @@ public class LevelInfo : MonoBehaviour
 			}
 			if(fightValueLabel)
 			{
-				int recommendValue = missionAccessData.GetAccessPropValue<int>(keyID, "RecommendValue");
-				fightValueLabel.text = recommendValue.ToString();
+				fightValueLabel.text = missionAccessData.GetAccessPropValue<int>(keyID, "RecommendValue").ToString();
 			}
 			string missionInfo = missionAccessData.GetAccessPropValue<string>(keyID, "Mission01");
 			if(levelMission01)
@@ -119,18 +118,18 @@ public class LevelInfo : MonoBehaviour
 			int index = 0;
 			for(int i = 0; i < 3; i++)
 			{
-				string tempRes = missionAccessData.GetAccessPropValue<string>(keyID, "RewardRes0" + (1 + i).ToString());
-				if(tempRes != "null" && index < levelRewardList.Count)
+				string rewardRes = missionAccessData.GetAccessPropValue<string>(keyID, "RewardRes0" + (1 + i).ToString());
+				if(rewardRes != "null" && index < levelRewardList.Count)
 				{
 					levelRewardList[index].SetActive(true);
 					if(index < levelRewardItemList.Count)
 					{
-						levelRewardItemList[index].spriteName = tempRes;
+						levelRewardItemList[index].spriteName = rewardRes;
 					}
-					int tempReward = missionAccessData.GetAccessPropValue<int>(keyID, "RewardCount0" + (1 + i).ToString());
+					int rewardCount = missionAccessData.GetAccessPropValue<int>(keyID, "RewardCount0" + (1 + i).ToString());
 					if(index < levelRewardCountList.Count)
 					{
-						levelRewardCountList[index].text = tempReward.ToString();
+						levelRewardCountList[index].text = rewardCount.ToString();
 					}
 					index++;
 				}
@@ -193,9 +192,9 @@ public class LevelInfo : MonoBehaviour
 			for(int i = 0; i < showItemArry.Length; i++)
 			{
 				int shopPropID = showItemArry[i];
-				int tempType = shopAccessData.GetAccessPropValue<int>(shopPropID, "Type");
+				int propType = shopAccessData.GetAccessPropValue<int>(shopPropID, "Type");
 				int hasCount = 0;
-				switch(tempType)
+				switch(propType)
 				{
 					case 1:
 					hasCount = Global.currentLife;
@@ -217,30 +216,30 @@ public class LevelInfo : MonoBehaviour
 					if(Global.isDoubleExp || hasCount > 0) continue;
 					break;
 				}
-				int tempBuy = shopAccessData.GetAccessPropValue<int>(shopPropID, "Buy");
-				int tempCount = shopAccessData.GetAccessPropValue<int>(shopPropID, "Count");
-				string tempRes = shopAccessData.GetAccessPropValue<string>(shopPropID, "Res");
-				string tempName = shopAccessData.GetAccessPropValue<string>(shopPropID, "Name");
-				int tempQuality = shopAccessData.GetAccessPropValue<int>(shopPropID, "Quality");
+				int price = shopAccessData.GetAccessPropValue<int>(shopPropID, "Buy");
+				int count = shopAccessData.GetAccessPropValue<int>(shopPropID, "Count");
+				string iconRes = shopAccessData.GetAccessPropValue<string>(shopPropID, "Res");
+				string propName = shopAccessData.GetAccessPropValue<string>(shopPropID, "Name");
+				int quality = shopAccessData.GetAccessPropValue<int>(shopPropID, "Quality");
 
-				string tempQualityRes = "Quality" + tempQuality.ToString().PadLeft(2, '0');
-				string tempQualityColor = "[ffffff]";
-				switch(tempQuality)
+				string qualityRes = "Quality" + quality.ToString().PadLeft(2, '0');
+				string qualityColor = "[ffffff]";
+				switch(quality)
 				{
 					case 1:
-					tempQualityColor = "[ffffff]";
+					qualityColor = "[ffffff]";
 					break;
 					case 2:
-					tempQualityColor = "[00ff00]";
+					qualityColor = "[00ff00]";
 					break;
 					case 3:
-					tempQualityColor = "[2a65fb]";
+					qualityColor = "[2a65fb]";
 					break;
 					case 4:
-					tempQualityColor = "[8000ff]";
+					qualityColor = "[8000ff]";
 					break;
 					case 5:
-					tempQualityColor = "[ef7a1d]";
+					qualityColor = "[ef7a1d]";
 					break;
 				}
 
@@ -248,8 +247,8 @@ public class LevelInfo : MonoBehaviour
 				{
 					GameObject go = NGUITools.AddChild(recommendItemRoot, prefabRecommendItem);
 					{
-						go.GetComponent<RecommendProp>().SetInfo(gameObject, shopPropID, tempRes,
-							tempQualityRes, tempCount, tempName, tempBuy, hasCount, tempQualityColor);
+						go.GetComponent<RecommendProp>().SetInfo(gameObject, shopPropID, iconRes,
+							qualityRes, count, propName, price, hasCount, qualityColor);
 						go.transform.localPosition = new Vector3(0.0f, 130.0f - index * 70.0f, 0.0f);
 						showRecommendItemList.Add(go);
 						index++;
@@ -263,32 +262,32 @@ public class LevelInfo : MonoBehaviour
 	{
 		if(shopAccessData != null)
 		{
-			int tempGold = shopAccessData.GetAccessPropValue<int>(shopID, "Buy");
-			if(Global.currentDiamond < tempGold)
+			int price = shopAccessData.GetAccessPropValue<int>(shopID, "Buy");
+			if(Global.currentDiamond < price)
 			{
-				ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_DIAMONDSUPPLE, tempGold - Global.currentDiamond);
+				ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_DIAMONDSUPPLE, price - Global.currentDiamond);
 				return;
 			}
-			Global.currentDiamond -= tempGold;
-			int tempType = shopAccessData.GetAccessPropValue<int>(shopID, "Type");
-			int tempCount = shopAccessData.GetAccessPropValue<int>(shopID, "Count");
+			Global.currentDiamond -= price;
+			int propType = shopAccessData.GetAccessPropValue<int>(shopID, "Type");
+			int count = shopAccessData.GetAccessPropValue<int>(shopID, "Count");
 			string tip = string.Empty;
-			switch(tempType)
+			switch(propType)
 			{
 				case 1:
-				Global.currentLife += tempCount;
+				Global.currentLife += count;
 				tip = "生命X";
 				break;
 				case 4:
-				Global.currentBomb += tempCount;
+				Global.currentBomb += count;
 				tip = "紧急支援X";
 				break;
 				case 5:
-				Global.currentBullet += tempCount;
+				Global.currentBullet += count;
 				tip = "主炮弹X";
 				break;
 				case 6:
-				Global.currentIdentify += tempCount;
+				Global.currentIdentify += count;
 				tip = "鉴定装置X";
 				break;
 				case 15:
@@ -296,14 +295,14 @@ public class LevelInfo : MonoBehaviour
 				tip = "经验卡X";
 				break;
 			}
-			tip += tempCount.ToString();
-			ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_USEDIAMOND, new string[]{tempGold.ToString(), tip});
+			tip += count.ToString();
+			ToastTips.self.ShowToast(ToastTips.TOAST_TYPE.TOASTT_USEDIAMOND, new string[]{price.ToString(), tip});
 			// 更新任务统计数据
-			Global.AddSpendDiamond(tempGold);
-			GameObject go = GameObject.Find("GlobalData");
-			if(go && go.GetComponent<Global>()) 
+			Global.AddSpendDiamond(price);
+			GameObject globalObj = GameObject.Find("GlobalData");
+			if(globalObj && globalObj.GetComponent<Global>()) 
 			{
-				go.GetComponent<Global>().SaveData();
+				globalObj.GetComponent<Global>().SaveData();
 			}
 			GlobalUI.self.RefrushMapUI();
 			RefrushRecommendItemList();
