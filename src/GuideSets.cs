@@ -13,7 +13,7 @@ public class GuideSets : MonoBehaviour
     /// Reach used by the step triggers. Each step's "Range" value overwrites it. The same number is
     /// read as screen pixels by ClickRect and as world units by MoveTarget.
     /// </summary>
-    private float judeRange = 80;
+    private float triggerRange = 80;
     private float moveSpeed = 200;
     private int triggerType;
 
@@ -192,13 +192,13 @@ public class GuideSets : MonoBehaviour
         GuideLogic();
 	}
 
-    void test(Vector3 pos)
+    void StepIfNearGuidePoint(Vector3 pos)
     {
-        Vector3 tempPos = new Vector3(
+        Vector3 centredPos = new Vector3(
             pos.x - Screen.width * 0.5f,
             pos.y - Screen.height * 0.5f,
             0.0f);
-        if (Vector3.Distance(tempPos, guidePoint.transform.localPosition) < judeRange)
+        if (Vector3.Distance(centredPos, guidePoint.transform.localPosition) < triggerRange)
         {
             GuideStepAdd();
         }
@@ -413,10 +413,10 @@ public class GuideSets : MonoBehaviour
             Global.isRun = true;
 
             // 存储数据
-            GameObject obj = GameObject.Find("GlobalData");
-            if (obj && obj.GetComponent<Global>())
+            GameObject globalObj = GameObject.Find("GlobalData");
+            if (globalObj && globalObj.GetComponent<Global>())
             {
-                obj.GetComponent<Global>().SaveData();
+                globalObj.GetComponent<Global>().SaveData();
             }
         }
     }
@@ -552,16 +552,16 @@ public class GuideSets : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            Vector3 tempPos = new Vector3(
+            Vector3 centredPos = new Vector3(
                 Input.mousePosition.x - Screen.width * 0.5f,
                 Input.mousePosition.y - Screen.height * 0.5f,
                 0.0f);
-            Vector3 touchPos = new Vector3(tempPos.x/Screen.width, tempPos.y/Screen.height, 0);
+            Vector3 touchPos = new Vector3(centredPos.x/Screen.width, centredPos.y/Screen.height, 0);
             Vector3 pointPos = new Vector3(
                 guidePoint.transform.localPosition.x/800.0f,
                 guidePoint.transform.localPosition.y/480.0f,
                 0.0f);
-            if (Vector3.Distance(touchPos, pointPos) < judeRange/800.0f)
+            if (Vector3.Distance(touchPos, pointPos) < triggerRange/800.0f)
             {
                 return true;
             }
@@ -581,15 +581,15 @@ public class GuideSets : MonoBehaviour
     }
 
     /// <summary>
-    /// The player has to come within judeRange world units of the marker placed at (targetX, 0,
+    /// The player has to come within triggerRange world units of the marker placed at (targetX, 0,
     /// targetZ).
     /// </summary>
     bool MoveTarget()
     {
         if (guideTarget && GameObject.FindGameObjectWithTag("CURPLAYER"))
         {
-            Vector3 player = GameObject.FindGameObjectWithTag("CURPLAYER").transform.position;
-            if (Vector3.Distance(player, guideTarget.transform.position) < judeRange)
+            Vector3 playerPos = GameObject.FindGameObjectWithTag("CURPLAYER").transform.position;
+            if (Vector3.Distance(playerPos, guideTarget.transform.position) < triggerRange)
             {
                 return true;
             }
@@ -680,7 +680,7 @@ public class GuideSets : MonoBehaviour
         if (guideProperty != null)
         {
             guideType = guideProperty.GetAccessPropValue<int>(currentStep, "Type");
-            judeRange = guideProperty.GetAccessPropValue<float>(currentStep, "Range");
+            triggerRange = guideProperty.GetAccessPropValue<float>(currentStep, "Range");
             triggerType = guideProperty.GetAccessPropValue<int>(currentStep, "TriggerType");
             string guideInfo = guideProperty.GetAccessPropValue<string>(currentStep, "GuideInfo");
             string res = guideProperty.GetAccessPropValue<string>(currentStep, "Res");
