@@ -53,8 +53,8 @@ public partial class Utility_Serialize
         // startOffset moves forward by each write's size, so every field lands right after the one
         // before it.
         int startOffset = startIndex;
-        List<StringHashMapST<F_TYPE_BASE>> temp_map = new List<StringHashMapST<F_TYPE_BASE>>();
-        prop.GetDataValueList(ref temp_map);
+        List<StringHashMapST<F_TYPE_BASE>> entries = new List<StringHashMapST<F_TYPE_BASE>>();
+        prop.GetDataValueList(ref entries);
 
         int finalSize = 0;
         int res = 0;
@@ -69,7 +69,7 @@ public partial class Utility_Serialize
         startOffset += res;
         // The count covers only the entries of the five types with a branch below. An entry of any
         // other type writes no bytes, so it is left out of the count as well.
-        int value_map_count = temp_map.FindAll(uni => uni.data.data_type >= EF_SYS_TYPES.EF_TYPE_INT && uni.data.data_type <= EF_SYS_TYPES.EF_TYPE_STRING).Count;
+        int value_map_count = entries.FindAll(entry => entry.data.data_type >= EF_SYS_TYPES.EF_TYPE_INT && entry.data.data_type <= EF_SYS_TYPES.EF_TYPE_STRING).Count;
         res = Utility_Serialize.Serialize(ref value_map_count, ref buffer, startOffset);
         if (res == -1)
         {
@@ -79,12 +79,12 @@ public partial class Utility_Serialize
         startOffset += res;
         // Each branch writes a header and then a value of the same type. The reader picks the
         // value width from the header's tag, so these must stay paired.
-        foreach (StringHashMapST<F_TYPE_BASE> uni in temp_map)
+        foreach (StringHashMapST<F_TYPE_BASE> entry in entries)
         {
-            if (uni.data.data_type == EF_SYS_TYPES.EF_TYPE_INT)
+            if (entry.data.data_type == EF_SYS_TYPES.EF_TYPE_INT)
             {
-                F_TYPE_T<int> data = (F_TYPE_T<int>)uni.data;
-                res = Utility_Serialize.Serialize(uni.key, data.data_type, ref buffer, startOffset);
+                F_TYPE_T<int> data = (F_TYPE_T<int>)entry.data;
+                res = Utility_Serialize.Serialize(entry.key, data.data_type, ref buffer, startOffset);
                 if (res == -1)
                 {
                     return -1;
@@ -99,10 +99,10 @@ public partial class Utility_Serialize
                 finalSize += res;
                 startOffset += res;
             }
-            else if (uni.data.data_type == EF_SYS_TYPES.EF_TYPE_LONG)
+            else if (entry.data.data_type == EF_SYS_TYPES.EF_TYPE_LONG)
             {
-                F_TYPE_T<long> data = (F_TYPE_T<long>)uni.data;
-                res = Utility_Serialize.Serialize(uni.key, data.data_type, ref buffer, startOffset);
+                F_TYPE_T<long> data = (F_TYPE_T<long>)entry.data;
+                res = Utility_Serialize.Serialize(entry.key, data.data_type, ref buffer, startOffset);
                 if (res == -1)
                 {
                     return -1;
@@ -117,10 +117,10 @@ public partial class Utility_Serialize
                 finalSize += res;
                 startOffset += res;
             }
-            else if (uni.data.data_type == EF_SYS_TYPES.EF_TYPE_FLOAT)
+            else if (entry.data.data_type == EF_SYS_TYPES.EF_TYPE_FLOAT)
             {
-                F_TYPE_T<float> data = (F_TYPE_T<float>)uni.data;
-                res = Utility_Serialize.Serialize(uni.key, data.data_type, ref buffer, startOffset);
+                F_TYPE_T<float> data = (F_TYPE_T<float>)entry.data;
+                res = Utility_Serialize.Serialize(entry.key, data.data_type, ref buffer, startOffset);
                 if (res == -1)
                 {
                     return -1;
@@ -135,10 +135,10 @@ public partial class Utility_Serialize
                 finalSize += res;
                 startOffset += res;
             }
-            else if (uni.data.data_type == EF_SYS_TYPES.EF_TYPE_DOUBLE)
+            else if (entry.data.data_type == EF_SYS_TYPES.EF_TYPE_DOUBLE)
             {
-                F_TYPE_T<double> data = (F_TYPE_T<double>)uni.data;
-                res = Utility_Serialize.Serialize(uni.key, data.data_type, ref buffer, startOffset);
+                F_TYPE_T<double> data = (F_TYPE_T<double>)entry.data;
+                res = Utility_Serialize.Serialize(entry.key, data.data_type, ref buffer, startOffset);
                 if (res == -1)
                 {
                     return -1;
@@ -153,10 +153,10 @@ public partial class Utility_Serialize
                 finalSize += res;
                 startOffset += res;
             }
-            else if (uni.data.data_type == EF_SYS_TYPES.EF_TYPE_STRING)
+            else if (entry.data.data_type == EF_SYS_TYPES.EF_TYPE_STRING)
             {
-                F_TYPE_STR data = (F_TYPE_STR)uni.data;
-                res = Utility_Serialize.Serialize(uni.key, data.data_type, ref buffer, startOffset);
+                F_TYPE_STR data = (F_TYPE_STR)entry.data;
+                res = Utility_Serialize.Serialize(entry.key, data.data_type, ref buffer, startOffset);
                 if (res == -1)
                 {
                     return -1;
